@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless callback that takes no result.
+/// </summary>
+delegate void SNSShareDelegate();
