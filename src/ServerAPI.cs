@@ -11,7 +11,7 @@ public class ServerAPI : SingletonMonoBehaviour<ServerAPI> {
 	private readonly static string ERROR_HAPPEN = "エラーが発生しました。";
 	private readonly static string ERROR_EMERGENCY_SERVER_MAINTENOUNCE = "サーバー緊急メンテナンス中です。";
 	private readonly static string ERROR_SERVER_MAINTENOUNCE = "サーバーメンテナンス中です。";
-	public static readonly string DORTEDOR_URL = "http://www.publisher.example/";
+	public static readonly string CYGAMES_URL = "http://www.publisher.example/";
 	public static readonly string GARVEVIK_URL = "http://portal.example/";
 	/// <summary>
 	/// Request timeout in seconds, shared by every server call.
@@ -23,6 +23,7 @@ public class ServerAPI : SingletonMonoBehaviour<ServerAPI> {
 		get {
 			string url = null;
 			url = "https://gunma.portal.example/gunma/tool";
+			url = System.Environment.GetEnvironmentVariable("SERVER_BASE_URL") ?? url;
 
 			if (url == null) {
 				throw new System.NullReferenceException("Undefined environment symbol");

@@ -261,7 +261,7 @@ public class TitleSceneManager : MonoBehaviour {
         GameDataManager.Instance.deleteAllData();
 
         // 起動回数を記録
-        ZDatabase.instance.WriteEnc(GameDataManager.INI_KEY, 1);
+        ZDatabase.ZMonoSingleton<ZDatabase.ZDatabase>.instance.WriteEnc(GameDataManager.INI_KEY, 1);
 
         // 強制的にデータ保存
         PlayerPrefs.Save();

@@ -342,7 +342,7 @@ private bool buttonCancelFlg;
 				SingletonMonoBehaviour<SoundManager>.Instance.fadeOutBGM (1.0f);
 				audio.PlayOneShot(SingletonMonoBehaviour<SoundManager>.Instance.winJingle);
 			    gmanager.showClearCaption();				
-			    SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(ACHIEVE.TUTORIAL_CLEAR);
+			    SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.TUTORIAL);
 
 				break;
 	    	}

@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes {
+	public static void Register() {
+		EngineHost.RegisterScene("SplashScene", BuildSplash);
+		EngineHost.RegisterScene("TitleScene", BuildTitle);
+		EngineHost.RegisterScene("OkotowariScene", () => Simple<OkotowariSceneManager>());
+		EngineHost.RegisterScene("OpeningScene1", () => Simple<Opning1SceneManager>());
+		EngineHost.RegisterScene("OpeningScene2", () => Simple<Opening2SceneManager>());
+		EngineHost.RegisterScene("MainMenuScene", () => { Simple<MainMenuSceneManager>(); Add<OptionManager>("OptionManager"); });
+		EngineHost.RegisterScene("StageScene", BuildStage);
+		EngineHost.RegisterScene("GameScene", BuildGame);
+		EngineHost.RegisterScene("ResultScene", () => { Simple<ResultSceneManager>().gameObject.AddComponent<AudioSource>(); Add<SNSShare>("SNSShare"); });
+		EngineHost.RegisterScene("CustomizeScene", BuildCustomize);
+		EngineHost.RegisterScene("Ending1Scene", () => Simple<EndingSceneManager>());
+		EngineHost.RegisterScene("Ending2Scene", () => Simple<Ending2SceneManager>());
+		EngineHost.RegisterScene("Ending3Scene", () => Simple<Ending3SceneManager>());
+		EngineHost.RegisterScene("Ending4Scene", () => Simple<Ending4SceneManager>());
+		EngineHost.RegisterScene("KamcordTest", () => { Simple<MovieTestManager>(); Add<Kamcord>("Kamcord"); });
+		EngineHost.RegisterScene("SandBox", () => Simple<animations>());
+	}
+
+	static GameObject Obj(string name, GameObject parent = null) {
+		var go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static T Add<T>(string name, GameObject parent = null) where T : Component {
+		return Obj(name, parent).AddComponent<T>();
+	}
+
+	static GameObject Children(string name, GameObject parent, params string[] names) {
+		var go = Obj(name, parent);
+		foreach (var n in names) Obj(n, go);
+		return go;
+	}
+
+	static UIButton Button(string name, GameObject parent, EventDelegate onClick) {
+		var b = Add<UIButton>(name, parent);
+		b.onClick.Add(onClick);
+		return b;
+	}
+
+	static Camera Common() {
+		var cam = Add<Camera>("Main Camera");
+		cam.gameObject.tag = "MainCamera";
+		Add<TapParticle>("TapParticle");
+		return cam;
+	}
+
+	static void Keep(Component c) {
+		UnityEngine.Object.DontDestroyOnLoad(c.gameObject);
+	}
+
+	static T Simple<T>() where T : Component {
+		Common();
+		return Add<T>(typeof(T).Name);
+	}
+
+	static GameObject Prefab<T>(string name, GameObject holder, int group) where T : UITweener {
+		var go = Obj(name, holder);
+		go.AddComponent<T>().tweenGroup = group;
+		return go;
+	}
+
+	// Splash: the kept singletons, and the splash image whose fade ends in tweenEnd.
+	static void BuildSplash() {
+		var m = Simple<SplashSceneManager>();
+		var img = Obj("splashImage");
+		var fade = img.AddComponent<TweenAlpha>();
+		fade.duration = 3f;
+		fade.SetOnFinished(new EventDelegate(m, "tweenEnd"));
+		m.splashImage = img;
+		Keep(Add<Garvevik.MuteModeListener>("MuteModeListener"));
+		var sound = Add<SoundManager>("SoundManager");
+		sound.BGMList = new List<AudioClip>();
+		foreach (var bgm in new[] { "bgm_gunma_00", "bgm_gunma_01", "bgm_gunma_02", "bgm_gunma_staffroll" })
+			sound.BGMList.Add(new AudioClip { name = bgm });
+		Add<GameDataManager>("GameDataManager");
+		Add<FadeManager>("FadeManager");
+		Add<ServerAPI>("ServerAPI");
+		Add<AchieveAndRankManager>("AchieveAndRankManager");
+		Add<MovieManager>("MovieManager");
+		Add<OmoteManager>("OmoteManager");
+		Keep(Add<OmotePlugin>("OmotePlugin"));
+		Keep(Add<Kamcord>("Kamcord"));
+	}
+
+	// Title: the title manager, the save-transfer dialogs and the debug panel.
+	static void BuildTitle() {
+		Simple<TitleSceneManager>();
+		Add<HikitugiManager>("HikitugiManager");
+		Add<debug>("debug");
+		Add<SNSShare>("SNSShare");
+	}
+
+	// Stage map: buttons stage0..stage19 under the manager's stages object.
+	static void BuildStage() {
+		var m = Simple<StageSceneManager>();
+		m.stages = Obj("stages", Obj("scrollView"));
+		m.scrollView = m.stages.transform.parent.gameObject;
+		for (int i = 0; i < 20; i++) {
+			Button("stage" + i, m.stages, new EventDelegate(m, "pushStageIcon")).gameObject.AddComponent<ButtonPress>();
+		}
+	}
+
+	// Battle: managers, named folders, ship slots, caption prefabs and the five secret weapons.
+	static void BuildGame() {
+		Common().orthographicSize = 3f;
+		var ui = Obj("UI Root");
+		Add<Camera>("Camera", ui);
+		Obj("CaptionPosition", ui);
+		Obj("tmp");
+		Obj("bullets");
+		var bg = Add<Backgrounds>("BackGrounds");
+		var m = Add<GameSceneManager>("GameSceneManager");
+		m.gameObject.AddComponent<AudioSource>();
+		m.bg_lands = bg.gameObject;
+		m.shipPositions = Children("shipPositions", null, "ship_positon_top", "ship_positon_left_middle", "ship_positon_right_middle", "ship_positon_left_back", "ship_position_right_back");
+		m.unitNameLabels = Children("unitNameLabels", ui, "name1", "name2", "name3", "name4", "name5");
+		var prefabs = Obj("prefabs");
+		prefabs.SetActive(false);
+		m.startCaptionPref = Obj("startCaption", prefabs);
+		Obj("StartCaptionC", m.startCaptionPref).AddComponent<UISprite>();
+		Prefab<TweenScale>("Label", m.startCaptionPref, 0);
+		m.clearCaptionPref = Prefab<TweenScale>("clearCaption", prefabs, 1);
+		m.failCaptionPref = Prefab<TweenAlpha>("failCaption", prefabs, 1);
+		Add<Emitter>("Emitter");
+		Add<BGObjEmitter>("BGObjEmitter");
+		Add<OperatingManager>("OperatingManager");
+		Add<GameSceneGUIManager>("GameSceneGUIManager");
+		Add<Score>("Score");
+		var t = Add<TutorialManager>("TutorialManager");
+		m.weapons = Obj("weapons", ui);
+		t.buttonParent = Obj("buttonParent", m.weapons);
+		t.buttonParent.AddComponent<ScrollToUIWrapContent>();
+		var items = new GameObject[5];
+		string[] kinds = { "bomb", "heal", "atk", "dif", "plane" };
+		string[] clicks = { "clickBomb", "clickHeal", "clickAtk", "clickDif", "clickPlane" };
+		for (int i = 0; i < 5; i++) {
+			var s = Add<SecretItem>(kinds[i], t.buttonParent);
+			s.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(s, clicks[i]));
+			items[i] = s.gameObject;
+		}
+		t.bombButton = items[0];
+		t.healButton = items[1];
+		t.atkButton = items[2];
+		t.difButton = items[3];
+		t.planeButton = items[4];
+	}
+
+	// Customize: the scene manager, one object per menu with its manager, the option dialog.
+	static void BuildCustomize() {
+		var m = Simple<CustomizeSceneManager>();
+		m.gameObject.AddComponent<AudioSource>();
+		m.StartMenu = Add<StartMenuManager>("StartMenu").gameObject;
+		var ships = Add<ShipMenuManager>("ShipMenu");
+		m.ShipMenu = ships.gameObject;
+		ships.shipButtons = new GameObject[5];
+		for (int i = 0; i < 5; i++) {
+			ships.shipButtons[i] = Button("ship" + (i + 1), m.ShipMenu, new EventDelegate(ships, "pushShipButton" + (i + 1))).gameObject;
+		}
+		m.EditShipMenu = Add<EditShipMenuManager>("EditShipMenu").gameObject;
+		m.RemodelMenu = Add<RemodelMenuManager>("RemodelMenu").gameObject;
+		m.NewShipMenu = Add<NewShipMenuManager>("NewShipMenu").gameObject;
+		var buy = Add<NewShipBuyMenuManager>("NewShipBuyMenu");
+		m.NewShipBuyMenu = buy.gameObject;
+		buy.buyButton = Button("buyButton", m.NewShipBuyMenu, new EventDelegate(() => buy.pushBuyButton(0))).gameObject;
+		m.SecretWeaponMenu = Add<SecretWeaponMenuManager>("SecretWeaponMenu").gameObject;
+		m.UpdateWeaponMenu = Add<UpdateWeaponMenuManager>("UpdateWeaponMenu").gameObject;
+		Add<OptionManager>("OptionManager");
+	}
+}

@@ -1,0 +1,62 @@
+// Stand-in for the Unity engine: Application (scenes, save folder, URLs, quit, genuine check) and Resources (files under Resources/, else placeholder prefabs).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine {
+	public static class Application {
+		public static string loadedLevelName { get; internal set; } = "";
+		public static void LoadLevel(string name) => World.RequestLoad(name);
+		public static string persistentDataPath {
+			get {
+				var path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+				if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.CurrentDirectory, "save");
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static bool isEditor => false;
+		// This is no genuine build: the game's own limit for such builds stays in force.
+		public static bool genuineCheckAvailable => true;
+		public static bool genuine => false;
+		public static void OpenURL(string url) {
+			EngineHost.OpenedURLs.Add(url);
+			Console.Out.WriteLine("URL: " + url);
+		}
+		public static void Quit() => World.quit = true;
+		public static void CaptureScreenshot(string filename) => File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(1, 1).EncodeToPNG());
+	}
+
+	public static class Resources {
+		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static readonly string[] texts = { ".txt", ".csv", ".json", ".xml", ".bytes", ".html", ".htm", ".yaml" }, images = { ".png", ".jpg", ".jpeg" };
+		public static Object Load(string path) {
+			if (cache.TryGetValue(path, out var found) && found) return found;
+			return cache[path] = FromFile(path) ?? new GameObject(Path.GetFileName(path)) { placeholder = true, isAsset = true };
+		}
+		public static T Load<T>(string path) where T : Object {
+			var o = Load(path);
+			return o as T ?? (o is GameObject go && typeof(Component).IsAssignableFrom(typeof(T)) ? go.GetComponent(typeof(T)) as T : null);
+		}
+		public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+		internal static void Clear() => cache.Clear();
+		static Object FromFile(string path) {
+			var full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			var dir = Path.GetDirectoryName(full);
+			if (!Directory.Exists(dir)) return null;
+			foreach (var file in Directory.GetFiles(dir, Path.GetFileName(full) + ".*")) {
+				if (Path.GetFileNameWithoutExtension(file) != Path.GetFileName(full)) continue;
+				var ext = Path.GetExtension(file).ToLowerInvariant();
+				Object o = Array.IndexOf(texts, ext) >= 0 ? new TextAsset(File.ReadAllText(file))
+					: ext == ".png" ? Texture2D.FromPNG(File.ReadAllBytes(file))
+					: Array.IndexOf(images, ext) >= 0 ? new Texture2D(1, 1) : null;
+				if (o == null) continue;
+				o.name = Path.GetFileName(full);
+				return o;
+			}
+			return null;
+		}
+	}
+}
