@@ -10,19 +10,31 @@ public static class Program {
 	static readonly Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>(ReferenceEqualityComparer.Instance);
 
 	public static void Main() {
+		EngineHost.OnError = (where, e) => Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message.Replace("\n", " ") + " (" + where + ")");
+		Boot();
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) Command(line);
+	}
+
+	// Starts the game at its first scene and prints what the screen shows.
+	public static void Boot() {
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		lastScene = null;
+		shown.Clear();
 		Scenes.Register();
 		EngineHost.Reset();
 		Run(() => EngineHost.Start("SplashScene"));
 		Run(EngineHost.Frame);
 		Report();
-		string line;
-		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
-			line = line.Trim();
-			if (line.Length == 0 || line.StartsWith("#")) continue;
-			Run(() => Execute(line));
-			Run(EngineHost.Frame);
-			Report();
-		}
+	}
+
+	// Runs one command line, then a frame, and prints what changed.
+	public static void Command(string line) {
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#")) return;
+		Run(() => Execute(line));
+		Run(EngineHost.Frame);
+		Report();
 	}
 
 	static void Execute(string line) {

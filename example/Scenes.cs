@@ -37,6 +37,10 @@ public static class Scenes {
 		return go;
 	}
 
+	static GameObject Under(string name, string parentName, GameObject root) {
+		return Obj(name, Obj(parentName, root));
+	}
+
 	static UIButton Button(string name, GameObject parent, EventDelegate onClick) {
 		var b = Add<UIButton>(name, parent);
 		b.onClick.Add(onClick);
@@ -162,14 +166,21 @@ public static class Scenes {
 		for (int i = 0; i < 5; i++) {
 			ships.shipButtons[i] = Button("ship" + (i + 1), m.ShipMenu, new EventDelegate(ships, "pushShipButton" + (i + 1))).gameObject;
 		}
-		m.EditShipMenu = Add<EditShipMenuManager>("EditShipMenu").gameObject;
+		var edit = Add<EditShipMenuManager>("EditShipMenu");
+		m.EditShipMenu = edit.gameObject;
+		edit.remodelButtonLabel = Under("remodelButtonLabel", "remodelButton", m.EditShipMenu);
+		edit.SellButtonLabel = Under("SellButtonLabel", "SellButton", m.EditShipMenu);
+		edit.powerUpDialogOkButtonLabel = Under("powerUpDialogOkButtonLabel", "powerUpDialogOkButton", m.EditShipMenu);
 		m.RemodelMenu = Add<RemodelMenuManager>("RemodelMenu").gameObject;
 		m.NewShipMenu = Add<NewShipMenuManager>("NewShipMenu").gameObject;
 		var buy = Add<NewShipBuyMenuManager>("NewShipBuyMenu");
 		m.NewShipBuyMenu = buy.gameObject;
 		buy.buyButton = Button("buyButton", m.NewShipBuyMenu, new EventDelegate(() => buy.pushBuyButton(0))).gameObject;
 		m.SecretWeaponMenu = Add<SecretWeaponMenuManager>("SecretWeaponMenu").gameObject;
-		m.UpdateWeaponMenu = Add<UpdateWeaponMenuManager>("UpdateWeaponMenu").gameObject;
+		var weapon = Add<UpdateWeaponMenuManager>("UpdateWeaponMenu");
+		m.UpdateWeaponMenu = weapon.gameObject;
+		weapon.buttonLabel = Under("buttonLabel", "button", m.UpdateWeaponMenu);
+		weapon.button = weapon.buttonLabel.transform.parent.gameObject;
 		Add<OptionManager>("OptionManager");
 	}
 }

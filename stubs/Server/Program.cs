@@ -114,7 +114,7 @@ public class GameServer {
 	}
 }
 
-public static class Program {
+static class Program {
 	public static int Main(string[] args) {
 		int port;
 		if (args.Length < 1 || !int.TryParse(args[0], out port)) {

@@ -37,7 +37,7 @@ namespace UnityEngine {
 		Material shared, own;
 		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get => shared ??= new Material { name = "Material" }; set => shared = value; }
-		public Material material { get => own ??= (Material)sharedMaterial.CloneAsset(); set => own = shared = value; }
+		public Material material { get => own ??= new Material { name = sharedMaterial.name + " (Instance)" }; set => own = shared = value; }
 	}
 
 	public class SpriteRenderer : Renderer {

@@ -6,6 +6,8 @@ namespace UnityEngine {
 	public static class EngineHost {
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static bool QuitRequested => World.quit;
+		// An exception from game code in a message, coroutine or Invoke (reported once each); the frame goes on.
+		public static Action<string, Exception> OnError = (where, e) => Console.Error.WriteLine("Exception in " + where + ": " + e);
 		public static void RegisterScene(string name, Action build) => World.scenes[name] = build;
 		public static void Reset() {
 			World.Reset();
@@ -16,6 +18,7 @@ namespace UnityEngine {
 			OpenedURLs.Clear();
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
+			Social.Reset();
 		}
 		public static void Start(string firstScene) => World.LoadNow(firstScene);
 		public static void Frame() => World.Frame();

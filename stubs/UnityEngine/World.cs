@@ -269,7 +269,7 @@ namespace UnityEngine {
 			return null;
 		}
 		static void Report(string where, Exception e) {
-			if (reported.Add(where + e.GetType() + e.Message)) Console.Error.WriteLine("Exception in " + where + ": " + e);
+			if (reported.Add(where + e.GetType() + e.Message)) EngineHost.OnError(where, e);
 		}
 		internal static void Broadcast(string message, object arg) {
 			foreach (var mb in behaviours.ToArray()) if (mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) mb.Call(message, arg);
