@@ -7,6 +7,8 @@ using UnityEngine;
 
 public static class Program {
 	static string lastScene;
+	static string lastBGM;
+	static float lastVolume;
 	static readonly Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>(ReferenceEqualityComparer.Instance);
 
 	public static void Main() {
@@ -14,12 +16,16 @@ public static class Program {
 		Boot();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) Command(line);
+		// The engine writes PlayerPrefs to disk as the app quits.
+		PlayerPrefs.Save();
 	}
 
 	// Starts the game at its first scene and prints what the screen shows.
 	public static void Boot() {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		lastScene = null;
+		lastBGM = "";
+		lastVolume = 1f;
 		shown.Clear();
 		Scenes.Register();
 		EngineHost.Reset();
@@ -52,6 +58,11 @@ public static class Program {
 			return;
 		case "type":
 			TypeText(arg);
+			return;
+		case "tap":
+			string[] xy = (arg ?? "0 0").Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			EngineHost.Tap(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+			EngineHost.RunSeconds(0.1f);
 			return;
 		}
 		int dot = parts[0].LastIndexOf('.');
@@ -145,6 +156,11 @@ public static class Program {
 			lastScene = scene;
 			Console.WriteLine("scene: " + scene);
 		}
+		// What the speaker gives: the BGM that plays and the volume that the game sets.
+		SoundManager sound = UnityEngine.Object.FindObjectOfType<SoundManager>();
+		string bgm = sound != null && sound.isPlayingBGM(sound.playingFile) ? sound.playingFile : "";
+		if (bgm != lastBGM) Console.WriteLine("BGM: " + ((lastBGM = bgm).Length > 0 ? bgm : "off"));
+		if (AudioListener.volume != lastVolume) Console.WriteLine("volume: " + (lastVolume = AudioListener.volume));
 		foreach (UILabel gone in shown.Keys.Where(l => l == null).ToList()) shown.Remove(gone);
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>()) {
 			string text = label.text ?? "";

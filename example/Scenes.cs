@@ -18,7 +18,7 @@ public static class Scenes {
 		EngineHost.RegisterScene("Ending3Scene", () => Simple<Ending3SceneManager>());
 		EngineHost.RegisterScene("Ending4Scene", () => Simple<Ending4SceneManager>());
 		EngineHost.RegisterScene("KamcordTest", () => { Simple<MovieTestManager>(); Add<Kamcord>("Kamcord"); });
-		EngineHost.RegisterScene("SandBox", () => Simple<animations>());
+		EngineHost.RegisterScene("SandBox", BuildSandBox);
 	}
 
 	static GameObject Obj(string name, GameObject parent = null) {
@@ -92,6 +92,13 @@ public static class Scenes {
 		Keep(Add<Kamcord>("Kamcord"));
 	}
 
+	// SandBox: the animations that "play once" shows, hidden until then.
+	static void BuildSandBox() {
+		var m = Simple<animations>();
+		m.anims = new[] { Obj("anim1"), Obj("anim2") };
+		foreach (var a in m.anims) a.SetActive(false);
+	}
+
 	// Title: the title manager, the save-transfer dialogs and the debug panel.
 	static void BuildTitle() {
 		Simple<TitleSceneManager>();
@@ -131,6 +138,9 @@ public static class Scenes {
 		Prefab<TweenScale>("Label", m.startCaptionPref, 0);
 		m.clearCaptionPref = Prefab<TweenScale>("clearCaption", prefabs, 1);
 		m.failCaptionPref = Prefab<TweenAlpha>("failCaption", prefabs, 1);
+		// Drops are picked by name from the item tables (sp_table images).
+		m.itemA = System.Array.ConvertAll(new[] { "coin_gold", "coin_silver", "coin_bronze" }, n => Obj(n, prefabs));
+		m.itemB = System.Array.ConvertAll(new[] { "engidaruma", "kamameshi", "yakimanju" }, n => Obj(n, prefabs));
 		Add<Emitter>("Emitter");
 		Add<BGObjEmitter>("BGObjEmitter");
 		Add<OperatingManager>("OperatingManager");
@@ -153,6 +163,11 @@ public static class Scenes {
 		t.atkButton = items[2];
 		t.difButton = items[3];
 		t.planeButton = items[4];
+		// The tutorial's bomb lands only on a collider named BombTarget.
+		t.bombTarget = Add<BoxCollider2D>("BombTarget").gameObject;
+		// The pointer shows only when a step points at something; it finds the UI camera two levels up.
+		t.tap = Obj("tap", Obj("tutorialPanel", ui));
+		t.tap.SetActive(false);
 	}
 
 	// Customize: the scene manager, one object per menu with its manager, the option dialog.
@@ -171,6 +186,13 @@ public static class Scenes {
 		edit.remodelButtonLabel = Under("remodelButtonLabel", "remodelButton", m.EditShipMenu);
 		edit.SellButtonLabel = Under("SellButtonLabel", "SellButton", m.EditShipMenu);
 		edit.powerUpDialogOkButtonLabel = Under("powerUpDialogOkButtonLabel", "powerUpDialogOkButton", m.EditShipMenu);
+		// The dialogs and item captions that the back key closes start hidden; both managers share the captions.
+		GameObject Hidden(string name) { var go = Obj(name); go.SetActive(false); return go; }
+		m.Dialog2 = Hidden("Dialog2");
+		edit.powerUpDialog = Hidden("powerUpDialog");
+		m.GetItemCaptionPanelDaruma = edit.GetItemCaptionPanelDaruma = Hidden("GetItemCaptionPanelDaruma");
+		m.GetItemCaptionPanelKamameshi = edit.GetItemCaptionPanelKamameshi = Hidden("GetItemCaptionPanelKamameshi");
+		m.GetItemCaptionPanelManju = edit.GetItemCaptionPanelManju = Hidden("GetItemCaptionPanelManju");
 		m.RemodelMenu = Add<RemodelMenuManager>("RemodelMenu").gameObject;
 		m.NewShipMenu = Add<NewShipMenuManager>("NewShipMenu").gameObject;
 		var buy = Add<NewShipBuyMenuManager>("NewShipBuyMenu");

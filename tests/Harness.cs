@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -25,9 +28,19 @@ public sealed class Play : IDisposable {
 			server.Start();
 		}
 		Environment.SetEnvironmentVariable("SERVER_BASE_URL", (withServer ? server.BaseUrl : "http://127.0.0.1:" + FreePort() + "/") + "gunma/tool");
-		// A new process: the game's static state starts over.
-		foreach (Type t in typeof(GameDataManager).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		// A new process: the game's and the plug-ins' static state starts over. (Invoking a type
+		// initializer by reflection does nothing once it has run; a call from emitted code runs it again.)
+		foreach (Type t in typeof(GameDataManager).Assembly.GetTypes().Concat(typeof(Kamcord).Assembly.GetTypes())) {
+			if (t.ContainsGenericParameters) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+			if (t.TypeInitializer == null) continue;
+			var init = new DynamicMethod("init", null, Type.EmptyTypes, t.Module, true);
+			ILGenerator il = init.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			init.Invoke(null, null);
+		}
 		Console.SetOut(output);
 		Program.Boot();
 		EngineHost.OnError = (where, e) => Errors.Add(where + ": " + e);

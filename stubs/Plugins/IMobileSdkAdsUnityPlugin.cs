@@ -1,4 +1,4 @@
-// Stand-in for the i-mobile ad SDK plug-in: no ads are fetched; each show gives a new view id whose visibility is kept.
+// Stand-in for the i-mobile ad SDK plug-in: no ads are fetched; each show gives a new view id whose visibility is kept and printed.
 using System.Collections.Generic;
 
 public static class IMobileSdkAdsUnityPlugin {
@@ -16,8 +16,12 @@ public static class IMobileSdkAdsUnityPlugin {
 
 	public static int show(string spotId, AdType type, AdAlignPosition align, AdValignPosition valign) {
 		views[++lastViewId] = true;
+		System.Console.Out.WriteLine("device: i-mobile ad " + lastViewId + " shown, spot " + spotId + " " + valign + " " + align);
 		return lastViewId;
 	}
 
-	public static void setVisibility(int viewId, bool visible) { views[viewId] = visible; }
+	public static void setVisibility(int viewId, bool visible) {
+		views[viewId] = visible;
+		System.Console.Out.WriteLine("device: i-mobile ad " + viewId + (visible ? " shown" : " hidden"));
+	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Garvevik's MuteModeListener plug-in (silent-mode switch): ringer normal, no headset; listeners are kept, never called.
+// Stand-in for Garvevik's MuteModeListener plug-in (silent-mode switch): ringer normal, no headset until the host flips them; listeners are told.
 using UnityEngine;
 
 namespace Garvevik {
@@ -13,8 +13,21 @@ namespace Garvevik {
 
 		public void registerHeadsetModeChangeListener(HeadsetModeChangeListener listener) { headsetListener = listener; }
 		public void registerRingerModeChangeListener(RingerModeChangeListener listener) { ringerListener = listener; }
-		public static SoundMode GetSilentModeRealtime() { return SoundMode.NORMAL; }
-		public static HeadsetMode CheckHeadsetMode() { return HeadsetMode.NONE; }
-		public static bool CheckSilentMode() { return false; }
+		static SoundMode ringer = SoundMode.NORMAL;
+		static HeadsetMode headset = HeadsetMode.NONE;
+
+		public static SoundMode GetSilentModeRealtime() { return ringer; }
+		public static HeadsetMode CheckHeadsetMode() { return headset; }
+		public static bool CheckSilentMode() { return ringer != SoundMode.NORMAL; }
+
+		// The device's part: the silent switch is flipped, a headset is plugged in or out.
+		public void SetSilent(bool silent) {
+			ringer = silent ? SoundMode.SILENT : SoundMode.NORMAL;
+			if (ringerListener != null) ringerListener(ringer);
+		}
+		public void SetHeadset(bool plugged) {
+			headset = plugged ? HeadsetMode.HEADSET : HeadsetMode.NONE;
+			if (headsetListener != null) headsetListener(headset);
+		}
 	}
 }

@@ -25,7 +25,11 @@ namespace UnityEngine {
 			Console.Out.WriteLine("URL: " + url);
 		}
 		public static void Quit() => World.quit = true;
-		public static void CaptureScreenshot(string filename) => File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(1, 1).EncodeToPNG());
+		// The file is written at the end of the frame, once the screen is drawn.
+		public static void CaptureScreenshot(string filename) {
+			string path = Path.Combine(persistentDataPath, filename);
+			World.endOfFrame.Add(() => File.WriteAllBytes(path, new Texture2D(1, 1).EncodeToPNG()));
+		}
 	}
 
 	public static class Resources {

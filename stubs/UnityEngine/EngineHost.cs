@@ -19,6 +19,7 @@ namespace UnityEngine {
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 			Social.Reset();
+			AudioListener.volume = 1f;
 		}
 		public static void Start(string firstScene) => World.LoadNow(firstScene);
 		public static void Frame() => World.Frame();

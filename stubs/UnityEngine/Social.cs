@@ -40,8 +40,14 @@ namespace UnityEngine.SocialPlatforms {
 	public class Local : ISocialPlatform {
 		readonly LocalUser user = new LocalUser();
 		public virtual ILocalUser localUser => user;
-		public virtual void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(true); }
-		public virtual void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(true); }
+		public virtual void ReportScore(long score, string board, Action<bool> callback) {
+			Console.Out.WriteLine("Social: score " + score + " sent to " + board);
+			callback?.Invoke(true);
+		}
+		public virtual void ReportProgress(string achievementID, double progress, Action<bool> callback) {
+			Console.Out.WriteLine("Social: achievement " + achievementID + " at " + progress + "%");
+			callback?.Invoke(true);
+		}
 		public virtual void ShowAchievementsUI() { Console.Out.WriteLine("Social: achievements shown"); }
 		public virtual void ShowLeaderboardUI() { Console.Out.WriteLine("Social: leaderboard shown"); }
 	}

@@ -20,6 +20,8 @@ namespace UnityEngine {
 		static readonly List<(Component c, bool fill)> pending = new List<(Component, bool)>();
 		static readonly List<Object> doomed = new List<Object>();
 		static readonly List<(Object obj, float at)> delayed = new List<(Object, float)>();
+		// Work that the engine does once the frame is drawn (a screenshot's file is written then).
+		internal static readonly List<Action> endOfFrame = new List<Action>();
 		static readonly HashSet<string> reported = new HashSet<string>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> serialized = new Dictionary<Type, FieldInfo[]>(), copied = new Dictionary<Type, FieldInfo[]>();
@@ -132,6 +134,13 @@ namespace UnityEngine {
 			var go = new GameObject(name) { placeholder = true, layer = parent.gameObject.layer };
 			go.transform.SetParent(parent, false);
 			return go.transform;
+		}
+		// A prefab that one of go's components holds in a field is what code puts under go (a target mark, a label), not part of go.
+		internal static bool Instantiates(GameObject go, string name) {
+			foreach (var c in go.components)
+				foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (f.FieldType == typeof(GameObject) && f.GetValue(c) is GameObject g && g && g.name == name && g.transform.parentT != go.transform) return true;
+			return false;
 		}
 
 		// Instantiate: a deep copy of the hierarchy; references into the copied tree point at the copies.
@@ -357,6 +366,8 @@ namespace UnityEngine {
 				Each("OnGUI");
 				Physics2D.Step();
 				RunCoroutines(true);
+				foreach (var drawn in endOfFrame.ToArray()) drawn();
+				endOfFrame.Clear();
 				var due = delayed.FindAll(d => Time.time >= d.at);
 				delayed.RemoveAll(d => Time.time >= d.at);
 				foreach (var d in due) Destroy(d.obj, 0);
@@ -430,6 +441,7 @@ namespace UnityEngine {
 			invokes.Clear();
 			coroutines.Clear();
 			delayed.Clear();
+			endOfFrame.Clear();
 			pending.Clear();
 			reported.Clear();
 			pendingScene = null;

@@ -1,0 +1,311 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using UnityEngine;
+using Xunit;
+
+// Endings, the debug panel, recording, sharing, ads and silent mode.
+public class ExtrasTests {
+	static SaveData Reload() {
+		GameDataManager.getSaveData();
+		return GameDataManager.saveData;
+	}
+
+	// A player past the tutorial (the debug panel's first clear preset) at the main menu.
+	static Play MainMenu(bool withServer = false) {
+		var play = new Play(withServer).ToTitle();
+		play.Do("debug.pushClear1", "wait 1", "TitleSceneManager.pushStartButton", "wait 3");
+		Assert.Equal("MainMenuScene", play.Scene);
+		return play;
+	}
+
+	// ---- Endings
+
+	[Fact]
+	public void TheFirstEndingPagesItsTextRollsTheStaffAndReturnsToTheTitle() {
+		using var play = new Play(withServer: false).ToTitle();
+		string shown = play.Do("debug.pushEnding1", "wait 2");
+		Assert.Contains("messageLabel: We did it Commander!", shown);
+		shown = play.Do("EndingSceneManager.pushMessageWindow", "EndingSceneManager.pushMessageWindow", "EndingSceneManager.pushMessageWindow");
+		Assert.Contains("messageLabel2: The enemy fleet retreats.\nmessageLabel2: Peace returns to Gunma.\nmessageLabel2: Thank you Commander.", shown.Replace("\r", ""));
+		shown = play.Do("EndingSceneManager.pushMessageWindow", "wait 3");
+		Assert.Contains("scene: Ending3Scene", shown);
+		Assert.Contains("BGM: bgm_gunma_staffroll", shown);
+		Assert.Contains(@"staffLabel: STAFF\n\nProducer\n    The Gunma Navy Team\n", shown);
+		Assert.Contains("scene: Ending4Scene", play.Do("wait 88"));
+		Assert.Contains("scene: TitleScene", play.Do("wait 18"));
+		Assert.Empty(play.Errors);
+	}
+
+	[Fact]
+	public void TheSecondEndingPagesItsTextThenGoesToTheStaffRoll() {
+		using var play = new Play(withServer: false).ToTitle();
+		Assert.Contains("messageLabel: Even the galaxy is ours.", play.Do("debug.pushEnding2", "wait 2"));
+		Assert.Contains("messageLabel: Gunma Navy forever!", play.Do("Ending2SceneManager.pushMessageWindow"));
+		Assert.Contains("scene: Ending3Scene", play.Do("Ending2SceneManager.pushMessageWindow", "wait 3"));
+		Assert.Empty(play.Errors);
+	}
+
+	[Theory]
+	[InlineData("Ending4SceneManager.pushScreen"), InlineData("back"), InlineData("wait 14")]
+	public void TheLastEndingReturnsToTheTitleByATapTheBackKeyOrItself(string action) {
+		using var play = new Play(withServer: false).ToTitle();
+		Application.LoadLevel("Ending4Scene");
+		play.Do("wait 3", action, "wait 3");
+		Assert.Equal("TitleScene", play.Scene);
+	}
+
+	// ---- Debug panel
+
+	[Fact]
+	public void TheDebugPanelWritesACheatPresetToTheSave() {
+		using var play = new Play(withServer: false).ToTitle();
+		play.Do("debug.pushDebugButton", "debug.pushcheat0");
+		SaveData data = Reload();
+		Assert.Equal((500000, 15, 15, 15), (data.money, data.stockDaruma, data.stockKamameshi, data.stockYakimanju));
+		Assert.Equal(new[] { 3, 6, 6, -1, -1 }, GameDataManager.saveUnits.Take(5).Select(u => u.unitId));
+		Assert.Empty(play.Errors);
+	}
+
+	// Each preset: its unit line-up, secret weapon stocks (bomb heal atk dif plane) and the first unit's atk.
+	[Theory]
+	[InlineData(1, "0 3 3 6 6", "1 1 0 0 0", 0), InlineData(2, "1 4 4 7 7", "2 2 0 0 0", 0),
+		InlineData(3, "1 5 5 8 8", "2 3 0 0 0", 0), InlineData(4, "2 5 5 8 8", "3 4 1 1 0", 0),
+		InlineData(5, "2 5 5 8 8", "5 5 1 1 1", 0), InlineData(6, "2 5 5 8 8", "9 5 3 3 1", 0),
+		InlineData(7, "5 5 5 5 5", "9 5 3 3 1", 14), InlineData(8, "5 5 5 5 5", "9 5 3 3 1", 26)]
+	public void EachCheatPresetSavesItsUnitsAndWeapons(int preset, string units, string weapons, int atk) {
+		using var play = new Play(withServer: false).ToTitle();
+		play.Do("debug.pushcheat" + preset);
+		SaveData d = Reload();
+		Assert.Equal(units, string.Join(" ", GameDataManager.saveUnits.Take(5).Select(u => u.unitId)));
+		Assert.Equal(weapons, string.Join(" ", d.stockSecretWeaponBomb, d.stockSecretWeaponHeal, d.stockSecretWeaponAtk, d.stockSecretWeaponDif, d.stockSecretWeaponPlane));
+		Assert.Equal(atk, GameDataManager.saveUnits[0].atk);
+		Assert.Equal(500000, d.money);
+	}
+
+	// Each preset: how many stages are cleared (5 stars, won) from which first id, progress and clear count.
+	[Theory]
+	[InlineData(1, 11, 0, 110, 0), InlineData(2, 12, 0, 110, 0), InlineData(3, 19, 0, 190, 5),
+		InlineData(4, 19, 1, 190, 5), InlineData(5, 18, 0, 180, 4), InlineData(6, 18, 1, 190, 4)]
+	public void EachClearPresetSavesItsStages(int preset, int cleared, int first, int progress, int clearCount) {
+		using var play = new Play(withServer: false).ToTitle();
+		play.Do("debug.pushClear" + preset);
+		SaveData d = Reload();
+		var won = GameDataManager.saveStages.Where(s => s.star == 5 && s.allStar == 5 && s.battleFlag == 2).ToList();
+		Assert.Equal((cleared, first), (won.Count, won[0].id));
+		Assert.Equal((progress, clearCount), (d.progress, d.clearCount));
+	}
+
+	[Fact]
+	public void MoneyAndItemsThenTheTutorialResetKeepEverythingButProgress() {
+		using var play = new Play(withServer: false).ToTitle();
+		play.Do("debug.pushcheat1", "debug.pushClear3", "debug.pushMoneyAndItem", "debug.pushTutorial");
+		SaveData d = Reload();
+		Assert.Equal((1000000, 50, 50, 50), (d.money, d.stockDaruma, d.stockKamameshi, d.stockYakimanju));
+		Assert.Equal((int)ProgressPhase.StageSetSelect, d.progress);
+		Assert.Equal((5, 19), (d.clearCount, GameDataManager.saveStages.Count(s => s.star == 5)));
+		Assert.Equal(6, GameDataManager.saveUnits[3].unitId);
+	}
+
+	[Fact]
+	public void TheAnimationSandboxPlaysOnceAndGoesBack() {
+		using var play = new Play(withServer: false).ToTitle();
+		Assert.Contains("scene: SandBox", play.Do("debug.pushAnimation", "wait 1"));
+		play.Do("animations.pushOneTime");
+		var m = Play.Get<animations>();
+		Assert.True(m.anims.All(a => a.activeSelf));
+		Assert.False(m.startButton.activeSelf);
+		Assert.Contains("scene: TitleScene", play.Do("animations.pushBack"));
+	}
+
+	[Fact]
+	public void TheTweetTestWritesTheImageAndOpensTheWebShare() {
+		using var play = new Play(withServer: false).ToTitle();
+		string url = play.Do("debug.pushTwitter").Split('\n').Single(l => l.StartsWith("URL: ")).Trim();
+		Assert.StartsWith("URL: http://twitter.com/intent/tweet?text=", url);
+		Assert.Equal("グンマ海軍・大本営発表！攻略拠点 https://portal.example/product/gunma/ #最強グンマ海軍 #ちょゲつく ", WebUtility.UrlDecode(url.Substring(url.IndexOf('=') + 1)));
+		Assert.True(File.Exists(Path.Combine(play.SaveDir, "twi1.png")));
+	}
+
+	// ---- Recording
+
+	[Fact]
+	public void RecordingFromTheOptionsSavesTheFlagsAndOpensTheShareView() {
+		using var play = MainMenu();
+		Assert.Contains("recOnOffLabel: OFF", play.Do("OptionManager.recOptionButton"));
+		Assert.Contains("Kamcord: recording", play.Do("OptionManager.pushRecConfirmButton", "OptionManager.pushRecButton"));
+		Assert.True(GameDataManager.rec);
+		string shown = play.Do("OptionManager.recOptionButton", "wait 1");
+		Assert.Contains("Kamcord: share view \"最強！グンマ海軍\" tweet \"最強！グンマ海軍 https://portal.example/product/gunma/ #最強グンマ海軍 #ちょゲつく\"", shown);
+		Assert.Equal((false, true), (GameDataManager.rec, GameDataManager.hasRec));
+		Assert.Contains("Kamcord: watch view", play.Do("wait 1", "OptionManager.showRecMovieButton", "wait 1"));
+		Assert.Empty(play.Errors);
+	}
+
+	[Fact]
+	public void AShareWithNoVideoShowsTheErrorAndRepeatedTapsAreIgnored() {
+		using var play = MainMenu();
+		string shown = play.Do("OptionManager.uploadMovieButton", "OptionManager.uploadMovieButton", "wait 1");
+		Assert.Single(shown.Split('\n'), l => l.StartsWith("Kamcord:"));
+		Assert.Contains(@"dialogText: 投稿できる\n動画がありません。", shown);
+	}
+
+	[Fact]
+	public void WhenRecordingTurnsUnsupportedTheFlagsClearAndTheButtonHides() {
+		using var play = MainMenu();
+		play.Do("OptionManager.recOptionButton", "OptionManager.pushRecButton");
+		GameDataManager.hasRec = true;
+		Assert.Contains(@"dialogText: 動画投稿機能でエラーが\n発生しました。", play.Do("Kamcord.SetEnabled false"));
+		Assert.Equal((false, false, true), (GameDataManager.rec, GameDataManager.hasRec, MovieManager.kamcordError));
+		play.Do("OptionManager.pushErrorOKButton", "OptionManager.recOptionButton");
+		var options = Play.Get<OptionManager>();
+		Assert.False(options.recButton.activeSelf);
+		Assert.False(options.recDialog.activeSelf);
+	}
+
+	[Fact]
+	public void TheRecordingTestSceneRecordsSharesAndGoesBack() {
+		using var play = new Play(withServer: false).ToTitle();
+		Assert.Contains("scene: KamcordTest", play.Do("debug.pushMovieTest", "wait 1"));
+		var m = Play.Get<MovieTestManager>();
+		play.Do("MovieTestManager.pushRecStartButton", "wait 1");
+		Assert.Equal("1.0", m.CountTxt.text);
+		Assert.Contains("Kamcord: share view \"テストタイトル\" tweet \"テスト投稿 #テスト\"", play.Do("MovieTestManager.pushRecStopButton"));
+		Assert.True(m.RecStartButton.activeSelf);
+		Assert.Contains("scene: TitleScene", play.Do("MovieTestManager.pushBackButton", "wait 1"));
+		Assert.Null(Play.Get<Kamcord>());
+	}
+
+	[Theory]
+	[InlineData(true), InlineData(false)]
+	public void TheResultUploadSharesTheStageTextOrShowsTheError(bool enabled) {
+		using var play = MainMenu();
+		play.Do("OptionManager.recOptionButton", "OptionManager.pushRecButton");
+		Application.LoadLevel("ResultScene");
+		play.Do("wait 3");
+		if (!enabled) play.Do("Kamcord.SetEnabled false");
+		string shown = play.Do("ResultSceneManager.uploadMovieButton", "wait 1");
+		if (enabled) Assert.Matches("Kamcord: share view .* tweet \"グンマ海軍・大本営発表！攻略拠点「.+」ヲ制圧セリ！  #最強グンマ海軍 #ちょゲつく\"", shown);
+		else Assert.DoesNotContain("Kamcord: share", shown);
+		Assert.Equal(enabled, GameDataManager.hasRec);
+	}
+
+	// ---- Sharing
+
+	[Fact]
+	public void ALineScreenshotShareOpensTheWebShareWithoutTheImage() {
+		using var play = new Play(withServer: false).ToTitle();
+		Assert.Contains("URL: http://line.me/R/msg/text/?\n", play.Do("SNSShare.LineShareOnlyScreenshot", "wait 1").Replace("\r", ""));
+		Assert.Single(Directory.GetFiles(play.SaveDir, "screenshot_*.png"));
+	}
+
+	[Theory]
+	[InlineData(134, true), InlineData(135, false), InlineData(0, true)]
+	public void ATweetOver140CharactersIsDropped(int length, bool opens) {
+		using var play = new Play(withServer: false).ToTitle();
+		SNSShare.GetInstance().TwitterShare(new string('a', length), "u", "t");
+		Assert.Equal(opens ? new[] { "http://twitter.com/intent/tweet?text=" + new string('a', length) + "+u+%23t+" } : new string[0], EngineHost.OpenedURLs);
+	}
+
+	[Theory]
+	[InlineData("twitter", "http://twitter.com/intent/tweet?text=hi+u+%23t+"), InlineData("line", "http://line.me/R/msg/text/?")]
+	public void AScreenshotShareWaitsForTheFile(string app, string url) {
+		using var play = new Play(withServer: false).ToTitle();
+		SNSShare share = SNSShare.GetInstance();
+		if (app == "twitter") share.TwitterShareWithScreenshot("hi", "u", "t");
+		else share.LineShareOnlyScreenshot();
+		Assert.Empty(Directory.GetFiles(play.SaveDir, "screenshot_*.png"));
+		Assert.Empty(EngineHost.OpenedURLs);
+		play.Do("wait 0.1");
+		Assert.Single(Directory.GetFiles(play.SaveDir, "screenshot_*.png"));
+		Assert.Equal(new[] { url }, EngineHost.OpenedURLs);
+	}
+
+	// ---- Ads and tracking
+
+	[Theory]
+	[InlineData(true), InlineData(false)]
+	public void AdsAndTrackingComeOnlyWithAUserIdAndLeaveWithTheTitle(bool withServer) {
+		using var play = new Play(withServer);
+		string shown = play.Do("wait 2", "SplashSceneManager.skipPushed", "wait 5");
+		string[] expected = { "device: OmotenashiUnity.sendConversion " + GameDataManager.user_id, "device: OmotenashiUnity.sendSession",
+			"device: OmotenashiUnity.showAdAutoSize BANNER BOTTOM 3 1", "device: OmotenashiUnity.showAdAutoSize POPUP  1 1" };
+		foreach (string line in expected) Assert.Equal(withServer, shown.Contains(line));
+		shown = play.Do("TitleSceneManager.pushStartButton");
+		Assert.Equal(withServer, shown.Contains("device: (OmotenashiUnity.showAdAutoSize BANNER BOTTOM 3 1).remove"));
+		Assert.Equal(withServer, shown.Contains("device: (OmotenashiUnity.showAdAutoSize POPUP  1 1).remove"));
+	}
+
+	[Fact]
+	public void BannerAndIconsShareOneSlotAndThePopUpHasItsOwn() {
+		using var play = new Play().ToTitle();
+		string shown = Capture(play, () => { OmoteManager.ShowTopLeftIcon(); OmoteManager.ShowPopUp(); OmoteManager.ShowBottomRightIcon(); });
+		Assert.Equal(new[] {
+			"device: (OmotenashiUnity.showAdAutoSize BANNER BOTTOM 3 1).remove", "device: OmotenashiUnity.showAdAutoSize VSCROLL_ICON TOP_LEFT 2 3",
+			"device: (OmotenashiUnity.showAdAutoSize POPUP  1 1).remove", "device: OmotenashiUnity.showAdAutoSize POPUP  1 1",
+			"device: (OmotenashiUnity.showAdAutoSize VSCROLL_ICON TOP_LEFT 2 3).remove", "device: (OmotenashiUnity.showAdAutoSize BANNER BOTTOM 3 1).remove",
+			"device: OmotenashiUnity.showAdAutoSize VSCROLL_ICON BOTTOM_RIGHT 2 3" }, shown.Replace("\r", "").Split('\n', System.StringSplitOptions.RemoveEmptyEntries));
+	}
+
+	static string Capture(Play play, System.Action action) {
+		int mark = play.Printed.Length;
+		action();
+		return play.Printed.Substring(mark);
+	}
+
+	[Fact]
+	public void TheF5KeyCallsTheCamera() {
+		using var play = new Play(withServer: false).ToTitle();
+		EngineHost.PressKey(KeyCode.F5);
+		Assert.Contains("device: OmotenashiUnityPictureActivity.callCamera", play.Do("wait 0.1"));
+	}
+
+	[Fact]
+	public void TheIMobileAdShowsOnlyWithItsSettingsAtItsPositionAndHides() {
+		using var play = new Play(withServer: false).ToTitle();
+		Assert.Equal("", Capture(play, () => OmoteImobilePlugin.show("", "TOP_LEFT")));
+		OmoteImobilePlugin.ShowParamsForIPhone = new OmoteImobilePlugin.Params(1, 2, 3);
+		string shown = Capture(play, () => { OmoteImobilePlugin.show("", "TOP_LEFT"); OmoteImobilePlugin.show("", "nowhere"); OmoteImobilePlugin.hide(); });
+		Assert.Matches(@"i-mobile ad (\d+) shown, spot 3 TOP LEFT\r?\n.*i-mobile ad (\d+) shown, spot 3 BOTTOM CENTER\r?\n.*ad \1 hidden\r?\n.*ad \2 hidden", shown);
+	}
+
+	// ---- Silent mode and volume
+
+	[Fact]
+	public void TheVolumeFollowsTheSilentSwitchTheHeadsetAndTheSoundOption() {
+		using var play = MainMenu();
+		Assert.Contains("volume: 0", play.Do("MuteModeListener.SetSilent true"));
+		Assert.Contains("volume: 1", play.Do("MuteModeListener.SetHeadset true"));
+		Assert.Contains("volume: 0", play.Do("OptionManager.pushOptionButton", "OptionManager.pushSoundButon"));
+		Assert.True(GameDataManager.mute);
+		Assert.Equal("OFF", Play.Get<OptionManager>().soundOnOffLabel.GetComponent<UILabel>().text);
+		Assert.Contains("volume: 1", play.Do("OptionManager.pushSoundButon"));
+	}
+
+	// headset, silent switch, the game's mute: the volume.
+	[Theory]
+	[InlineData(false, false, false, 1f), InlineData(false, false, true, 0f), InlineData(false, true, false, 0f),
+		InlineData(true, true, false, 1f), InlineData(true, false, true, 0f)]
+	public void TheHeadsetWinsOverSilentModeAndMuteWinsOverBoth(bool headset, bool silent, bool mute, float volume) {
+		using var play = new Play(withServer: false).ToTitle();
+		GameDataManager.mute = mute;
+		var device = Play.Get<Garvevik.MuteModeListener>();
+		device.SetSilent(silent);
+		device.SetHeadset(headset);
+		Assert.Equal(volume, AudioListener.volume);
+	}
+
+	[Fact]
+	public void BGMPlaysByNameAndFadesOut() {
+		using var play = new Play(withServer: false).ToTitle();
+		var sound = SoundManager.Instance;
+		Assert.Throws<System.ArgumentException>(() => sound.PlayBGM("no such tune"));
+		sound.fadeOutBGM(1f);
+		Assert.Contains("BGM: off", play.Do("wait 1.1"));
+		sound.PlayBGM("bgm_gunma_01");
+		sound.fadeOutBGM(1f);
+		play.Do("wait 0.5");
+		Assert.Contains("BGM: bgm_gunma_00", play.Do("SoundManager.PlayBGM bgm_gunma_00", "wait 1"));
+		Assert.True(sound.isPlayingBGM("bgm_gunma_00"));
+	}
+}
