@@ -143,7 +143,10 @@ public static class Scenes {
 		m.itemB = System.Array.ConvertAll(new[] { "engidaruma", "kamameshi", "yakimanju" }, n => Obj(n, prefabs));
 		Add<Emitter>("Emitter");
 		Add<BGObjEmitter>("BGObjEmitter");
-		Add<OperatingManager>("OperatingManager");
+		var op = Add<OperatingManager>("OperatingManager");
+		// The operator box's slide ends in tweenEnd, which lets the next message in.
+		op.messageParent = Obj("messageParent", ui);
+		op.messageParent.AddComponent<TweenPosition>().SetOnFinished(new EventDelegate(op, "tweenEnd"));
 		Add<GameSceneGUIManager>("GameSceneGUIManager");
 		Add<Score>("Score");
 		var t = Add<TutorialManager>("TutorialManager");

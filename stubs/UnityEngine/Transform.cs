@@ -62,7 +62,7 @@ namespace UnityEngine {
 			var t = this;
 			foreach (var part in name.Split('/')) {
 				if (t == null) return null;
-				t = t.Child(part) ?? (t.gameObject.placeholder ? World.Child(t, part) : null);
+				t = t.Child(part) ?? (t.gameObject.placeholder && !World.Instantiates(t.gameObject, part) ? World.Child(t, part) : null);
 			}
 			return t;
 		}
