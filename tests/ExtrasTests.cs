@@ -6,11 +6,6 @@ using Xunit;
 
 // Endings, the debug panel, recording, sharing, ads and silent mode.
 public class ExtrasTests {
-	static SaveData Reload() {
-		GameDataManager.getSaveData();
-		return GameDataManager.saveData;
-	}
-
 	// A player past the tutorial (the debug panel's first clear preset) at the main menu.
 	static Play MainMenu(bool withServer = false) {
 		var play = new Play(withServer).ToTitle();
@@ -61,7 +56,7 @@ public class ExtrasTests {
 	public void TheDebugPanelWritesACheatPresetToTheSave() {
 		using var play = new Play(withServer: false).ToTitle();
 		play.Do("debug.pushDebugButton", "debug.pushcheat0");
-		SaveData data = Reload();
+		SaveData data = Play.Reload();
 		Assert.Equal((500000, 15, 15, 15), (data.money, data.stockDaruma, data.stockKamameshi, data.stockYakimanju));
 		Assert.Equal(new[] { 3, 6, 6, -1, -1 }, GameDataManager.saveUnits.Take(5).Select(u => u.unitId));
 		Assert.Empty(play.Errors);
@@ -76,7 +71,7 @@ public class ExtrasTests {
 	public void EachCheatPresetSavesItsUnitsAndWeapons(int preset, string units, string weapons, int atk) {
 		using var play = new Play(withServer: false).ToTitle();
 		play.Do("debug.pushcheat" + preset);
-		SaveData d = Reload();
+		SaveData d = Play.Reload();
 		Assert.Equal(units, string.Join(" ", GameDataManager.saveUnits.Take(5).Select(u => u.unitId)));
 		Assert.Equal(weapons, string.Join(" ", d.stockSecretWeaponBomb, d.stockSecretWeaponHeal, d.stockSecretWeaponAtk, d.stockSecretWeaponDif, d.stockSecretWeaponPlane));
 		Assert.Equal(atk, GameDataManager.saveUnits[0].atk);
@@ -90,7 +85,7 @@ public class ExtrasTests {
 	public void EachClearPresetSavesItsStages(int preset, int cleared, int first, int progress, int clearCount) {
 		using var play = new Play(withServer: false).ToTitle();
 		play.Do("debug.pushClear" + preset);
-		SaveData d = Reload();
+		SaveData d = Play.Reload();
 		var won = GameDataManager.saveStages.Where(s => s.star == 5 && s.allStar == 5 && s.battleFlag == 2).ToList();
 		Assert.Equal((cleared, first), (won.Count, won[0].id));
 		Assert.Equal((progress, clearCount), (d.progress, d.clearCount));
@@ -100,7 +95,7 @@ public class ExtrasTests {
 	public void MoneyAndItemsThenTheTutorialResetKeepEverythingButProgress() {
 		using var play = new Play(withServer: false).ToTitle();
 		play.Do("debug.pushcheat1", "debug.pushClear3", "debug.pushMoneyAndItem", "debug.pushTutorial");
-		SaveData d = Reload();
+		SaveData d = Play.Reload();
 		Assert.Equal((1000000, 50, 50, 50), (d.money, d.stockDaruma, d.stockKamameshi, d.stockYakimanju));
 		Assert.Equal((int)ProgressPhase.StageSetSelect, d.progress);
 		Assert.Equal((5, 19), (d.clearCount, GameDataManager.saveStages.Count(s => s.star == 5)));

@@ -62,6 +62,11 @@ public sealed class Play : IDisposable {
 	}
 
 	public string Printed => output.ToString();
+	// The save as stored, read back.
+	public static SaveData Reload() {
+		GameDataManager.getSaveData();
+		return GameDataManager.saveData;
+	}
 	public string Scene => Application.loadedLevelName;
 	public static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 	public static string Label(string name) => GameObject.Find(name).GetComponent<UILabel>().text;

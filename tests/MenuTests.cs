@@ -4,11 +4,6 @@ using Xunit;
 
 // Title, opening, main menu, options and stage select, run as ./play runs them.
 public class MenuTests {
-	static SaveData Reload() {
-		GameDataManager.getSaveData();
-		return GameDataManager.saveData;
-	}
-
 	// A new player on the title screen once its fade has ended.
 	static Play Title(bool withServer = false) {
 		var play = new Play(withServer).ToTitle();
@@ -30,7 +25,7 @@ public class MenuTests {
 	[Fact]
 	public void ANewPlayerGetsTheStarterDataAndStartsTheOpening() {
 		using var play = Title(withServer: true);
-		SaveData data = Reload();
+		SaveData data = Play.Reload();
 		Assert.Equal((1, 500), (data.progress, data.money));
 		Assert.Equal(new[] { 3, 6, 6, -1, -1 }, GameDataManager.saveUnits.Select(u => u.unitId));
 		Assert.Equal(Enumerable.Range(0, 20), GameDataManager.saveStages.Select(s => s.id));
@@ -106,7 +101,7 @@ public class MenuTests {
 		GameDataManager.saveStages = new SaveStage[0];
 		Open(play, "TitleScene", 50);
 		play.Do("TitleSceneManager.resetSaveData");
-		SaveData data = Reload();
+		SaveData data = Play.Reload();
 		Assert.Equal((1, 500), (data.progress, data.money));
 		Assert.Equal(20, GameDataManager.saveStages.Length);
 		Assert.Equal(3, GameDataManager.saveUnits.Count(u => u.id != -1));
@@ -172,11 +167,11 @@ public class MenuTests {
 		Assert.False(menu.toCustomButton.GetComponent<UIButton>().enabled);
 		string shown = play.Do("MainMenuSceneManager.pushMessageWindow");
 		Assert.Contains("messageLabel: The stage map and the dock are open now.", shown);
-		Assert.Equal(9, Reload().progress);
+		Assert.Equal(9, Play.Reload().progress);
 		Assert.True(menu.toStageButton.GetComponent<UIButton>().enabled && menu.toCustomButton.GetComponent<UIButton>().enabled);
 		Assert.True(menu.newStage.activeSelf && GameDataManager.isNewStage);
 		Assert.Contains("scene: StageScene", play.Do("MainMenuSceneManager.pushToStageButton", "wait 1"));
-		Assert.Equal(10, Reload().progress);
+		Assert.Equal(10, Play.Reload().progress);
 		Assert.Empty(play.Errors);
 	}
 
@@ -206,7 +201,7 @@ public class MenuTests {
 		Assert.Equal("Tap Sortie to start the tutorial.", Play.Label("messageLabel"));
 		Assert.True(menu.tap.activeSelf && menu.toStageButton.GetComponent<UIButton>().enabled);
 		Assert.False(menu.toCustomButton.GetComponent<UIButton>().enabled);
-		Assert.Equal(1, Reload().progress);
+		Assert.Equal(1, Play.Reload().progress);
 	}
 
 	[Fact]
@@ -298,7 +293,7 @@ public class MenuTests {
 		shown = play.Do("click stage1");
 		Assert.Contains("startDialogLabel: Stage 1.\\nDefeat every enemy.", shown);
 		Assert.Contains("scene: GameScene", play.Do("StageSceneManager.pushStarYesButton", "wait 5"));
-		Reload();
+		Play.Reload();
 		Assert.Equal((1, 0), (GameDataManager.saveStages[1].battleFlag, GameDataManager.saveStages[0].battleFlag));
 		Assert.Equal(1, GameDataManager.stageId);
 		Assert.Empty(play.Errors);
@@ -339,7 +334,7 @@ public class MenuTests {
 		GameDataManager.saveStages[1].battleFlag = 2;
 		Open(play, "StageScene", 20);
 		play.Do("click stage1", "StageSceneManager.pushStarYesButton", "wait 5");
-		Reload();
+		Play.Reload();
 		Assert.Equal(2, GameDataManager.saveStages[1].battleFlag);
 	}
 }
