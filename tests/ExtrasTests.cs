@@ -22,11 +22,11 @@ public class ExtrasTests {
 		string shown = play.Do("debug.pushEnding1", "wait 2");
 		Assert.Contains("messageLabel: We did it Commander!", shown);
 		shown = play.Do("EndingSceneManager.pushMessageWindow", "EndingSceneManager.pushMessageWindow", "EndingSceneManager.pushMessageWindow");
-		Assert.Contains("messageLabel2: The enemy fleet retreats.\nmessageLabel2: Peace returns to Gunma.\nmessageLabel2: Thank you Commander.", shown.Replace("\r", ""));
+		Assert.Contains("messageLabel2: The enemy fleet retreats.\nmessageLabel2: Peace returns home.\nmessageLabel2: Thank you Commander.", shown.Replace("\r", ""));
 		shown = play.Do("EndingSceneManager.pushMessageWindow", "wait 3");
 		Assert.Contains("scene: Ending3Scene", shown);
 		Assert.Contains("BGM: bgm_gunma_staffroll", shown);
-		Assert.Contains(@"staffLabel: STAFF\n\nProducer\n    The Gunma Navy Team\n", shown);
+		Assert.Contains(@"staffLabel: STAFF\n\nProducer\n    The Navy Team\n", shown);
 		Assert.Contains("scene: Ending4Scene", play.Do("wait 88"));
 		Assert.Contains("scene: TitleScene", play.Do("wait 18"));
 		Assert.Empty(play.Errors);
@@ -36,7 +36,7 @@ public class ExtrasTests {
 	public void TheSecondEndingPagesItsTextThenGoesToTheStaffRoll() {
 		using var play = new Play(withServer: false).ToTitle();
 		Assert.Contains("messageLabel: Even the galaxy is ours.", play.Do("debug.pushEnding2", "wait 2"));
-		Assert.Contains("messageLabel: Gunma Navy forever!", play.Do("Ending2SceneManager.pushMessageWindow"));
+		Assert.Contains("messageLabel: The Navy forever!", play.Do("Ending2SceneManager.pushMessageWindow"));
 		Assert.Contains("scene: Ending3Scene", play.Do("Ending2SceneManager.pushMessageWindow", "wait 3"));
 		Assert.Empty(play.Errors);
 	}

@@ -136,7 +136,7 @@ public class MenuTests {
 		Assert.Contains("scene: OpeningScene1", shown);
 		Assert.Contains("messageLabel: Breaking news.", shown);
 		shown = play.Do("Opning1SceneManager.pushMessageWindow", "Opning1SceneManager.pushMessageWindow");
-		Assert.Contains("messageLabel: But Gunma has no sea...", shown);
+		Assert.Contains("messageLabel: But it has no sea...", shown);
 		shown = play.Do("Opning1SceneManager.pushMessageWindow", "wait 4");
 		Assert.Contains("scene: OpeningScene2", shown);
 		Assert.Contains("messageLabel: Hello Commander.", shown);
