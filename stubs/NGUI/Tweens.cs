@@ -14,11 +14,6 @@ public abstract class UITweener : MonoBehaviour {
 	bool started;
 	float waited;
 
-	public float tweenFactor {
-		get { return factor; }
-		set { factor = Clamp(value); }
-	}
-
 	protected void Update() {
 		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		if (!started) { started = true; waited = 0f; }
@@ -61,9 +56,6 @@ public abstract class UITweener : MonoBehaviour {
 	}
 
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void SetOnFinished(EventDelegate.Callback call) { EventDelegate.Set(onFinished, new EventDelegate(call)); }
-	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback call) { EventDelegate.Add(onFinished, call); }
 }
 
 public class TweenAlpha : UITweener {

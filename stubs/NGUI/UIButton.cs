@@ -61,10 +61,9 @@ public class UIButtonColor : MonoBehaviour {
 public class UIButton : UIButtonColor {
 	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	string normalName, hoverName, pressedName, disabledName;
+	string normalName, pressedName, disabledName;
 
 	public string normalSprite { get { return normalName; } set { normalName = value; if (state == State.Normal) ShowSprite(value); } }
-	public string hoverSprite { get { return hoverName; } set { hoverName = value; } }
 	public string pressedSprite { get { return pressedName; } set { pressedName = value; if (state == State.Pressed) ShowSprite(value); } }
 	public string disabledSprite { get { return disabledName; } set { disabledName = value; if (state == State.Disabled) ShowSprite(value); } }
 
@@ -75,7 +74,7 @@ public class UIButton : UIButtonColor {
 
 	public override void SetState(State s, bool instant) {
 		base.SetState(s, instant);
-		string name = s == State.Hover ? hoverName : s == State.Pressed ? pressedName : s == State.Disabled ? disabledName : null;
+		string name = s == State.Pressed ? pressedName : s == State.Disabled ? disabledName : null;
 		ShowSprite(string.IsNullOrEmpty(name) ? normalName : name);
 	}
 

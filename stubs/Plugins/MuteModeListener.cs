@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Garvevik {
 	public class MuteModeListener : MonoBehaviour {
 		public enum HeadsetMode { NONE, HEADSET }
-		public enum SoundMode { NORMAL, SILENT, VIBRATE }
+		public enum SoundMode { NORMAL, SILENT }
 		public delegate void HeadsetModeChangeListener(HeadsetMode mode);
 		public delegate void RingerModeChangeListener(SoundMode mode);
 

@@ -16,7 +16,6 @@ namespace UnityEngine {
 			}
 		}
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
 		// This is no genuine build: the game's own limit for such builds stays in force.
 		public static bool genuineCheckAvailable => true;
 		public static bool genuine => false;
@@ -38,10 +37,6 @@ namespace UnityEngine {
 		public static Object Load(string path) {
 			if (cache.TryGetValue(path, out var found) && found) return found;
 			return cache[path] = FromFile(path) ?? new GameObject(Path.GetFileName(path)) { placeholder = true, isAsset = true };
-		}
-		public static T Load<T>(string path) where T : Object {
-			var o = Load(path);
-			return o as T ?? (o is GameObject go && typeof(Component).IsAssignableFrom(typeof(T)) ? go.GetComponent(typeof(T)) as T : null);
 		}
 		public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();

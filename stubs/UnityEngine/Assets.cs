@@ -8,7 +8,6 @@ using System.Text;
 namespace UnityEngine {
 	public class TextAsset : Object {
 		public string text { get; private set; } = "";
-		public TextAsset() { }
 		internal TextAsset(string text) { this.text = text; }
 		public override string ToString() => text;
 	}
@@ -39,7 +38,6 @@ namespace UnityEngine {
 			pixels[y * width + x] = color;
 			png = null;
 		}
-		public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
 		public void Apply() { }
 		public byte[] EncodeToPNG() {
 			if (png != null) return (byte[])png.Clone();
@@ -99,9 +97,7 @@ namespace UnityEngine {
 	public class Material : Object {
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		public Vector2 mainTextureScale { get; set; } = new Vector2(1, 1);
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero;
 	}
 
 	public class AudioClip : Object {

@@ -16,10 +16,6 @@ namespace UnityEngine {
 		public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 		public AudioSource audio => go.audio;
 		public Renderer renderer => go.renderer;
 		public Camera camera => go.camera;
@@ -64,7 +60,5 @@ namespace UnityEngine {
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
 		public void CancelInvoke() => World.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
 		public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-		public bool IsInvoking(string methodName) => World.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-		public bool IsInvoking() => World.invokes.Exists(i => ReferenceEquals(i.owner, this));
 	}
 }

@@ -34,10 +34,8 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		Material shared, own;
-		public bool enabled { get; set; } = true;
+		Material shared;
 		public Material sharedMaterial { get => shared ??= new Material { name = "Material" }; set => shared = value; }
-		public Material material { get => own ??= new Material { name = sharedMaterial.name + " (Instance)" }; set => own = shared = value; }
 	}
 
 	public class SpriteRenderer : Renderer {
@@ -53,20 +51,17 @@ namespace UnityEngine {
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; time = 0; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class AudioListener : Behaviour {
 		public static float volume { get; set; } = 1;
-		public static bool pause { get; set; }
 	}
 
 	public class ParticleSystem : Component {
 		public Color startColor { get; set; } = Color.white;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		public void Clear() { }
 	}
 

@@ -21,10 +21,7 @@ namespace UnityEngine {
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public class AsyncOperation : YieldInstruction {
-		public bool isDone => true;
-		public float progress => 1;
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public class ResourceRequest : AsyncOperation {
 		public Object asset { get; }

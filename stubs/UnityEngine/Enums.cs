@@ -1,10 +1,10 @@
 // Stand-in for the Unity engine: enums (KeyCode, TouchPhase, RuntimePlatform, TextureFormat).
 namespace UnityEngine {
-	public enum KeyCode { None, Escape, F5 }
+	public enum KeyCode { Escape, F5 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Ended }
 
-	public enum RuntimePlatform { IPhonePlayer, Android }
+	public enum RuntimePlatform { Android }
 
-	public enum TextureFormat { RGBA32, ARGB32 }
+	public enum TextureFormat { ARGB32 }
 }

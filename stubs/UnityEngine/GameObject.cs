@@ -13,7 +13,6 @@ namespace UnityEngine {
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			placeholder = World.building;
@@ -29,7 +28,6 @@ namespace UnityEngine {
 			active = value;
 			World.Refresh(this);
 		}
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public static GameObject Find(string name) {
 			var parts = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
@@ -88,7 +86,6 @@ namespace UnityEngine {
 			foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, list);
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			if (!activeInHierarchy) return;

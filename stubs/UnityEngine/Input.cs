@@ -23,7 +23,6 @@ namespace UnityEngine {
 	}
 
 	public struct Touch {
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
@@ -35,14 +34,11 @@ namespace UnityEngine {
 		static bool down, up, held;
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetKeyUp(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static int touchCount => current.Length;
 		public static Touch[] touches => (Touch[])current.Clone();
 		public static Touch GetTouch(int index) => current[index];
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
-		public static bool GetMouseButton(int button) => button == 0 && held;
 
 		internal static void PressKey(KeyCode key) => queuedKeys.Add(key);
 		internal static void Tap(Vector2 point) => taps.Enqueue(point);

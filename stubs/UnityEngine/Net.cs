@@ -17,8 +17,6 @@ namespace UnityEngine {
 		public byte[] bytes { get; private set; } = Array.Empty<byte>();
 		public string text => Encoding.UTF8.GetString(bytes);
 
-		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
 			this.url = url;
 			try {

@@ -5,7 +5,6 @@ using System.IO;
 
 namespace UnityEngine {
 	public abstract class Collider2D : Behaviour {
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 		public Rigidbody2D attachedRigidbody {
 			get {

@@ -29,7 +29,6 @@ namespace UnityEngine {
 		public static void Log(object message) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogException(Exception exception) => Write("Exception: ", exception);
 	}
 
 	public static class AudioSettings {
@@ -58,7 +57,6 @@ namespace UnityEngine {
 		internal static void Reload() { prefs = null; }
 		static Entry Find(string key, string kind) => Prefs.TryGetValue(key, out Entry e) && e.t == kind ? e : null;
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void DeleteAll() { Prefs.Clear(); }
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Find(key, "s")?.s ?? defaultValue;

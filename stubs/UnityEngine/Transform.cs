@@ -39,7 +39,6 @@ namespace UnityEngine {
 		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p) {
 			var w = localRotation * Vector3.Scale(localScale, p) + localPosition;
