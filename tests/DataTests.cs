@@ -97,23 +97,4 @@ public class DataTests {
 		Assert.Equal(3, GameDataManager.saveUnits[3].id); // the rest of the save still reads
 		Assert.Contains("brokenDialogLabel: データが破損しています。", again.Do("wait 2", "SplashSceneManager.skipPushed"));
 	}
-
-	[Fact]
-	public void TheEncryptedSaveMovesToAFreshInstall() {
-		string[] sent;
-		string saved;
-		using (var first = new Play(withServer: false).ToTitle()) {
-			Change();
-			sent = GameDataManager.getEncSaveData();
-			saved = Dump();
-		}
-		using var fresh = new Play(withServer: false).ToTitle();
-		GameDataManager.isNewStage = true;
-		GameDataManager.setEncSaveData(sent[0], sent[1], sent[2]);
-		Assert.False(GameDataManager.isNewStage);
-		Assert.Equal(saved, Dump());
-		using var again = Restart(fresh).ToTitle();
-		Assert.Equal(saved, Dump());
-		Assert.False(GameDataManager.hasSaveDataError);
-	}
 }

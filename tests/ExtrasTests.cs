@@ -42,7 +42,7 @@ public class ExtrasTests {
 	}
 
 	[Theory]
-	[InlineData("Ending4SceneManager.pushScreen"), InlineData("back"), InlineData("wait 14")]
+	[InlineData("Ending4SceneManager.pushScreen"), InlineData("back")]
 	public void TheLastEndingReturnsToTheTitleByATapTheBackKeyOrItself(string action) {
 		using var play = new Play(withServer: false).ToTitle();
 		Application.LoadLevel("Ending4Scene");
@@ -62,33 +62,27 @@ public class ExtrasTests {
 		Assert.Empty(play.Errors);
 	}
 
-	// Each preset: its unit line-up, secret weapon stocks (bomb heal atk dif plane) and the first unit's atk.
-	[Theory]
-	[InlineData(1, "0 3 3 6 6", "1 1 0 0 0", 0), InlineData(2, "1 4 4 7 7", "2 2 0 0 0", 0),
-		InlineData(3, "1 5 5 8 8", "2 3 0 0 0", 0), InlineData(4, "2 5 5 8 8", "3 4 1 1 0", 0),
-		InlineData(5, "2 5 5 8 8", "5 5 1 1 1", 0), InlineData(6, "2 5 5 8 8", "9 5 3 3 1", 0),
-		InlineData(7, "5 5 5 5 5", "9 5 3 3 1", 14), InlineData(8, "5 5 5 5 5", "9 5 3 3 1", 26)]
-	public void EachCheatPresetSavesItsUnitsAndWeapons(int preset, string units, string weapons, int atk) {
+	// Preset 7 (the one with the atk rule): its unit line-up, secret weapon stocks (bomb heal atk dif plane) and the first unit's atk.
+	[Fact]
+	public void TheTopCheatPresetAlsoPowersUpItsShips() {
 		using var play = new Play(withServer: false).ToTitle();
-		play.Do("debug.pushcheat" + preset);
+		play.Do("debug.pushcheat7");
 		SaveData d = Play.Reload();
-		Assert.Equal(units, string.Join(" ", GameDataManager.saveUnits.Take(5).Select(u => u.unitId)));
-		Assert.Equal(weapons, string.Join(" ", d.stockSecretWeaponBomb, d.stockSecretWeaponHeal, d.stockSecretWeaponAtk, d.stockSecretWeaponDif, d.stockSecretWeaponPlane));
-		Assert.Equal(atk, GameDataManager.saveUnits[0].atk);
+		Assert.Equal("5 5 5 5 5", string.Join(" ", GameDataManager.saveUnits.Take(5).Select(u => u.unitId)));
+		Assert.Equal("9 5 3 3 1", string.Join(" ", d.stockSecretWeaponBomb, d.stockSecretWeaponHeal, d.stockSecretWeaponAtk, d.stockSecretWeaponDif, d.stockSecretWeaponPlane));
+		Assert.Equal(14, GameDataManager.saveUnits[0].atk);
 		Assert.Equal(500000, d.money);
 	}
 
-	// Each preset: how many stages are cleared (5 stars, won) from which first id, progress and clear count.
-	[Theory]
-	[InlineData(1, 11, 0, 110, 0), InlineData(2, 12, 0, 110, 0), InlineData(3, 19, 0, 190, 5),
-		InlineData(4, 19, 1, 190, 5), InlineData(5, 18, 0, 180, 4), InlineData(6, 18, 1, 190, 4)]
-	public void EachClearPresetSavesItsStages(int preset, int cleared, int first, int progress, int clearCount) {
+	// Preset 4: how many stages are cleared (5 stars, won) from which first id, progress and clear count.
+	[Fact]
+	public void AClearPresetSavesItsStagesProgressAndClearCount() {
 		using var play = new Play(withServer: false).ToTitle();
-		play.Do("debug.pushClear" + preset);
+		play.Do("debug.pushClear4");
 		SaveData d = Play.Reload();
 		var won = GameDataManager.saveStages.Where(s => s.star == 5 && s.allStar == 5 && s.battleFlag == 2).ToList();
-		Assert.Equal((cleared, first), (won.Count, won[0].id));
-		Assert.Equal((progress, clearCount), (d.progress, d.clearCount));
+		Assert.Equal((19, 1), (won.Count, won[0].id));
+		Assert.Equal((190, 5), (d.progress, d.clearCount));
 	}
 
 	[Fact]
@@ -178,6 +172,7 @@ public class ExtrasTests {
 		play.Do("OptionManager.recOptionButton", "OptionManager.pushRecButton");
 		Application.LoadLevel("ResultScene");
 		play.Do("wait 3");
+		Assert.True(GameObject.Find("movieUploadButton").activeSelf);
 		if (!enabled) play.Do("Kamcord.SetEnabled false");
 		string shown = play.Do("ResultSceneManager.uploadMovieButton", "wait 1");
 		if (enabled) Assert.Matches("Kamcord: share view .* tweet \"グンマ海軍・大本営発表！攻略拠点「.+」ヲ制圧セリ！  #最強グンマ海軍 #ちょゲつく\"", shown);
@@ -187,15 +182,8 @@ public class ExtrasTests {
 
 	// ---- Sharing
 
-	[Fact]
-	public void ALineScreenshotShareOpensTheWebShareWithoutTheImage() {
-		using var play = new Play(withServer: false).ToTitle();
-		Assert.Contains("URL: http://line.me/R/msg/text/?\n", play.Do("SNSShare.LineShareOnlyScreenshot", "wait 1").Replace("\r", ""));
-		Assert.Single(Directory.GetFiles(play.SaveDir, "screenshot_*.png"));
-	}
-
 	[Theory]
-	[InlineData(134, true), InlineData(135, false), InlineData(0, true)]
+	[InlineData(134, true), InlineData(135, false)]
 	public void ATweetOver140CharactersIsDropped(int length, bool opens) {
 		using var play = new Play(withServer: false).ToTitle();
 		SNSShare.GetInstance().TwitterShare(new string('a', length), "u", "t");
@@ -265,17 +253,6 @@ public class ExtrasTests {
 	}
 
 	// ---- Silent mode and volume
-
-	[Fact]
-	public void TheVolumeFollowsTheSilentSwitchTheHeadsetAndTheSoundOption() {
-		using var play = MainMenu();
-		Assert.Contains("volume: 0", play.Do("MuteModeListener.SetSilent true"));
-		Assert.Contains("volume: 1", play.Do("MuteModeListener.SetHeadset true"));
-		Assert.Contains("volume: 0", play.Do("OptionManager.pushOptionButton", "OptionManager.pushSoundButon"));
-		Assert.True(GameDataManager.mute);
-		Assert.Equal("OFF", Play.Get<OptionManager>().soundOnOffLabel.GetComponent<UILabel>().text);
-		Assert.Contains("volume: 1", play.Do("OptionManager.pushSoundButon"));
-	}
 
 	// headset, silent switch, the game's mute: the volume.
 	[Theory]

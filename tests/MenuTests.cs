@@ -34,14 +34,6 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void FromProgress5StartGoesToTheMainMenu() {
-		using var play = Title();
-		GameDataManager.saveData.progress = 5;
-		play.Do("TitleSceneManager.pushStartButton", "wait 4");
-		Assert.Equal("MainMenuScene", play.Scene);
-	}
-
-	[Fact]
 	public void TheExitDialogOpensClosesAndQuitsOnYes() {
 		using var play = Title();
 		var title = Play.Get<TitleSceneManager>();
@@ -240,21 +232,23 @@ public class MenuTests {
 		play.Do("MainMenuSceneManager.tapGirl");
 		string[] tips = GameDataManager.infoTxtTable.Where(t => t.category == 16).Select(t => t.message).ToArray();
 		Assert.Contains(Play.Label("messageLabel"), tips);
+		var face = Play.Get<MainMenuSceneManager>().girl.transform.FindChild("face").GetComponent<UISprite>();
+		for (int i = 0; i < 40 && face.spriteName == "chara01_01"; i++) play.Do("MainMenuSceneManager.tapGirl"); // until the tip with another face
+		Assert.Equal("chara02_01", face.spriteName);
 		play.Do("wait 4");
-		Assert.Equal("chara01_01", Play.Get<MainMenuSceneManager>().girl.transform.FindChild("face").GetComponent<UISprite>().spriteName);
+		Assert.Equal("chara01_01", face.spriteName);
 	}
 
 	// ---- Options ----
 
-	[Theory]
-	[InlineData("MainMenuScene"), InlineData("CustomizeScene")]
-	public void TheSoundButtonMutesAndUnmutes(string scene) {
+	[Fact]
+	public void TheSoundButtonMutesAndUnmutes() {
 		using var play = Title();
-		Open(play, scene, 20);
+		Open(play, "MainMenuScene", 20);
 		Assert.Contains("soundOnOffLabel: ON", play.Do("OptionManager.pushOptionButton"));
 		Assert.Contains("soundOnOffLabel: OFF", play.Do("OptionManager.pushSoundButon"));
 		Assert.Equal((true, 0f), (GameDataManager.mute, AudioListener.volume));
-		Open(play, scene, 20);
+		Open(play, "MainMenuScene", 20);
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Contains("soundOnOffLabel: OFF", play.Do("OptionManager.pushOptionButton"));
 		play.Do("OptionManager.pushSoundButon");

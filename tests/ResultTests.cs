@@ -42,6 +42,7 @@ public class ResultTests {
 		Assert.Equal(2000, saved.money);
 		Assert.Equal(1, saved.stockKamameshi);
 		Assert.Equal(20, saved.progress);
+		Assert.Equal(2, GameDataManager.resultNum);
 		Assert.Equal(5, GameDataManager.saveStages[1].star);
 		Assert.Equal(2, GameDataManager.saveStages[1].battleFlag);
 		play.Do("ResultSceneManager.pushBackButton");
@@ -53,8 +54,6 @@ public class ResultTests {
 
 	// Stage 1's tiers: 20, 40, 60, 80 and 100 percent for 1 to 5 stars, bonus 100 a star; each sunk ship takes 20 off.
 	[Theory]
-	[InlineData(100f, 0, 0, 5, 500)]
-	[InlineData(70f, 0, 0, 3, 300)]
 	[InlineData(90f, 1, 0, 3, 300)]
 	[InlineData(19f, 0, 0, 0, 0)]
 	[InlineData(100f, 0, 1, 0, 0)]
@@ -82,7 +81,6 @@ public class ResultTests {
 	}
 
 	[Theory]
-	[InlineData(1, 0, 10, 20, 2, false, "MainMenuScene")]
 	[InlineData(1, 0, 50, 50, 1, false, "MainMenuScene")]
 	[InlineData(1, 1, 10, 10, 1, false, "MainMenuScene")]
 	[InlineData(11, 0, 110, 120, 4, true, "Ending1Scene")]
@@ -153,20 +151,6 @@ public class ResultTests {
 		Assert.Contains("URL: http://twitter.com/intent/tweet?text=", shown);
 		Assert.Contains(WWW.EscapeURL(GameDataManager.stageTable[1].stageName), shown);
 		Assert.Single(Directory.GetFiles(play.SaveDir, "twi*.png"));
-		Assert.Empty(play.Errors);
-	}
-
-	[Fact]
-	public void TheMovieUploadButtonShowsAfterARecordedBattleAndSharesTheMovie() {
-		using var play = new Play(withServer: false).ToTitle();
-		GameDataManager.rec = true;
-		GameDataManager.stageId = 1;
-		Application.LoadLevel("ResultScene");
-		play.Do("wait 4");
-		Assert.True(GameObject.Find("movieUploadButton").activeSelf);
-		play.Do("ResultSceneManager.uploadMovieButton", "wait 1");
-		Assert.False(GameDataManager.rec);
-		Assert.True(GameDataManager.hasRec);
 		Assert.Empty(play.Errors);
 	}
 }

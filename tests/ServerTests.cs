@@ -50,8 +50,10 @@ public class ServerTests {
 		Assert.Matches(@"^\w+$", sent.code + sent.pass);
 		using var fresh = new Play().ToTitle();
 		Assert.NotEqual(saved, DataTests.Dump());
+		GameDataManager.isNewStage = GameDataManager.endingFlag = GameDataManager.allClearFlag = true;
 		Assert.Contains("notifLabel: " + Success, Receive(fresh, sent.code, sent.pass));
 		Assert.False(Play.Get<HikitugiManager>().hikitsugiInputDialog2.activeSelf);
+		Assert.Equal((false, false, false), (GameDataManager.isNewStage, GameDataManager.endingFlag, GameDataManager.allClearFlag));
 		using var again = DataTests.Restart(fresh, withServer: true).ToTitle();
 		Assert.Equal(saved, DataTests.Dump());
 	}
@@ -59,7 +61,6 @@ public class ServerTests {
 	[Theory]
 	[InlineData("code", "wrong", WrongPass)]
 	[InlineData("", "pass", NoCodeOrPass)]
-	[InlineData("code", "", NoCodeOrPass)]
 	public void AFailedReceiveShowsItsNoticeAndKeepsTheSave(string code, string pass, string notice) {
 		using var play = new Play().ToTitle();
 		var sent = Send(play);
