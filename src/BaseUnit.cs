@@ -330,9 +330,8 @@ public class BaseUnit : MonoBehaviour
 		cmp.gManager = gManager;
 		
 		for(int i=0; i<gManager.bulletPrefabs.Length; i++){
-			// The smoke prefab is matched by the name "<bullet name>_smoke"; the instance name
-			// still ends in (Clone), so only a prefab named that way matches.
-			if(gManager.bulletPrefabs[i].name == obj.gameObject.name+"_smoke"){
+			// The smoke prefab is matched by the bullet prefab's name plus "_smoke".
+			if(gManager.bulletPrefabs[i].name == bullet.name+"_smoke"){
 
 				cmp.smokePrefab = gManager.bulletPrefabs[i];
 			}

@@ -265,4 +265,16 @@ public class BattleTests {
 		Assert.Equal(5, GameDataManager.saveData.progress);
 		Assert.Empty(play.Errors);
 	}
+
+	[Fact]
+	public void AShotTakesTheSmokeNamedAfterItsBulletPrefab() {
+		using var play = Battle();
+		var unit = Ships[0].GetComponent<BaseUnit>();
+		var smoke = new GameObject(unit.bullet.name + "_smoke");
+		G.bulletPrefabs = new[] { new GameObject("other_smoke"), smoke };
+		var before = G.bullets.Keys.ToList();
+		unit.Shot(unit.transform);
+		play.Do("wait 0.02");
+		Assert.Contains(G.bullets, b => !before.Contains(b.Key) && b.Value.smokePrefab == smoke);
+	}
 }
