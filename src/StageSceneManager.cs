@@ -249,14 +249,14 @@ public class StageSceneManager : MonoBehaviour {
                 if(newClipX < -maxClipX) {
                     newClipX = -maxClipX;
                 }
-                // This difference is taken against the y position, not the old x, and is then
-                // added to the panel clip offset.
-                var dy = newClipX - scrollView.transform.localPosition.y;
+                // The clip offset moves opposite to the view, so the clip window stays where it
+                // was on screen.
+                var dx = newClipX - scrollView.transform.localPosition.x;
                 scrollView.transform.localPosition =
                     new Vector3(newClipX,
                                 scrollView.transform.localPosition.y,
                                 0.0f);
-                panel.clipOffset += new Vector2(dy, 0.0f);
+                panel.clipOffset -= new Vector2(dx, 0.0f);
             } else {
                 // アンロック済み
                 label.text = data.stageName;

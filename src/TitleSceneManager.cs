@@ -61,9 +61,9 @@ public class TitleSceneManager : MonoBehaviour {
         }
 
         if(GameDataManager.allClearFlag) {
-            // A clearCount up to 5 means more stages are still to come; above that, everything is
-            // complete.
-            if (GameDataManager.saveData.clearCount <= 5) {
+            // Below 5 another clear-table row is still to come; at 5 every row is used and
+            // everything is complete.
+            if (GameDataManager.saveData.clearCount < 5) {
                 showNotifDialog(OPEN_NEW_STAGE);
             } else {
                 showNotifDialog(COMPLETE_STAGE);

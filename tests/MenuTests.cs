@@ -69,8 +69,8 @@ public class MenuTests {
 	}
 
 	[Theory]
-	[InlineData(true, 5, 100, "新たな攻略拠点が\n追加されました！")]
-	[InlineData(true, 6, 100, "すべての攻略拠点を\nコンプリートしました！")]
+	[InlineData(true, 4, 100, "新たな攻略拠点が\n追加されました！")]
+	[InlineData(true, 5, 100, "すべての攻略拠点を\nコンプリートしました！")]
 	[InlineData(false, 0, 120, "新たな攻略拠点に挑むため\nコンプリートを目指そう！")]
 	[InlineData(false, 0, 121, null)]
 	public void AFullClearOrAnEndingIsAnnouncedOnce(bool allClear, int clearCount, int progress, string notice) {
@@ -305,6 +305,20 @@ public class MenuTests {
 		Assert.Equal("Tone River", stage1.FindChild("StageName").GetComponent<UILabel>().text);
 		Assert.Equal(new[] { true, true, true, false, false }, Enumerable.Range(1, 5).Select(n => stage1.FindChild("Star" + n).gameObject.activeSelf));
 		Assert.Equal("x40", Play.Label("starCountLabel"));
+	}
+
+	[Fact]
+	public void TheMapScrollsTheCurrentStageIntoTheMiddle() {
+		using var play = Title();
+		GameDataManager.saveData.progress = 10;
+		GameDataManager.Save();
+		Application.LoadLevel("StageScene");
+		var m = Play.Get<StageSceneManager>();
+		m.stages.transform.FindChild("stage1").localPosition = new Vector3(-600, 0, 0);
+		m.scrollView.transform.localPosition = new Vector3(0, -50, 0);
+		play.Do("wait 1");
+		Assert.Equal(600, m.scrollView.transform.localPosition.x);
+		Assert.Equal(-600, m.scrollView.GetComponent<UIPanel>().clipOffset.x);
 	}
 
 	[Fact]
