@@ -8,14 +8,14 @@ public static class Scenes {
 		EngineHost.RegisterScene("OkotowariScene", () => Simple<OkotowariSceneManager>());
 		EngineHost.RegisterScene("OpeningScene1", () => Simple<Opning1SceneManager>());
 		EngineHost.RegisterScene("OpeningScene2", () => Simple<Opening2SceneManager>());
-		EngineHost.RegisterScene("MainMenuScene", () => { Simple<MainMenuSceneManager>(); Add<OptionManager>("OptionManager"); });
+		EngineHost.RegisterScene("MainMenuScene", () => { Simple<MainMenuSceneManager>().loading = Hidden("loading"); Add<OptionManager>("OptionManager").loading = Hidden("optionLoading"); });
 		EngineHost.RegisterScene("StageScene", BuildStage);
 		EngineHost.RegisterScene("GameScene", BuildGame);
 		EngineHost.RegisterScene("ResultScene", () => { Simple<ResultSceneManager>().gameObject.AddComponent<AudioSource>(); Add<SNSShare>("SNSShare"); });
 		EngineHost.RegisterScene("CustomizeScene", BuildCustomize);
 		EngineHost.RegisterScene("Ending1Scene", () => Simple<EndingSceneManager>());
 		EngineHost.RegisterScene("Ending2Scene", () => Simple<Ending2SceneManager>());
-		EngineHost.RegisterScene("Ending3Scene", () => Simple<Ending3SceneManager>());
+		EngineHost.RegisterScene("Ending3Scene", BuildEnding3);
 		EngineHost.RegisterScene("Ending4Scene", () => Simple<Ending4SceneManager>());
 		EngineHost.RegisterScene("KamcordTest", () => { Simple<MovieTestManager>(); Add<Kamcord>("Kamcord"); });
 		EngineHost.RegisterScene("SandBox", BuildSandBox);
@@ -58,6 +58,13 @@ public static class Scenes {
 		UnityEngine.Object.DontDestroyOnLoad(c.gameObject);
 	}
 
+	// What the scene holds hidden until the code shows it.
+	static GameObject Hidden(string name) {
+		var go = Obj(name);
+		go.SetActive(false);
+		return go;
+	}
+
 	static T Simple<T>() where T : Component {
 		Common();
 		return Add<T>(typeof(T).Name);
@@ -77,6 +84,7 @@ public static class Scenes {
 		fade.duration = 3f;
 		fade.SetOnFinished(new EventDelegate(m, "tweenEnd"));
 		m.splashImage = img;
+		m.loadingDialog = Hidden("loadingDialog");
 		Keep(Add<Garvevik.MuteModeListener>("MuteModeListener"));
 		var sound = Add<SoundManager>("SoundManager");
 		sound.BGMList = new List<AudioClip>();
@@ -99,12 +107,27 @@ public static class Scenes {
 		foreach (var a in m.anims) a.SetActive(false);
 	}
 
-	// Title: the title manager, the save-transfer dialogs and the debug panel.
+	// Title: the title manager, the save-transfer dialogs and the debug panel; the loading overlay and the dialogs start hidden.
 	static void BuildTitle() {
-		Simple<TitleSceneManager>();
-		Add<HikitugiManager>("HikitugiManager");
+		Simple<TitleSceneManager>().loading = Hidden("loading");
+		var h = Add<HikitugiManager>("HikitugiManager");
+		h.hikitsugiDialog = Hidden("hikitsugiDialog");
+		h.hikitsugiInputDialog1 = Hidden("hikitsugiInputDialog1");
+		h.hikitsugiInputDialog2 = Hidden("hikitsugiInputDialog2");
+		h.hikitsugiSendDialog1 = Hidden("hikitsugiSendDialog1");
+		h.hikitsugiSendDialog2 = Hidden("hikitsugiSendDialog2");
 		Add<debug>("debug");
 		Add<SNSShare>("SNSShare");
+	}
+
+	// Staff roll: the title picture fades in and its tween ends in endTitleTween, which starts the scroll.
+	static void BuildEnding3() {
+		var m = Simple<Ending3SceneManager>();
+		m.titleImg = Obj("titleImg");
+		var fade = m.titleImg.AddComponent<TweenAlpha>();
+		fade.from = 0f;
+		fade.duration = 2f;
+		fade.SetOnFinished(new EventDelegate(m, "endTitleTween"));
 	}
 
 	// Stage map: buttons stage0..stage19 under the manager's stages object.
@@ -190,7 +213,6 @@ public static class Scenes {
 		edit.SellButtonLabel = Under("SellButtonLabel", "SellButton", m.EditShipMenu);
 		edit.powerUpDialogOkButtonLabel = Under("powerUpDialogOkButtonLabel", "powerUpDialogOkButton", m.EditShipMenu);
 		// The dialogs and item captions that the back key closes start hidden; both managers share the captions.
-		GameObject Hidden(string name) { var go = Obj(name); go.SetActive(false); return go; }
 		m.Dialog2 = Hidden("Dialog2");
 		edit.powerUpDialog = Hidden("powerUpDialog");
 		m.GetItemCaptionPanelDaruma = edit.GetItemCaptionPanelDaruma = Hidden("GetItemCaptionPanelDaruma");
@@ -206,6 +228,6 @@ public static class Scenes {
 		m.UpdateWeaponMenu = weapon.gameObject;
 		weapon.buttonLabel = Under("buttonLabel", "button", m.UpdateWeaponMenu);
 		weapon.button = weapon.buttonLabel.transform.parent.gameObject;
-		Add<OptionManager>("OptionManager");
+		Add<OptionManager>("OptionManager").loading = Hidden("loading");
 	}
 }

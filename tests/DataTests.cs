@@ -48,7 +48,8 @@ public class DataTests {
 			GameDataManager.swBombTable.Select(s => s.upgtgt).ToArray(), GameDataManager.swHealTable.Select(s => s.upgtgt).ToArray(),
 			GameDataManager.swAtkTable.Select(s => s.upgtgt).ToArray(), GameDataManager.swDifTable.Select(s => s.upgtgt).ToArray(),
 			GameDataManager.swPlaneTable.Select(s => s.upgtgt).ToArray() })
-			Assert.Equal(new[] { 1, 2, 3, 4, 0 }, levels);
+			Assert.Equal(Enumerable.Range(1, levels.Length - 1).Append(0), levels);
+		Assert.Equal((10, 6), (GameDataManager.swBombTable.Length, GameDataManager.swHealTable.Length));
 		Assert.All(GameDataManager.operatorTable.Take(25), o => Assert.Equal(-1, o.stageId));
 		Assert.Equal(32, GameDataManager.fukidashiTable.Length);
 		Assert.Equal(5, GameDataManager.clearTable.Length);

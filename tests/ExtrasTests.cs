@@ -27,7 +27,11 @@ public class ExtrasTests {
 		Assert.Contains("scene: Ending3Scene", shown);
 		Assert.Contains("BGM: bgm_gunma_staffroll", shown);
 		Assert.Contains(@"staffLabel: STAFF\n\nProducer\n    The Navy Team\n", shown);
-		Assert.Contains("scene: Ending4Scene", play.Do("wait 88"));
+		// The title picture's tween starts the roll, which scrolls to its end and shows the end picture before the timer moves on.
+		Assert.DoesNotContain("no active object", play.Do("wait 82", "click endImg"));
+		var roll = Play.Get<Ending3SceneManager>();
+		Assert.True(roll.scrolView.transform.localPosition.y >= roll.scrollRange);
+		Assert.Contains("scene: Ending4Scene", play.Do("wait 8"));
 		Assert.Contains("scene: TitleScene", play.Do("wait 18"));
 		Assert.Empty(play.Errors);
 	}
@@ -72,6 +76,27 @@ public class ExtrasTests {
 		Assert.Equal("9 5 3 3 1", string.Join(" ", d.stockSecretWeaponBomb, d.stockSecretWeaponHeal, d.stockSecretWeaponAtk, d.stockSecretWeaponDif, d.stockSecretWeaponPlane));
 		Assert.Equal(14, GameDataManager.saveUnits[0].atk);
 		Assert.Equal(500000, d.money);
+	}
+
+	// Presets 5 and 7 store the bomb's and the repair's upper levels: the menu shows them and the battle gives their uses.
+	[Fact]
+	public void TheUpperSecretWeaponLevelsOfThePresetsShowInTheMenuAndGiveTheirUsesInBattle() {
+		using var play = new Play(withServer: false).ToTitle();
+		play.Do("debug.pushcheat5");
+		GameDataManager.saveData.customizeFlag = 1;
+		Application.LoadLevel("CustomizeScene");
+		string shown = play.Do("wait 1", "StartMenuManager.pushSecretWeaponButton", "wait 1");
+		Assert.Contains("bombLevelLabel: 6", shown);
+		Assert.True(Play.Get<SecretWeaponMenuManager>().healLevelMaxLabel.activeSelf);
+		Assert.Contains("cost: [00ff00]16000[-]G", play.Do("SecretWeaponMenuManager.pushBombButton", "wait 1"));
+		Application.LoadLevel("TitleScene");
+		play.Do("wait 1", "debug.pushcheat7");
+		GameDataManager.stageId = 1;
+		Application.LoadLevel("GameScene");
+		play.Do("wait 2");
+		string Count(string weapon) => GameObject.Find(weapon).transform.FindChild("count").FindChild("Count").GetComponent<UILabel>().text;
+		Assert.Equal(("5", "3"), (Count("bomb"), Count("heal")));
+		Assert.Empty(play.Errors);
 	}
 
 	// Preset 4: how many stages are cleared (5 stars, won) from which first id, progress and clear count.

@@ -99,15 +99,13 @@ public class MenuTests {
 		Assert.Equal(3, GameDataManager.saveUnits.Count(u => u.id != -1));
 	}
 
-	[Fact]
-	public void BackClosesTheNoticeThenTheTransferDialogThenOpensTheExitDialog() {
-		using var play = Title();
+	// With a server the splash signs the player up, and the title's loading overlay stays as the scene holds it.
+	[Theory]
+	[InlineData(true), InlineData(false)]
+	public void BackClosesTheNoticeThenTheTransferDialogThenOpensTheExitDialog(bool withServer) {
+		using var play = Title(withServer);
 		var title = Play.Get<TitleSceneManager>();
 		var transfer = Play.Get<HikitugiManager>();
-		title.showLoading();
-		play.Do("back");
-		Assert.False(title.exitDialog.activeSelf);
-		title.hideLoading();
 		play.Do("HikitugiManager.showHikitugiDialog", "TitleSceneManager.showNotifDialog hello");
 		play.Do("back");
 		Assert.Equal((false, true), (title.notifDialog.activeSelf, transfer.isHikitsugiShown));
@@ -115,6 +113,9 @@ public class MenuTests {
 		Assert.Equal((false, false), (transfer.hikitsugiDialog.activeSelf, title.exitDialog.activeSelf));
 		play.Do("back");
 		Assert.True(title.exitDialog.activeSelf);
+		// While the loading overlay is up the back key does nothing.
+		play.Do("TitleSceneManager.pushExitNoButton", "TitleSceneManager.showLoading", "back");
+		Assert.False(title.exitDialog.activeSelf);
 	}
 
 	// ---- Opening ----
