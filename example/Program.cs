@@ -59,6 +59,9 @@ public static class Program {
 		case "type":
 			TypeText(arg);
 			return;
+		case "where":
+			Where(arg);
+			return;
 		case "tap":
 			string[] xy = (arg ?? "0 0").Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			EngineHost.Tap(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
@@ -83,6 +86,15 @@ public static class Program {
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.RunSeconds(0.1f);
+	}
+
+	// Where the active objects of that name show on the screen, for a tap.
+	static void Where(string name) {
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+			if (t.gameObject.name != name || Camera.main == null) continue;
+			Vector3 p = Camera.main.WorldToScreenPoint(t.position);
+			Console.WriteLine(name + " at " + Math.Round(p.x) + " " + Math.Round(p.y));
+		}
 	}
 
 	static void TypeText(string arg) {

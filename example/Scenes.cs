@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Scenes {
@@ -19,6 +20,43 @@ public static class Scenes {
 		EngineHost.RegisterScene("Ending4Scene", () => Simple<Ending4SceneManager>());
 		EngineHost.RegisterScene("KamcordTest", () => { Simple<MovieTestManager>(); Add<Kamcord>("Kamcord"); });
 		EngineHost.RegisterScene("SandBox", BuildSandBox);
+		// The battle's prefabs under Resources: ships, fighters and enemies.
+		EngineHost.RegisterPrefab("Prefabs/Player/", go => Unit<PlayerUnit>(go, "cPlayer", "Bullet(Player)"));
+		EngineHost.RegisterPrefab("Prefabs/Player/Unit_9", go => Unit<PlayerUnit>(go, "Plane", "Bullet(Player)").isPlane = true);
+		EngineHost.RegisterPrefab("Prefabs/Enemy/", go => {
+			Unit<EnemyUnit>(go, "Default", "Bullet(Enemy)");
+			go.tag = "Enemy";
+			go.GetComponent<EnemyUnit>().isTank = go.name == "Unit_tank";
+		});
+	}
+
+	// A unit: its layer, a body and a collider, and its bullet prefab on the side's bullet layer.
+	static Bullet Unit<T>(GameObject go, string layer, string bulletLayer) where T : Component {
+		go.layer = LayerMask.NameToLayer(layer);
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.6f);
+		var bullet = Obj("bullet");
+		bullet.layer = LayerMask.NameToLayer(bulletLayer);
+		bullet.AddComponent<Rigidbody2D>();
+		bullet.AddComponent<BoxCollider2D>().size = new Vector2(0.1f, 0.1f);
+		go.AddComponent<BaseUnit>().bullet = bullet;
+		go.AddComponent<T>();
+		return bullet.AddComponent<Bullet>();
+	}
+
+	// Places on the screen (640 x 1136; the battle camera shows world y -3 to 3 and x -1.69 to 1.69).
+	static GameObject Slots(string name, params (string name, float x, float y)[] slots) {
+		var go = Obj(name);
+		foreach (var s in slots) Obj(s.name, go).transform.localPosition = new Vector3(s.x, s.y, 0f);
+		return go;
+	}
+
+	// What a tap finds by its tag, with a body and a collider.
+	static GameObject Tapped(GameObject go, string tag, float size) {
+		go.tag = tag;
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+		return go;
 	}
 
 	static GameObject Obj(string name, GameObject parent = null) {
@@ -152,7 +190,10 @@ public static class Scenes {
 		var m = Add<GameSceneManager>("GameSceneManager");
 		m.gameObject.AddComponent<AudioSource>();
 		m.bg_lands = bg.gameObject;
-		m.shipPositions = Children("shipPositions", null, "ship_positon_top", "ship_positon_left_middle", "ship_positon_right_middle", "ship_positon_left_back", "ship_position_right_back");
+		// The fleet sits low, fighters take off from below the screen, enemies enter from the top.
+		m.shipPositions = Slots("shipPositions", ("ship_positon_top", 0f, -1.1f), ("ship_positon_left_middle", -0.7f, -1.45f),
+			("ship_positon_right_middle", 0.7f, -1.45f), ("ship_positon_left_back", -1.1f, -1.85f), ("ship_position_right_back", 1.1f, -1.85f));
+		m.planePositions = Slots("planePositions", ("plane0", -0.8f, -3.2f), ("plane1", 0.8f, -3.2f));
 		m.unitNameLabels = Children("unitNameLabels", ui, "name1", "name2", "name3", "name4", "name5");
 		var prefabs = Obj("prefabs");
 		prefabs.SetActive(false);
@@ -161,10 +202,25 @@ public static class Scenes {
 		Prefab<TweenScale>("Label", m.startCaptionPref, 0);
 		m.clearCaptionPref = Prefab<TweenScale>("clearCaption", prefabs, 1);
 		m.failCaptionPref = Prefab<TweenAlpha>("failCaption", prefabs, 1);
-		// Drops are picked by name from the item tables (sp_table images).
-		m.itemA = System.Array.ConvertAll(new[] { "coin_gold", "coin_silver", "coin_bronze" }, n => Obj(n, prefabs));
-		m.itemB = System.Array.ConvertAll(new[] { "engidaruma", "kamameshi", "yakimanju" }, n => Obj(n, prefabs));
-		Add<Emitter>("Emitter");
+		// Drops are picked by name from the item tables (sp_table images); a tap finds them by tag.
+		m.itemA = System.Array.ConvertAll(new[] { "coin_gold", "coin_silver", "coin_bronze" }, n => Tapped(Obj(n, prefabs), "Item", 0.3f));
+		m.itemB = System.Array.ConvertAll(new[] { "engidaruma", "kamameshi", "yakimanju" }, n => Tapped(Obj(n, prefabs), "Item", 0.3f));
+		foreach (var item in m.itemA.Concat(m.itemB)) item.AddComponent<Item>();
+		m.bombAtack = Obj("bombAtack", prefabs);
+		m.bombAtack.AddComponent<CircleCollider2D>().radius = 0.5f;
+		m.bombAtack.AddComponent<BombAtack>();
+		var x = new[] { -1.4f, -1f, -0.6f, -0.2f, 0.2f, 0.6f, 1f, 1.4f };
+		var emitter = Add<Emitter>("Emitter");
+		// Enemies wait for their turn parked above the screen.
+		emitter.preenemy = Obj("preenemy").transform;
+		emitter.preenemy.position = new Vector3(0f, 10f, 0f);
+		emitter.enemyPositions = Slots("enemyPositions", x.Select((v, i) => ("enemyPosition" + i, v, 3.3f))
+			.Append(("enemyPositionTankL", -1.9f, 3.3f)).Append(("enemyPositionTankR", 1.9f, 3.3f)).ToArray());
+		// Enemies that leave the screen leave this area; it lies behind everything that a tap may find.
+		var area = Add<BoxCollider2D>("DestroyArea");
+		area.size = new Vector2(4.4f, 7.6f);
+		area.transform.position = new Vector3(0f, 0.2f, 10f);
+		area.gameObject.AddComponent<DestroyArea>();
 		Add<BGObjEmitter>("BGObjEmitter");
 		var op = Add<OperatingManager>("OperatingManager");
 		// The operator box's slide ends in tweenEnd, which lets the next message in.

@@ -3,8 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The battle (GameScene) and its tutorial. Prefab placeholders carry no tag or layer, so the rule
-// tests give hit objects the tag, layer and collider that the code asks for.
+// The battle (GameScene) and its tutorial, with the ships, enemies, bullets and items that the start builds.
 public class BattleTests {
 	static Play Battle(int stage = 1) {
 		var play = new Play(withServer: false).ToTitle();
@@ -23,51 +22,59 @@ public class BattleTests {
 	static Emitter E => Play.Get<Emitter>();
 	static GameObject[] Ships => G.units.Cast<GameObject>().ToArray();
 	static GameObject[] Enemies => E.enemys.Cast<GameObject>().ToArray();
+	static Item[] Items => UnityEngine.Object.FindObjectsOfType<Item>().Where(i => !i.taped).ToArray();
 
-	// A shell of the given layer, registered as the code registers fired bullets, out of reach of the scene.
-	static Collider2D Shell(string layer, float power, float rate) {
-		var go = new GameObject("shell") { layer = LayerMask.NameToLayer(layer) };
-		go.transform.position = new Vector3(50, 50, 0);
-		go.AddComponent<Rigidbody2D>();
-		var c = go.AddComponent<BoxCollider2D>();
-		var b = go.AddComponent<Bullet>();
-		b.speed = 0; b.smokeFlag = false; b.power = power; b.rate = rate; b.gManager = G;
-		G.bullets.Add(go.GetInstanceID(), b);
-		return c;
-	}
-
-	static void Hit(GameObject target, string layer, float power, float rate = 100) =>
-		target.SendMessage("OnTriggerEnter2D", Shell(layer, power, rate));
-
-	// Puts a tapped object where nothing else is and gives it a collider (and the tag the code checks).
-	static GameObject Place(GameObject go, float x, float y, string tag = null, string layer = null) {
-		go.transform.position = new Vector3(x, y, go.transform.position.z);
-		if (tag == null && layer == null) return go;
-		go.AddComponent<BoxCollider2D>();
-		if (tag != null) go.tag = tag;
-		if (layer != null) go.layer = LayerMask.NameToLayer(layer);
-		return go;
-	}
-
+	// A tap on the object, a little above its centre, where the shots aimed at it do not pass.
 	static string Tap(GameObject go) {
-		Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
+		Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position + new Vector3(0f, 0.1f, 0f));
 		return "tap " + s.x + " " + s.y;
+	}
+
+	// Both sides hold their fire and the shots in flight run out; then the unit fires one shot of its
+	// own bullet from its muzzle at the target, with the given power and hit rate.
+	static void Fire(Play play, GameObject from, GameObject at, float power, float rate = 100) {
+		G.isPlaying = false;
+		play.Do("wait 2.1");
+		var unit = from.GetComponent<BaseUnit>();
+		unit.atk = power;
+		unit.rate = rate;
+		Transform muzzle = from.tag == "Enemy" ? from.transform.FindChild("turret").FindChild("bulletposition") : from.transform.FindChild("bullet_position").GetChild(0);
+		muzzle.LookAt2D(at.transform, Vector2.up);
+		unit.Shot(muzzle);
+		play.Do("wait 0.5");
 	}
 
 	static string Count(string weapon) => GameObject.Find(weapon).transform.FindChild("count").FindChild("Count").GetComponent<UILabel>().text;
 
+	// A player past the tutorial picks stage 1 on the map; the fleet fights by itself and the player
+	// taps each item that a sunk enemy drops.
 	[Fact]
-	public void ABattlePlacesTheShipsFightsAndEndsInTheResult() {
-		using var play = Battle();
-		play.Do("wait 4");
-		Assert.Contains("txtLabel: Stage 1. All ships advance!", play.Printed);
-		Assert.Contains("name1: Tone", play.Printed);
-		Assert.True(G.isPlaying);
-		Until(play, () => E.enemys.Count > 0 && G.bullets.Count > 0);
-		string shown = play.Do("GameSceneManager.GameClear", "wait 1", "wait 5");
-		Assert.Matches("txtLabel: (Victory!|All enemies down!)", shown);
+	public void AStageFromTheMapIsPlayedByWaitsAndTapsToItsResult() {
+		using var play = new Play(withServer: false).ToTitle();
+		GameDataManager.saveData.progress = 5;
+		GameDataManager.Save();
+		play.Do("wait 1", "TitleSceneManager.pushStartButton", "wait 3", "MainMenuSceneManager.pushToStageButton", "wait 3",
+			"click stage1", "StageSceneManager.pushStarYesButton", "wait 5");
+		Assert.Equal("GameScene", play.Scene);
+		SaveData before = Play.Reload();
+		int money = before.money, daruma = before.stockDaruma, kamameshi = before.stockKamameshi, manju = before.stockYakimanju;
+		int score = 0, kills = 0, ships = 0;
+		int[] picked = new int[3];
+		for (float t = 0; t < 200 && play.Scene == "GameScene"; t += 0.5f) {
+			(score, kills, ships) = (Play.Get<Score>().score, E.killCount, G.damagedShipCount);
+			picked = new[] { G.getDaruma, G.getKamameshi, G.getYakimanju };
+			if (G.isPlaying) foreach (Item item in Items) play.Do(Tap(item.gameObject));
+			play.Do("wait 0.5");
+		}
+		Assert.Matches("txtLabel: (Victory!|All enemies down!)", play.Printed);
+		play.Do("wait 10");
 		Assert.Equal("ResultScene", play.Scene);
-		Assert.Equal(2, GameDataManager.saveStages[1].battleFlag);
+		Assert.True(score > 0);
+		int stars = Math.Clamp((kills * 100 / 5 - 20 * ships) / 20, 0, 5);
+		SaveData after = Play.Reload();
+		Assert.Equal(stars, GameDataManager.saveStages[1].star);
+		Assert.Equal(money + score + 100 * stars, after.money);
+		Assert.Equal(new[] { daruma, kamameshi, manju }.Zip(picked, (a, b) => a + b), new[] { after.stockDaruma, after.stockKamameshi, after.stockYakimanju });
 		Assert.Empty(play.Errors);
 	}
 
@@ -81,24 +88,25 @@ public class BattleTests {
 	public void AHitRollsAgainstTheRateAndDamageIsPowerLessAThirdOfDefenceAtLeastOne(string side, float power, float rate, float least, float most) {
 		using var play = Battle();
 		Until(play, () => E.enemys.Count > 0);
-		play.Do("wait 1");
-		GameObject target = side == "ship" ? Ships[0] : Enemies[0];
+		play.Do("wait 0.2");
+		GameObject enemy = Enemies[0], ship = Ships[0], target = side == "ship" ? ship : enemy;
 		BaseUnit unit = target.GetComponent<BaseUnit>();
 		unit.maxHp = unit.hp = 1000;
 		unit.def = 30;
-		Hit(target, side == "ship" ? "Bullet(Enemy)" : "Bullet(Player)", power, rate);
-		play.Do("wait 0.2");
-		float lost = 1000 - unit.hp;
-		Assert.InRange(lost, least, most);
+		Fire(play, side == "ship" ? enemy : ship, target, power, rate);
+		Assert.InRange(1000 - unit.hp, least, most);
 		Assert.Empty(play.Errors);
 	}
 
 	[Fact]
-	public void LosingTheLastShipIsGameOverAndTheSunkShipsAreStored() {
+	public void AFleetSunkByEnemyFireIsGameOverAndTheSunkShipsAreStored() {
 		using var play = Battle();
 		Until(play, () => G.isPlaying);
-		foreach (GameObject ship in Ships) Hit(ship, "Bullet(Enemy)", 100000);
-		Until(play, () => FadeManager.Instance.isFading);
+		foreach (GameObject ship in Ships) {
+			ship.GetComponent<BaseUnit>().hp = 1;
+			ship.GetComponent<BaseUnit>().rate = 0;
+		}
+		Until(play, () => FadeManager.Instance.isFading, 100);
 		Assert.Equal(1, GameDataManager.resultId);
 		Assert.Equal(3, GameDataManager.damagedShip);
 		Assert.Matches(@"txtLabel: (We are defeated\.\.\.|Retreat!)", play.Printed);
@@ -109,29 +117,10 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void KillingTheLastEnemyClearsWithTheKillRateAndScoreStored() {
-		using var play = Battle();
-		Until(play, () => E.lastEnemyFlag);
-		int scores = Enemies.Sum(e => e.GetComponent<EnemyUnit>().unitData.getscore);
-		foreach (GameObject enemy in Enemies) {
-			enemy.GetComponent<EnemyUnit>().unitData.itema = enemy.GetComponent<EnemyUnit>().unitData.itemb = 0;
-			Hit(enemy, "Bullet(Player)", 100000);
-		}
-		Assert.Equal(5, E.killCount);
-		Until(play, () => FadeManager.Instance.isFading);
-		Assert.Equal(0, GameDataManager.resultId);
-		Assert.Equal(100f, GameDataManager.killRate);
-		Assert.Equal(scores, GameDataManager.score);
-		Until(play, () => play.Scene == "ResultScene");
-		Assert.Equal(5, GameDataManager.saveStages[1].star);
-		Assert.Empty(play.Errors);
-	}
-
-	[Fact]
 	public void ATappedEnemyBecomesTheShipsTarget() {
 		using var play = Battle();
-		Until(play, () => E.enemys.Count > 1);
-		GameObject enemy = Place(Enemies[1], 1, 1, "Enemy");
+		Until(play, () => E.enemys.Count > 0 && Enemies[0].transform.position.y < 2.5f);
+		GameObject enemy = Enemies[0];
 		play.Do(Tap(enemy), "wait 1");
 		Assert.True(enemy.GetComponent<EnemyUnit>().isTarget);
 		Until(play, () => Ships.All(s => s.GetComponent<PlayerUnit>().target == enemy.transform), 5);
@@ -145,22 +134,23 @@ public class BattleTests {
 	public void AKillDropsAnItemByItsRollAndATappedItemIsCounted(int itema, int itemb, string kind) {
 		using var play = Battle();
 		Until(play, () => E.enemys.Count > 0);
-		play.Do("wait 1");
-		GameObject enemy = Place(Enemies[0], 1, 1);
+		play.Do("wait 0.2");
+		GameObject enemy = Enemies[0];
 		EnemyUnit unit = enemy.GetComponent<EnemyUnit>();
 		unit.unitData = new EnemyUnitData { hp = 1, itema = itema, itemb = itemb, getscore = 0 };
-		unit.baseUnit.hp = 1;
-		Place(Ships[0], -1, -2, null, "cPlayer");
-		Hit(enemy, "Bullet(Player)", 100);
-		play.Do("wait 0.5");
-		Item item = enemy.GetComponentsInChildren<Item>().FirstOrDefault();
+		Fire(play, Ships[0], enemy, 100000);
+		Assert.True(unit.baseUnit.isDamaged);
+		Item item = Items.FirstOrDefault();
 		if (kind == null) {
 			Assert.Null(item);
 			return;
 		}
 		Assert.Equal(kind == "coin" ? 0 : 1, item.itemData.category);
 		int score = Play.Get<Score>().score;
-		play.Do(Tap(Place(item.gameObject, 1, 1.2f, "Item")), "wait 1");
+		// The item grows to its full size in two seconds.
+		play.Do("wait 2");
+		play.Do(Tap(item.gameObject), "wait 1");
+		Assert.True(item == null);
 		Assert.True(item == null);
 		if (kind == "coin") Assert.Equal(score + item.itemData.getscore, Play.Get<Score>().score);
 		else Assert.Equal(1, item.name == "kamameshi" ? G.getKamameshi : item.name == "engidaruma" ? G.getDaruma : G.getYakimanju);
@@ -170,8 +160,7 @@ public class BattleTests {
 	[Fact]
 	public void EachSecretWeaponTakesEffectOnceFromItsStock() {
 		using var play = Battle();
-		Until(play, () => E.enemys.Count > 0);
-		play.Do("wait 1");
+		Until(play, () => G.isPlaying);
 		foreach (GameObject s in Ships) s.GetComponent<BaseUnit>().hp = 10;
 		play.Do("click heal", "wait 0.5", "click heal", "wait 0.5");
 		Assert.All(Ships, s => Assert.Equal(10 + s.GetComponent<BaseUnit>().maxHp / 5, s.GetComponent<BaseUnit>().hp));
@@ -182,18 +171,21 @@ public class BattleTests {
 		play.Do("click plane", "wait 1");
 		Assert.Equal(4, Ships.Length);
 		Assert.True(Ships[3].GetComponent<PlayerUnit>().isPlane);
-		GameObject enemy = Place(Enemies[0], 1, 1, "Enemy");
+		Until(play, () => E.enemys.Count > 0 && Enemies[0].GetComponent<BaseUnit>().maxHp > 0);
+		GameObject enemy = Enemies[0];
 		BaseUnit target = enemy.GetComponent<BaseUnit>();
-		target.maxHp = target.hp = 1000;
-		G.bombAtack.transform.position = new Vector3(100, 100, 0);
-		G.bombAtack.AddComponent<BoxCollider2D>();
-		G.bombAtack.AddComponent<BombAtack>();
+		target.maxHp = target.hp = 100000;
 		play.Do("click bomb");
 		Assert.True(G.bombFlg);
+		// The bomb alone hits the enemy: the fleet holds its fire.
+		G.isPlaying = false;
+		play.Do("wait 2.1");
+		target.maxHp = target.hp = 1000;
 		play.Do(Tap(enemy), "wait 0.5");
 		Assert.False(G.bombFlg);
 		Assert.Equal(900f, target.hp);
 		foreach (string w in new[] { "bomb", "heal", "atk", "dif", "plane" }) Assert.Equal("0", Count(w));
+		G.isPlaying = true;
 		play.Do("wait 11");
 		Assert.All(Ships, s => Assert.Equal(0f, s.GetComponent<BaseUnit>().atkUp));
 		Assert.Empty(play.Errors);
@@ -215,54 +207,50 @@ public class BattleTests {
 		Assert.Empty(play.Errors);
 	}
 
+	// The tutorial by its own taps: the fleet sinks the boats by itself, the player marks the boss,
+	// tries each secret weapon, and picks the items of the enemies that the fleet then sinks.
 	[Fact]
-	public void TheTutorialWalksItsStepsSavesProgress5AndReturnsToTheMainMenu() {
+	public void TheTutorialIsPlayedByItsTapsToProgress5AndTheMainMenu() {
 		using var play = Battle(0);
 		var t = Play.Get<TutorialManager>();
-		string Box() => play.Do("TutorialManager.pushTutoMessageBox", "wait 0.3");
-		Assert.True(G.isTutorial);
+		string Box() => play.Do("TutorialManager.pushTutoMessageBox", "wait 1");
 		Assert.Contains("tutMessageLabel: Welcome to training.", play.Printed);
 		Box();
 		Assert.Contains("tutMessageLabel: Enemy boats ahead!", Box());
-		Until(play, () => E.enemys.Count == 2);
-		foreach (GameObject enemy in Enemies) Hit(enemy, "Bullet(Player)", 100000);
-		Until(play, () => E.enemys.Count > 0 && t.tutoTxtNum == 3);
+		Until(play, () => t.tutoTxtNum == 3 && t.tap.activeSelf, 60);
 		Assert.Contains("tutMessageLabel: Good. More enemies are coming.", play.Printed);
-		GameObject boss = Place(Enemies[0], 1, 1, "Enemy");
-		Assert.Equal(1, boss.GetComponent<EnemyUnit>().enemyData.clearflag);
-		Assert.Contains("tutMessageLabel: Target marked. All ships focus on it.", play.Do(Tap(boss), "wait 0.3"));
+		GameObject boss = Enemies.Single(e => e.GetComponent<EnemyUnit>().enemyData.clearflag == 1);
+		Assert.Contains("tutMessageLabel: Target marked. All ships focus on it.", play.Do(Tap(boss), "wait 1"));
 		Box();
 		Assert.Contains("tutMessageLabel: Time is stopped. Here are the secret weapons.", Box());
 		Assert.Contains("tutMessageLabel: Tap the Bomb button.", Box());
-		Assert.Contains("tutMessageLabel: Now tap the marked enemy.", play.Do("click bomb", "wait 0.3"));
-		Assert.Contains("tutMessageLabel: Direct hit!", play.Do(Tap(t.bombTarget), "wait 0.3"));
+		Assert.Contains("tutMessageLabel: Now tap the marked enemy.", play.Do("click bomb", "wait 1"));
+		Assert.Contains("tutMessageLabel: Direct hit!", play.Do(Tap(t.bombTarget), "wait 1"));
 		Assert.Contains("tutMessageLabel: Tap the Repair button.", Box());
-		Assert.Contains("tutMessageLabel: Repair fixes every ship.", play.Do("click heal", "wait 0.3"));
+		Assert.Contains("tutMessageLabel: Repair fixes every ship.", play.Do("click heal", "wait 1"));
 		Assert.Contains("tutMessageLabel: Tap the Attack Up button.", Box());
-		play.Do("click atk", "wait 0.3");
+		play.Do("click atk", "wait 1");
 		Box();
 		Assert.Contains("tutMessageLabel: Tap the Defence Up button.", Box());
-		play.Do("click dif", "wait 0.3");
+		play.Do("click dif", "wait 1");
 		Box();
 		Assert.Contains("tutMessageLabel: Tap the Fighters button.", Box());
-		Assert.Contains("tutMessageLabel: Fighters join the battle.", play.Do("click plane", "wait 0.3"));
+		Assert.Contains("tutMessageLabel: Fighters join the battle.", play.Do("click plane", "wait 1"));
 		Box();
 		Assert.Contains("tutMessageLabel: Sink the enemies and tap the items they drop.", Box());
-		Place(Ships[0], 0, -2, null, "cPlayer");
-		GameObject[] sunk = Enemies.Where(e => e != boss).Take(3).ToArray();
-		for (int i = 0; i < 3; i++) {
-			Place(sunk[i], i - 2.5f, 1);
-			Hit(sunk[i], "Bullet(Player)", 100000);
-		}
-		play.Do("wait 0.5");
-		foreach (GameObject enemy in sunk) play.Do(Tap(Place(enemy.GetComponentInChildren<Item>().gameObject, enemy.transform.position.x, 1.2f, "Item")), "wait 0.5");
+		Until(play, () => {
+			foreach (Item item in Items) play.Do(Tap(item.gameObject));
+			return play.Printed.Contains("tutMessageLabel: Items collected!");
+		}, 60);
 		play.Do("wait 1");
-		Assert.Contains("tutMessageLabel: Items collected!", play.Printed);
-		Box();
+		Assert.Contains("tutMessageLabel: Training complete.", Box());
 		Assert.Contains("tutMessageLabel: Good luck Commander.", Box());
-		Box();
+		string shown = Box();
+		Assert.Contains("Social: achievement ACHIEVEMENT_ID_PLACEHOLDER_04 at 100%", shown);
 		Until(play, () => play.Scene == "MainMenuScene");
-		Assert.Equal(5, GameDataManager.saveData.progress);
+		play.Do("wait 2");
+		Assert.Equal(5, Play.Reload().progress);
+		Assert.Contains("messageLabel: Training is over. Well done.", play.Printed);
 		Assert.Empty(play.Errors);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application (scenes, save folder, URLs, quit, genuine check) and Resources (files under Resources/, else placeholder prefabs).
+// Stand-in for the Unity engine: Application (scenes, save folder, URLs, quit, genuine check) and Resources (files under Resources/, else the host's or placeholder prefabs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +36,7 @@ namespace UnityEngine {
 		static readonly string[] texts = { ".txt", ".csv", ".json", ".xml", ".bytes", ".html", ".htm", ".yaml" }, images = { ".png", ".jpg", ".jpeg" };
 		public static Object Load(string path) {
 			if (cache.TryGetValue(path, out var found) && found) return found;
-			return cache[path] = FromFile(path) ?? new GameObject(Path.GetFileName(path)) { placeholder = true, isAsset = true };
+			return cache[path] = FromFile(path) ?? World.Prefab(path);
 		}
 		public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();

@@ -9,6 +9,8 @@ namespace UnityEngine {
 		// An exception from game code in a message, coroutine or Invoke (reported once each); the frame goes on.
 		public static Action<string, Exception> OnError = (where, e) => Console.Error.WriteLine("Exception in " + where + ": " + e);
 		public static void RegisterScene(string name, Action build) => World.scenes[name] = build;
+		// What the prefab at a Resources path (or under a folder ending in '/') holds, given to the placeholder that stands for it.
+		public static void RegisterPrefab(string path, Action<GameObject> build) => World.prefabs[path] = build;
 		public static void Reset() {
 			World.Reset();
 			Resources.Clear();

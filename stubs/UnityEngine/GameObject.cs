@@ -16,6 +16,7 @@ namespace UnityEngine {
 		public GameObject(string name) {
 			this.name = name;
 			placeholder = World.building;
+			isAsset = World.prefabbing;
 			transform = new Transform();
 			World.Attach(this, transform);
 			World.objects.Add(this);

@@ -56,9 +56,11 @@ namespace UnityEngine {
 
 	public static class Physics2D {
 		static readonly Dictionary<(int, int), (Collider2D a, Collider2D b)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+		// The collider nearest the camera (lowest z) that holds the point.
 		public static Collider2D OverlapPoint(Vector2 point) {
-			foreach (var c in Colliders()) if (c.Contains(point)) return c;
-			return null;
+			Collider2D best = null;
+			foreach (var c in Colliders()) if (c.Contains(point) && (best == null || c.transform.position.z < best.transform.position.z)) best = c;
+			return best;
 		}
 		public static Collider2D[] OverlapPointAll(Vector2 point) => Colliders().FindAll(c => c.Contains(point)).ToArray();
 		static List<Collider2D> Colliders() => World.Live(typeof(Collider2D)).ConvertAll(o => (Collider2D)o).FindAll(c => c.enabled);
@@ -90,7 +92,10 @@ namespace UnityEngine {
 			if (Usable(a) && Usable(b)) Message(b.gameObject, message, a);
 		}
 		static void Message(GameObject go, string message, Collider2D other) {
-			foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) mb.Call(message, other);
+			foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) {
+				World.Begin(mb);
+				mb.Call(message, other);
+			}
 		}
 	}
 

@@ -16,6 +16,7 @@ namespace UnityEngine {
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(Component c, bool fill)> pending = new List<(Component, bool)>();
 		static readonly List<Object> doomed = new List<Object>();
@@ -26,7 +27,7 @@ namespace UnityEngine {
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> serialized = new Dictionary<Type, FieldInfo[]>(), copied = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
-		internal static bool building, holding, inFrame, loading, quit;
+		internal static bool building, holding, inFrame, loading, quit, prefabbing;
 		static string pendingScene;
 		static int frame, growDepth;
 
@@ -128,6 +129,23 @@ namespace UnityEngine {
 			var asset = (Object)Activator.CreateInstance(type);
 			asset.name = name;
 			return asset;
+		}
+		// A prefab that Resources has no file for: a placeholder, built by the host's builder for the longest registered
+		// path or folder that the path starts with, as a scene is built. What the builder makes is an asset too.
+		internal static GameObject Prefab(string path) {
+			string key = null;
+			foreach (var k in prefabs.Keys) if ((k == path || k.EndsWith("/") && path.StartsWith(k)) && (key == null || k.Length > key.Length)) key = k;
+			prefabbing = true;
+			try {
+				var root = new GameObject(path.Substring(path.LastIndexOf('/') + 1)) { placeholder = true };
+				if (key == null) return root;
+				holding = building = true;
+				try { prefabs[key](root); } finally { building = false; }
+				Release();
+				return root;
+			} finally {
+				prefabbing = false;
+			}
 		}
 		static GameObject NewPlaceholder(string name, Component owner) => new GameObject(name) { placeholder = true, fieldOwner = owner.go };
 		internal static Transform Child(Transform parent, string name) {
@@ -353,11 +371,7 @@ namespace UnityEngine {
 				frame++;
 				Time.Advance();
 				Input.Advance();
-				foreach (var mb in behaviours.ToArray())
-					if (mb.live && !mb.started && !mb.destroyed) {
-						mb.started = true;
-						if (mb.Call("Start") is IEnumerator e) StartCoroutine(mb, e, "Start");
-					}
+				foreach (var mb in behaviours.ToArray()) Begin(mb);
 				if (Time.timeScale > 0) Each("FixedUpdate");
 				Each("Update");
 				RunInvokes();
@@ -376,6 +390,12 @@ namespace UnityEngine {
 				inFrame = false;
 			}
 			if (pendingScene != null) LoadNow(null);
+		}
+		// Start, once, before the first Update or trigger message of a live behaviour.
+		internal static void Begin(MonoBehaviour mb) {
+			if (!mb.live || mb.started || mb.destroyed) return;
+			mb.started = true;
+			if (mb.Call("Start") is IEnumerator e) StartCoroutine(mb, e, "Start");
 		}
 		static void Each(string message) {
 			foreach (var mb in behaviours.ToArray()) if (mb.live && mb.started && !mb.destroyed) mb.Call(message);
