@@ -206,6 +206,9 @@ public static class Scenes {
 		m.itemA = System.Array.ConvertAll(new[] { "coin_gold", "coin_silver", "coin_bronze" }, n => Tapped(Obj(n, prefabs), "Item", 0.3f));
 		m.itemB = System.Array.ConvertAll(new[] { "engidaruma", "kamameshi", "yakimanju" }, n => Tapped(Obj(n, prefabs), "Item", 0.3f));
 		foreach (var item in m.itemA.Concat(m.itemB)) item.AddComponent<Item>();
+		// A shot's smoke is found by its bullet prefab's name.
+		m.bulletPrefabs = new[] { Obj("bullet_smoke", prefabs) };
+		m.bulletPrefabs[0].AddComponent<BulletSmoke>();
 		m.bombAtack = Obj("bombAtack", prefabs);
 		m.bombAtack.AddComponent<CircleCollider2D>().radius = 0.5f;
 		m.bombAtack.AddComponent<BombAtack>();

@@ -588,6 +588,8 @@ public class PlayerUnit : MonoBehaviour {
 			}
 
 			yield return null;
+			// Another hit may have sunk the unit during the frames waited here.
+			if(this.baseUnit.isDamaged) yield break;
 			
 			this.baseUnit.ExplosionS();
 			

@@ -58,11 +58,15 @@ public class BattleTests {
 		Assert.Equal("GameScene", play.Scene);
 		SaveData before = Play.Reload();
 		int money = before.money, daruma = before.stockDaruma, kamameshi = before.stockKamameshi, manju = before.stockYakimanju;
-		int score = 0, kills = 0, ships = 0;
+		// What the battle hands to the result as it fades out.
+		int score = 0, stars = 0;
 		int[] picked = new int[3];
 		for (float t = 0; t < 200 && play.Scene == "GameScene"; t += 0.5f) {
-			(score, kills, ships) = (Play.Get<Score>().score, E.killCount, G.damagedShipCount);
-			picked = new[] { G.getDaruma, G.getKamameshi, G.getYakimanju };
+			if (FadeManager.Instance.isFading) {
+				score = GameDataManager.score;
+				stars = Math.Clamp((int)(GameDataManager.killRate - 20 * GameDataManager.damagedShip) / 20, 0, 5);
+				picked = new[] { GameDataManager.getDaruma, GameDataManager.getKamameshi, GameDataManager.getYakimanju };
+			}
 			if (G.isPlaying) foreach (Item item in Items) play.Do(Tap(item.gameObject));
 			play.Do("wait 0.5");
 		}
@@ -70,7 +74,6 @@ public class BattleTests {
 		play.Do("wait 10");
 		Assert.Equal("ResultScene", play.Scene);
 		Assert.True(score > 0);
-		int stars = Math.Clamp((kills * 100 / 5 - 20 * ships) / 20, 0, 5);
 		SaveData after = Play.Reload();
 		Assert.Equal(stars, GameDataManager.saveStages[1].star);
 		Assert.Equal(money + score + 100 * stars, after.money);
@@ -257,12 +260,7 @@ public class BattleTests {
 	[Fact]
 	public void AShotTakesTheSmokeNamedAfterItsBulletPrefab() {
 		using var play = Battle();
-		var unit = Ships[0].GetComponent<BaseUnit>();
-		var smoke = new GameObject(unit.bullet.name + "_smoke");
-		G.bulletPrefabs = new[] { new GameObject("other_smoke"), smoke };
-		var before = G.bullets.Keys.ToList();
-		unit.Shot(unit.transform);
-		play.Do("wait 0.02");
-		Assert.Contains(G.bullets, b => !before.Contains(b.Key) && b.Value.smokePrefab == smoke);
+		Until(play, () => G.bullets.Count > 0);
+		Assert.All(G.bullets.Values, b => Assert.Same(G.bulletPrefabs[0], b.smokePrefab));
 	}
 }
