@@ -122,8 +122,12 @@ public class BattleTests {
 	[Fact]
 	public void ATappedEnemyBecomesTheShipsTarget() {
 		using var play = Battle();
-		Until(play, () => E.enemys.Count > 0 && Enemies[0].transform.position.y < 2.5f);
+		Until(play, () => E.enemys.Count > 0 && Enemies[0].GetComponent<BaseUnit>().maxHp > 0);
 		GameObject enemy = Enemies[0];
+		// It lasts while the whole fleet turns on it.
+		BaseUnit unit = enemy.GetComponent<BaseUnit>();
+		unit.maxHp = unit.hp = 100000;
+		Until(play, () => enemy.transform.position.y < 2.5f);
 		play.Do(Tap(enemy), "wait 1");
 		Assert.True(enemy.GetComponent<EnemyUnit>().isTarget);
 		Until(play, () => Ships.All(s => s.GetComponent<PlayerUnit>().target == enemy.transform), 5);
