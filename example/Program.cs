@@ -90,9 +90,11 @@ public static class Program {
 
 	// Where the active objects of that name show on the screen, for a tap.
 	static void Where(string name) {
+		Camera cam = Camera.main;
+		if (cam == null) return;
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) {
-			if (t.gameObject.name != name || Camera.main == null) continue;
-			Vector3 p = Camera.main.WorldToScreenPoint(t.position);
+			if (t.gameObject.name != name) continue;
+			Vector3 p = cam.WorldToScreenPoint(t.position);
 			Console.WriteLine(name + " at " + Math.Round(p.x) + " " + Math.Round(p.y));
 		}
 	}

@@ -33,12 +33,9 @@ public static class Scenes {
 	// A unit: its layer, a body and a collider, and its bullet prefab on the side's bullet layer.
 	static Bullet Unit<T>(GameObject go, string layer, string bulletLayer) where T : Component {
 		go.layer = LayerMask.NameToLayer(layer);
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.6f);
-		var bullet = Obj("bullet");
+		Body(go, 0.4f, 0.6f);
+		var bullet = Body(Obj("bullet"), 0.1f, 0.1f);
 		bullet.layer = LayerMask.NameToLayer(bulletLayer);
-		bullet.AddComponent<Rigidbody2D>();
-		bullet.AddComponent<BoxCollider2D>().size = new Vector2(0.1f, 0.1f);
 		go.AddComponent<BaseUnit>().bullet = bullet;
 		go.AddComponent<T>();
 		return bullet.AddComponent<Bullet>();
@@ -51,12 +48,17 @@ public static class Scenes {
 		return go;
 	}
 
+	// A body and a box collider of that size.
+	static GameObject Body(GameObject go, float width, float height) {
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+		return go;
+	}
+
 	// What a tap finds by its tag, with a body and a collider.
 	static GameObject Tapped(GameObject go, string tag, float size) {
 		go.tag = tag;
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
-		return go;
+		return Body(go, size, size);
 	}
 
 	static GameObject Obj(string name, GameObject parent = null) {

@@ -44,7 +44,7 @@ public class BattleTests {
 		play.Do("wait 0.5");
 	}
 
-	static string Count(string weapon) => GameObject.Find(weapon).transform.FindChild("count").FindChild("Count").GetComponent<UILabel>().text;
+	internal static string Count(string weapon) => GameObject.Find(weapon).transform.FindChild("count").FindChild("Count").GetComponent<UILabel>().text;
 
 	// A player past the tutorial picks stage 1 on the map; the fleet fights by itself and the player
 	// taps each item that a sunk enemy drops.

@@ -94,8 +94,7 @@ public class ExtrasTests {
 		GameDataManager.stageId = 1;
 		Application.LoadLevel("GameScene");
 		play.Do("wait 2");
-		string Count(string weapon) => GameObject.Find(weapon).transform.FindChild("count").FindChild("Count").GetComponent<UILabel>().text;
-		Assert.Equal(("5", "3"), (Count("bomb"), Count("heal")));
+		Assert.Equal(("5", "3"), (BattleTests.Count("bomb"), BattleTests.Count("heal")));
 		Assert.Empty(play.Errors);
 	}
 
