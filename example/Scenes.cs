@@ -30,13 +30,24 @@ public static class Scenes {
 		});
 	}
 
-	// A unit: its layer, a body and a collider, and its bullet prefab on the side's bullet layer.
+	// An animated effect: its clip's end reaches the component T, which ends the effect.
+	static GameObject Effect<T>(GameObject go) where T : Component {
+		go.AddComponent<T>();
+		go.AddComponent<Animator>().clipLength = 1f;
+		return go;
+	}
+
+	// A unit: its layer, its explosions, a body and a collider, and its bullet prefab on the side's bullet layer.
 	static Bullet Unit<T>(GameObject go, string layer, string bulletLayer) where T : Component {
 		go.layer = LayerMask.NameToLayer(layer);
 		Body(go, 0.4f, 0.6f);
 		var bullet = Body(Obj("bullet"), 0.1f, 0.1f);
 		bullet.layer = LayerMask.NameToLayer(bulletLayer);
-		go.AddComponent<BaseUnit>().bullet = bullet;
+		var unit = go.AddComponent<BaseUnit>();
+		unit.bullet = bullet;
+		unit.explosion = Effect<Explosion>(Obj("explosion"));
+		unit.explosionS = Effect<Explosion>(Obj("explosionS"));
+		unit.explosionSS = Effect<Explosion>(Obj("explosionSS"));
 		go.AddComponent<T>();
 		return bullet.AddComponent<Bullet>();
 	}
@@ -213,7 +224,7 @@ public static class Scenes {
 		m.bulletPrefabs[0].AddComponent<BulletSmoke>();
 		m.bombAtack = Obj("bombAtack", prefabs);
 		m.bombAtack.AddComponent<CircleCollider2D>().radius = 0.5f;
-		m.bombAtack.AddComponent<BombAtack>();
+		Effect<AnimationManager>(m.bombAtack).AddComponent<BombAtack>();
 		var x = new[] { -1.4f, -1f, -0.6f, -0.2f, 0.2f, 0.6f, 1f, 1.4f };
 		var emitter = Add<Emitter>("Emitter");
 		// Enemies wait for their turn parked above the screen.

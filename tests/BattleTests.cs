@@ -165,7 +165,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void EachSecretWeaponTakesEffectOnceFromItsStock() {
+	public void EachSecretWeaponTakesEffectOnceFromItsStockAndTheBombsBlastEnds() {
 		using var play = Battle();
 		Until(play, () => G.isPlaying);
 		foreach (GameObject s in Ships) s.GetComponent<BaseUnit>().hp = 10;
@@ -190,6 +190,15 @@ public class BattleTests {
 		target.maxHp = target.hp = 1000;
 		play.Do(Tap(enemy), "wait 0.5");
 		Assert.False(G.bombFlg);
+		Assert.Equal(900f, target.hp);
+		// The blast ends with its animation: an enemy that sails into the spot later is not hit.
+		BombAtack bomb = UnityEngine.Object.FindObjectOfType<BombAtack>();
+		Vector3 spot = bomb.transform.position;
+		enemy.transform.position = spot + new Vector3(0f, 2f, 0f);
+		play.Do("wait 1");
+		Assert.True(bomb == null);
+		enemy.transform.position = spot;
+		play.Do("wait 0.5");
 		Assert.Equal(900f, target.hp);
 		foreach (string w in new[] { "bomb", "heal", "atk", "dif", "plane" }) Assert.Equal("0", Count(w));
 		G.isPlaying = true;
@@ -225,10 +234,11 @@ public class BattleTests {
 		Box();
 		Assert.Contains("tutMessageLabel: Enemy boats ahead!", Box());
 		Until(play, () => t.tutoTxtNum == 3 && t.tap.activeSelf, 60);
-		Assert.Contains("tutMessageLabel: Good. More enemies are coming.", play.Printed);
+		Assert.Contains("tutMessageLabel: Good. More enemies are coming. Tap an enemy to mark it.", play.Printed);
 		GameObject boss = Enemies.Single(e => e.GetComponent<EnemyUnit>().enemyData.clearflag == 1);
-		Assert.Contains("tutMessageLabel: Target marked. All ships focus on it.", play.Do(Tap(boss), "wait 1"));
-		Box();
+		string marked = play.Do(Tap(boss), "wait 1") + Box();
+		Assert.Contains("tutMessageLabel: Target marked. All ships focus on it.", marked);
+		Assert.DoesNotContain("Tap an enemy", marked);
 		Assert.Contains("tutMessageLabel: Time is stopped. Here are the secret weapons.", Box());
 		Assert.Contains("tutMessageLabel: Tap the Bomb button.", Box());
 		Assert.Contains("tutMessageLabel: Now tap the marked enemy.", play.Do("click bomb", "wait 1"));

@@ -65,7 +65,17 @@ namespace UnityEngine {
 		public void Clear() { }
 	}
 
-	public class Animator : Behaviour { }
+	// Plays one clip of clipLength seconds (scaled time, so a paused game holds it) from when it is
+	// enabled; its end sends OnAnimationFinish to the object, as the clip's end event does.
+	public class Animator : MonoBehaviour {
+		public float clipLength;
+		float played;
+		void OnEnable() { played = 0; }
+		void Update() {
+			if (played < clipLength && (played += Time.deltaTime) >= clipLength)
+				gameObject.SendMessage("OnAnimationFinish", null, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 
 	public abstract class Collider : Component {
 		public bool enabled { get; set; } = true;
