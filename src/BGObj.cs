@@ -27,8 +27,8 @@ public class BGObj : MonoBehaviour
 		} else if (!this.bg.isMoving) {
 			if (this.isMoving) {
 				this.currentSpeed = 0.0f;
-				this.isMoving = false;
 				this.Move (this._direction);
+				this.isMoving = false;
 			}
 		} else if (!this.isMoving) {
 			this.currentSpeed = this.speed;

@@ -18,8 +18,8 @@ public class BGObjEmitter : MonoBehaviour
 	
 	/// <summary>
 	/// Activates the preloaded objects in sorted order, each once its phase is reached and the
-	/// background has scrolled to its posY. The preload list is filled asynchronously, so
-	/// preObjes[index] must exist by the time it is read.
+	/// background has scrolled to its posY. The preload list is filled asynchronously, so each
+	/// object waits until preObjes holds it.
 	/// </summary>
 	private IEnumerator Start ()
 	{
@@ -44,6 +44,9 @@ public class BGObjEmitter : MonoBehaviour
 				currentData = bgObjData[nextObjDataIndex];
 			}
 			while (currentData.phase > emitter.currentPhase) {
+				yield return new WaitForEndOfFrame ();
+			}
+			while (preObjes.Count <= nextObjDataIndex) {
 				yield return new WaitForEndOfFrame ();
 			}
 			GameObject g = (GameObject)preObjes [nextObjDataIndex];

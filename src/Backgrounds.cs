@@ -71,7 +71,7 @@ public class Backgrounds : MonoBehaviour {
 		
 		//ステージのデータ取得
 		int stageId = GameDataManager.stageId;
-		string water_img = GameDataManager.stageTable[stageId].water_img;
+		string water_img = (System.Array.Find(GameDataManager.stageTable, s => s.id == stageId) ?? GameDataManager.stageTable[stageId]).water_img;
 		
 		//BGの下を表示
 		GameObject defaultPrefab  = (GameObject)Resources.Load("Prefabs/BackGrounds/"+water_img);

@@ -33,7 +33,7 @@ public class ButtonPress : MonoBehaviour
 	 */
 	private void OnPress(bool pressed)
 	{
-		if( button.enabled == false )
+		if( button != null && button.enabled == false )
 		{
 			return;
 		}

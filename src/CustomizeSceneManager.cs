@@ -270,6 +270,12 @@ public class CustomizeSceneManager : MonoBehaviour
             messageBox.GetComponent<BoxCollider>().enabled = false;
             girl.GetComponent<BoxCollider>().enabled = true;
         }
+        else
+        {
+            // A message of several pages takes taps again, as a finished one left them off.
+            messageButton.GetComponent<TweenAlpha>().enabled = true;
+            messageBox.GetComponent<BoxCollider>().enabled = true;
+        }
 
         girl.transform.FindChild("face").GetComponent<UISprite>().spriteName = messages[pageNo].cg;
 

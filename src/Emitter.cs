@@ -189,8 +189,11 @@ public class Emitter : MonoBehaviour {
 				}
 
 
-				// preEnemys is filled one unit per frame by setPreEnemy. This indexing needs that
-				// loading to have reached this index before the spawn loop gets here.
+				// preEnemys is filled one unit per load by setPreEnemy, so the spawn waits until that
+				// loading has reached this index.
+				while (preEnemys.Count <= nextEnemyDataIndex) {
+					yield return new WaitForEndOfFrame ();
+				}
 				GameObject g = (GameObject)preEnemys [nextEnemyDataIndex];
 				EnemyUnit enemyUnitPrefab = g.GetComponent<EnemyUnit> ();
 				g.transform.parent = enemyFolder.transform;

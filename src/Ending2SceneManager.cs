@@ -35,10 +35,10 @@ public class Ending2SceneManager : MonoBehaviour
 			if (evData [i].category == category) {
 				int num = evData [i].txtNum;
 				ArrayList arr = new ArrayList ();
-				// The inner scan keeps collecting rows with the same txtNum up to the end of the
-				// table, and i jumps to the last match so the outer loop resumes after it.
+				// The inner scan keeps collecting rows of this category with the same txtNum up to
+				// the end of the table, and i jumps to the last match so the outer loop resumes after it.
 				for (int j = i; j<evData.Length; j++) {
-					if (evData [j].txtNum == num) {
+					if (evData [j].txtNum == num && evData [j].category == category) {
 						arr.Add (evData [j]);
 						i = j;
 					}

@@ -46,7 +46,7 @@ public class EndingSceneManager : MonoBehaviour
 				int num = evData [i].txtNum;
 				ArrayList arr = new ArrayList ();
 				for (int j = i; j<evData.Length; j++) {
-					if (evData [j].txtNum == num) {
+					if (evData [j].txtNum == num && evData [j].category == category) {
 						arr.Add (evData [j]);
 						i = j;
 					}

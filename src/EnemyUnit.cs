@@ -244,11 +244,12 @@ public class EnemyUnit : MonoBehaviour {
 			if(isMoving){
 				//止まる
 				baseUnit.speed = 0;
-				isMoving = false;  
 				
 				// When the background stops, speed is zero before Move is called, so the velocity
-				// becomes zero but the heading is kept for restarting.
+				// becomes zero but the heading is kept for restarting. Move sets isMoving, so it is
+				// cleared after it, and the restart below runs when the background moves again.
 				Move( unitDirection );  
+				isMoving = false;  
 			}
 		}else{
 			if( enemyData.move == 1 ){ //stopの値が１のものは、stopまで進むと移動を止める

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Security.Cryptography;
@@ -83,10 +84,10 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 		// 暗号化キーを設定
 		ZDatabase.ZMonoSingleton<ZDatabase.ZDatabase>.instance.ChangeDBKey ( Encoding.UTF8.GetBytes(encKey) );
 
-		// An INI_KEY value of 0 (the default when the key is absent or unreadable) is taken as a
-		// fresh install, and every PlayerPrefs entry is wiped before the flag is set to 1. A read
-		// error on this key therefore also clears all save data.
-		if( readEncInt( INI_KEY, 0 ) == 0 ){
+		// An INI_KEY value of 0 (the default when the key is absent) is taken as a fresh install,
+		// and every PlayerPrefs entry is wiped before the flag is set to 1. A key that cannot be
+		// read wipes nothing: it raises hasSaveDataError, and the splash shows the notice.
+		if( readEncInt( INI_KEY, 0 ) == 0 && !hasSaveDataError ){
             
             //データが初期状態なら初期化
 			deleteAllData();
@@ -299,26 +300,26 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			string[] value = line.Split(',');
 			UnitData d = new UnitData();
 			int intVal = 0;
-			// float.Parse and int.Parse use the current culture, so a locale with a comma as the
-			// decimal separator may turn values like "1.5" into 0.
+			// Decimals are read with the invariant culture, so a locale with a comma as the decimal
+			// separator reads "1.5" as 1.5 too.
 			try{intVal = int.Parse (value[0]);}catch{}
 			d.id = intVal;
 			d.unitname = value[1];
 			d.image = value[2];
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[3]);}catch{}
+			try{floatVal = float.Parse (value[3], CultureInfo.InvariantCulture);}catch{}
 			d.hp = floatVal;
 			float floatVal2 = 0;
-			try{floatVal2 = float.Parse (value[4]);}catch{}
+			try{floatVal2 = float.Parse (value[4], CultureInfo.InvariantCulture);}catch{}
 			d.rate = floatVal2;
 			float floatVal3 = 0;
-			try{floatVal3 = float.Parse (value[5]);}catch{}
+			try{floatVal3 = float.Parse (value[5], CultureInfo.InvariantCulture);}catch{}
 			d.attack = floatVal3;
 			float floatVal4 = 0;
-			try{floatVal4 = float.Parse (value[6]);}catch{}
+			try{floatVal4 = float.Parse (value[6], CultureInfo.InvariantCulture);}catch{}
 			d.deffence = floatVal4;
 			float floatVal5 = 0;
-			try{floatVal5 = float.Parse (value[7]);}catch{}
+			try{floatVal5 = float.Parse (value[7], CultureInfo.InvariantCulture);}catch{}
 			d.speed = floatVal5;
 			int intVal1 = 0;
 			try{intVal1 = int.Parse (value[8]);}catch{}
@@ -355,19 +356,19 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			d.id = intVal;
 			d.image = value[1];
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[2]);}catch{}
+			try{floatVal = float.Parse (value[2], CultureInfo.InvariantCulture);}catch{}
 			d.hp = floatVal;
 			float floatVal2 = 0;
-			try{floatVal2 = float.Parse (value[3]);}catch{}
+			try{floatVal2 = float.Parse (value[3], CultureInfo.InvariantCulture);}catch{}
 			d.rate = floatVal2;
 			float floatVal3 = 0;
-			try{floatVal3 = float.Parse (value[4]);}catch{}
+			try{floatVal3 = float.Parse (value[4], CultureInfo.InvariantCulture);}catch{}
 			d.attack = floatVal3;
 			float floatVal4 = 0;
-			try{floatVal4 = float.Parse (value[5]);}catch{}
+			try{floatVal4 = float.Parse (value[5], CultureInfo.InvariantCulture);}catch{}
 			d.deffence = floatVal4;
 			float floatVal5 = 0;
-			try{floatVal5 = float.Parse (value[6]);}catch{}
+			try{floatVal5 = float.Parse (value[6], CultureInfo.InvariantCulture);}catch{}
 			d.speed = floatVal5;
 			int intVal1 = 0;
 			try{intVal1 = int.Parse (value[7]);}catch{}
@@ -511,13 +512,13 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal4 = int.Parse (value[4]);}catch{}
 			d.posX = intVal4;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[5]);}catch{}
+			try{floatVal = float.Parse (value[5], CultureInfo.InvariantCulture);}catch{}
 			d.posY = floatVal;
 			int intVal5 = 0;
 			try{intVal5 = int.Parse (value[6]);}catch{}
 			d.move = intVal5;
 			float floatVal1 = 0;
-			try{floatVal1 = float.Parse (value[7]);}catch{}
+			try{floatVal1 = float.Parse (value[7], CultureInfo.InvariantCulture);}catch{}
 			d.stopY = floatVal1;
 			int intVal6 = 0;
 			try{intVal6 = int.Parse (value[8]);}catch{}
@@ -568,7 +569,7 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal1 = int.Parse (value[3]);}catch{}
 			d.usecount = intVal1;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[4]);}catch{}
+			try{floatVal = float.Parse (value[4], CultureInfo.InvariantCulture);}catch{}
 			d.time = floatVal;
 			d.txt = value[5].Replace ("\\n","\n");
 			dataList.Add (d);
@@ -594,7 +595,7 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal2 = int.Parse (value[2]);}catch{}
 			d.useCount = intVal2;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[3]);}catch{}
+			try{floatVal = float.Parse (value[3], CultureInfo.InvariantCulture);}catch{}
 			d.atk = floatVal;
 			int intVal3 = 0;
 			try{intVal3 = int.Parse (value[4]);}catch{}
@@ -628,7 +629,7 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal2 = int.Parse (value[2]);}catch{}
 			d.useCount = intVal2;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[3]);}catch{}
+			try{floatVal = float.Parse (value[3], CultureInfo.InvariantCulture);}catch{}
 			d.heal = floatVal;
 			int intVal3 = 0;
 			try{intVal3 = int.Parse (value[4]);}catch{}
@@ -662,10 +663,10 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal2 = int.Parse (value[2]);}catch{}
 			d.useCount = intVal2;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[3]);}catch{}
+			try{floatVal = float.Parse (value[3], CultureInfo.InvariantCulture);}catch{}
 			d.up = floatVal;
 			float floatVal1 = 0;
-			try{floatVal1 = float.Parse (value[4]);}catch{}
+			try{floatVal1 = float.Parse (value[4], CultureInfo.InvariantCulture);}catch{}
 			d.time = floatVal1;
 			int intVal3 = 0;
 			try{intVal3 = int.Parse (value[5]);}catch{}
@@ -699,10 +700,10 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal2 = int.Parse (value[2]);}catch{}
 			d.useCount = intVal2;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[3]);}catch{}
+			try{floatVal = float.Parse (value[3], CultureInfo.InvariantCulture);}catch{}
 			d.up = floatVal;
 			float floatVal1 = 0;
-			try{floatVal1 = float.Parse (value[4]);}catch{}
+			try{floatVal1 = float.Parse (value[4], CultureInfo.InvariantCulture);}catch{}
 			d.time = floatVal1;
 			int intVal3 = 0;
 			try{intVal3 = int.Parse (value[5]);}catch{}
@@ -935,19 +936,19 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			try{intVal3 = int.Parse (value[3]);}catch{}
 			d.phase = intVal3;
 			float floatVal = 0;
-			try{floatVal = float.Parse (value[4]);}catch{}
+			try{floatVal = float.Parse (value[4], CultureInfo.InvariantCulture);}catch{}
 			d.posX = floatVal;
 			float floatVal1 = 0;
-			try{floatVal1 = float.Parse (value[5]);}catch{}
+			try{floatVal1 = float.Parse (value[5], CultureInfo.InvariantCulture);}catch{}
 			d.posY = floatVal1;
 			float floatVal2 = 0;
-			try{floatVal2 = float.Parse (value[6]);}catch{}
+			try{floatVal2 = float.Parse (value[6], CultureInfo.InvariantCulture);}catch{}
 			d.width = floatVal2;
 			int intVal4 = 0;
 			try{intVal4 = int.Parse (value[7]);}catch{}
 			d.height = intVal4;
 			float floatVal3 = 0;
-			try{floatVal3 = float.Parse (value[8]);}catch{}
+			try{floatVal3 = float.Parse (value[8], CultureInfo.InvariantCulture);}catch{}
 			d.posZ = floatVal3;
 			dataList.Add (d);
 		}
@@ -1124,14 +1125,13 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 	}
 	/// <summary>
 	/// At most 5 unit rows are read, matching the cap in Save. Save ends every row with \n, so
-	/// Split yields a final empty string. With 4 units stored, for example, that empty fifth
-	/// element becomes a SaveUnit of all zeros.
+	/// the empty string after the last one is dropped, and 4 units stored read back as 4.
 	/// </summary>
 	static ArrayList getSaveUnits() {
 		ArrayList dataList = new ArrayList();
 		string stageSaveData = readEncString (SAVE_UNIT_KEY);
 		if(stageSaveData.Length > 0 ){
-			string[] stages = stageSaveData.Split('\n');
+			string[] stages = stageSaveData.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
 			for( int s = 0; s < stages.Length && s < 5; s++ ){
 				SaveUnit su = new SaveUnit();
 				string[] valueList = stages[s].Split(',');
@@ -1160,14 +1160,14 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 		return dataList;
 	}
 	/// <summary>
-	/// At most 20 stage rows are read. The trailing newline from Save produces an all-zero entry in
-	/// the same way whenever fewer than 20 rows are stored.
+	/// At most 20 stage rows are read. The empty string after Save's trailing newline is dropped in
+	/// the same way.
 	/// </summary>
 	static ArrayList getSaveStages() {
 		ArrayList dataList = new ArrayList();
 		string stageSaveData = readEncString (SAVE_STAGE_KEY);
 		if(stageSaveData.Length > 0 ){
-			string[] stages = stageSaveData.Split('\n');
+			string[] stages = stageSaveData.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
 			for( int s = 0; s < stages.Length && s < 20; s++ ){
 				SaveStage ss = new SaveStage();
 				string[] valueList = stages[s].Split(',');

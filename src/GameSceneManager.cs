@@ -293,9 +293,8 @@ public class GameSceneManager : MonoBehaviour {
 
 		}
 
-		// usePositions and useNameLabels are indexed by the save slot index i, not by a running
-		// count of used slots, so an empty slot ahead of a used one shifts the index past the
-		// list.
+		// usePositions and useNameLabels are indexed by the count of ships placed so far, not by
+		// the save slot index i, so an empty slot ahead of a used one takes no position.
 		for(int i = 0; i < GameDataManager.saveUnits.Length && i < shipPositions.transform.childCount; i++)
 		{
 			SaveUnit saveUnit = GameDataManager.saveUnits[i];
@@ -326,9 +325,9 @@ public class GameSceneManager : MonoBehaviour {
 			// The prefab path is built from the unit id, so every unit id needs a matching
 			// Unit_<id> prefab under Resources.
 			GameObject targetPrefab = (GameObject)Resources.Load("Prefabs/Player/Unit_" + unitData.id) ;
-			Vector3 position = ((Transform)usePositions[i]).position;
+			Vector3 position = ((Transform)usePositions[units.Count]).position;
 			
-			((UILabel)((Transform)useNameLabels[i]).GetComponent<UILabel>() ).text = nameData.nameName;
+			((UILabel)((Transform)useNameLabels[units.Count]).GetComponent<UILabel>() ).text = nameData.nameName;
 
 			GameObject g = (GameObject)Instantiate(targetPrefab, position, Quaternion.identity );
 			PlayerUnit unitCmp = (PlayerUnit)g.GetComponent("PlayerUnit");
@@ -790,7 +789,7 @@ public class GameSceneManager : MonoBehaviour {
 
 		// Any old bubble on the same transform is removed first so each transform shows at most
 		// one message.
-		for(int i = 0; i < messages.Count; i++){
+		for(int i = messages.Count - 1; i >= 0; i--){
 			if(((GameObject)messages[i]).GetComponent<Message>().parent == t ){
 				GameObject old = (GameObject)messages[i];
 				messages.RemoveAt(i);
@@ -819,7 +818,7 @@ public class GameSceneManager : MonoBehaviour {
 
 	public void deleteMessage(Transform t)
 	{
-		for(int i = 0; i < messages.Count; i++){
+		for(int i = messages.Count - 1; i >= 0; i--){
 			if(((GameObject)messages[i]).GetComponent<Message>().parent == t ){
 				GameObject old = (GameObject)messages[i];
 				messages.RemoveAt(i);

@@ -234,10 +234,9 @@ public class NewShipMenuManager : MonoBehaviour {
 		for (int i = 0; i < tmpSaveUnits.Length-1; i++) {
 			for(int j = i+1; j < tmpSaveUnits.Length; j++){
 				if(tmpSaveUnits[j].id != -1){
-					// The grouping here is unitId / 2, while NewShipBuyMenuManager uses / 3. With
-					// ids 0, 3 and 6, both keep the three classes apart, but higher tiers group
-					// differently.
-					if(tmpSaveUnits[i].unitId / 2 > tmpSaveUnits[j].unitId / 2 || tmpSaveUnits[i].id == -1){
+					// Grouped by unitId / 3, as NewShipBuyMenuManager does, so the three tiers of a
+					// class stay together.
+					if(tmpSaveUnits[i].unitId / 3 > tmpSaveUnits[j].unitId / 3 || tmpSaveUnits[i].id == -1){
 						SaveUnit tmpSaveUnit = tmpSaveUnits[i];
 						tmpSaveUnits[i] = tmpSaveUnits[j];
 						tmpSaveUnits[j] = tmpSaveUnit;

@@ -28,11 +28,13 @@ public class OmotePlugin : MonoBehaviour {
     }
 
     void OnDestroy() {
-        // Clears both static references even when this is not the registered instance, so
-        // destroying a duplicate also unbinds the one that is active.
+        // Clears both static references only for the registered instance, so destroying a
+        // duplicate leaves the active one bound.
         OmoteLog.ErrorUnless(mInstance == this, "OmotePlugin をバインドする GameObject に不整合が発生しています。");
-        AdViewPromise.Plugin = null;
-        mInstance = null;
+        if (mInstance == this) {
+            AdViewPromise.Plugin = null;
+            mInstance = null;
+        }
     }
     #endregion
     #region public:static function

@@ -38,7 +38,7 @@ public class Opning1SceneManager : MonoBehaviour
 				int num = evData[i].txtNum;
 				ArrayList arr = new ArrayList ();
 				for (int j = i; j<evData.Length; j++) {
-					if(evData[j].txtNum == num){
+					if(evData[j].txtNum == num && evData[j].category == category){
 						arr.Add(evData[j]);
 						i = j;
 					}

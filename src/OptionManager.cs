@@ -391,6 +391,7 @@ public class OptionManager : MonoBehaviour {
 		// sprite.
 		recConfirmDialog.SetActive (false);
 		recDialog.SetActive (false);
+		isOptionAppear = false;
 		recButton.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "btn_menu_toukou";
 		recButton.transform.FindChild("Sprite").GetComponent<TweenAlpha>().enabled = true;
 	}
@@ -449,6 +450,9 @@ public class OptionManager : MonoBehaviour {
 	
 	//Kamcordのコールバック
 	private void kamcordRegisterCallbacks() {
+		// Support can come back while this component lives; the handlers are taken off first so
+		// that each is registered once.
+		UnGunmaRegisterCallbacks();
 		//タップがない場合に備えていて、そうならないための処理
 		Kamcord.kamcordViewDidNotAppear += gunmaKamcordViewDidNotAppear;
 		//コールバック

@@ -83,8 +83,9 @@ public class RemodelMenuManager : MonoBehaviour {
 			}
 		}
 		
-		// upgtgt 0 means the class has no next class. nextUnitData is only looked up when a next
-		// class exists.
+		// upgtgt 0 means the class has no next class, and the dialog shows the class itself.
+		// nextUnitData is only looked up when a next class exists.
+		this.nextUnitData = this.unitData;
 		if (this.unitData.upgtgt != 0) {
 			foreach (UnitData nu in GameDataManager.unitTable) {
 				if (this.unitData.upgtgt == nu.id) {
@@ -94,7 +95,6 @@ public class RemodelMenuManager : MonoBehaviour {
 			}
 		}
 		
-		// Needs nextUnitData to be assigned, since it is read here with no null check.
 		this.classLabel.GetComponent<UILabel> ().text = this.nextUnitData.unitname;
 		this.nameLabel.GetComponent<UILabel> ().text = this.nameData.nameName;
 		
@@ -333,7 +333,8 @@ public class RemodelMenuManager : MonoBehaviour {
 	}
 	
 	public void pushRemodelButton(){
-		if (this.cManager.buttonCount > 0) {
+		// A class with no next class (upgtgt 0) cannot be remodelled; its button is shown greyed.
+		if (this.cManager.buttonCount > 0 || this.unitData.upgtgt == 0) {
 			return;
 		}
 		this.cManager.buttonCount = 0.5f;

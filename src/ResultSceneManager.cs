@@ -727,9 +727,9 @@ public class ResultSceneManager : MonoBehaviour {
 		
 		bonusCountFlag = false;
 		countFlag = false;
-		// The labels are set directly to the totals that Update would have reached; money here is
-		// not capped at MAX_MONEY.
-		moneyLabel.GetComponent<UILabel>().text = "" + (money + score + bonus) + " G";
+		// The labels are set directly to the totals that Update would have reached; money is
+		// capped at MAX_MONEY, as it was saved.
+		moneyLabel.GetComponent<UILabel>().text = "" + Mathf.Min(money + score + bonus, GameDataManager.MAX_MONEY) + " G";
 		scoreLabel.GetComponent<UILabel>().text = string.Format("{0:#,##0}",0);
 		bonusLabel.GetComponent<UILabel>().text = string.Format("{0:#,##0}",0);
 	}

@@ -92,7 +92,7 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 			this.bombLevelTitleLabel.SetActive(true);
 			this.bombLevelMaxLabel.SetActive(false);
 			this.bombLevelLabel.GetComponent<UILabel>().text = "" + (GameDataManager.saveData.stockSecretWeaponBomb + 1);
-			this.difLevelLabel.GetComponent<UILabel>().color = Color.red;
+			this.bombLevelLabel.GetComponent<UILabel>().color = Color.red;
 		}
 		// The up marker appears only when a further level exists and its cost is no more than the
 		// money held. Equal money counts as affordable.

@@ -258,12 +258,13 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 		}
 		
 		source.clip = ac;
-		
-		yield return null;
 		source.volume = 0.85f;
 		
 		source.loop = false;
+		// The source plays in the frame it is picked, so an effect picked later in this frame
+		// finds it busy and does not take its clip.
 		source.Play();
+		yield return null;
 		yield return null;
 	}
 	

@@ -392,7 +392,8 @@ public class StageSceneManager : MonoBehaviour {
         if(GameDataManager.saveData.progress < 10) {
             tap.SetActive(false);
         }
-        startDialogLabel.GetComponent<UILabel>().text = stageTable[selectedStage].txt;
+        // The text is the entry whose id is the stage's, as setStages picks the map's names.
+        startDialogLabel.GetComponent<UILabel>().text = (System.Array.Find(stageTable, s => s.id == selectedStage) ?? stageTable[selectedStage]).txt;
         startDialogImg.GetComponent<UISprite>().spriteName = "txt_" + selectedStage;
 
         // 位置初期化

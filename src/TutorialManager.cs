@@ -93,8 +93,8 @@ private bool buttonCancelFlg;
     public void pushTutoMessageBox(){
     	if(SingletonMonoBehaviour<FadeManager>.Instance.isFading) return;
     	if(buttonCancelFlg) return;
-    	// Group 14 page 0 can only be reached through enemyDead: once the player has killed an
-    	// enemy after group 13, it enables the box again.
+    	// Group 14 page 0 is reached through the item pickups (Item calls tutorialNext when
+    	// buttonTapFlg reaches 9), not by a tap on the box.
     	if(tutoTxtNum == 14 && tutoTxtPageNum == 0) return;
     	SingletonMonoBehaviour<SoundManager>.Instance.runMessageSE();
     	TapParticle tp = Object.FindObjectOfType<TapParticle>();

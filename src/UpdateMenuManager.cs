@@ -167,9 +167,9 @@ public class UpdateMenuManager : MonoBehaviour {
         int yakimanju = GameDataManager.saveData.stockYakimanju;
 
         // Spends kamameshi first, then yakimanju, then daruma. It needs at least 3 of the chosen
-        // item. If none reaches 3, itemFlag keeps its old value; nothing here stops an upgrade in
-        // that case.
+        // item. If none reaches 3, itemFlag is -1 and pushUpdateButton offers no upgrade.
         string imageName = "engidaruma";
+        itemFlag = -1;
         if (kamameshi >= 3)
         {
             itemFlag = 0;
@@ -242,6 +242,10 @@ public class UpdateMenuManager : MonoBehaviour {
     private void pushUpdateButton(int index)
     {
         // targetPara is stored now and used later by runUpdate once the dialog is confirmed.
+        if (itemFlag == -1)
+        {
+            return;
+        }
         string p = string.Empty;
         targetPara = index;
         switch (index)
@@ -278,8 +282,8 @@ public class UpdateMenuManager : MonoBehaviour {
                 break;
         }
 
-        // Takes exactly 3 from the item chosen in setView. The stock can go negative if it changed
-        // after that.
+        // Takes exactly 3 from the item chosen in setView, which held at least 3 then; setView
+        // runs again after each upgrade.
         switch (itemFlag)
         {
             case 0:
@@ -298,6 +302,8 @@ public class UpdateMenuManager : MonoBehaviour {
 
         cManager.soundUp();
         cManager.showKyoukaEffect();
+        // The stars and the item to spend next follow the new stat and stock.
+        setView();
     }
 
     #endregion

@@ -103,8 +103,15 @@ public class BattleTests {
 
 	[Fact]
 	public void AFleetSunkByEnemyFireIsGameOverAndTheSunkShipsAreStored() {
-		using var play = Battle();
+		using var play = new Play(withServer: false).ToTitle();
+		// The three ships are saved behind an empty first slot.
+		SaveUnit[] u = GameDataManager.saveUnits;
+		GameDataManager.saveUnits = new[] { u[3], u[0], u[1], u[2], u[4] };
+		GameDataManager.Save();
+		GameDataManager.stageId = 1;
+		Application.LoadLevel("GameScene");
 		Until(play, () => G.isPlaying);
+		Assert.Equal(3, Ships.Length);
 		foreach (GameObject ship in Ships) {
 			ship.GetComponent<BaseUnit>().hp = 1;
 			ship.GetComponent<BaseUnit>().rate = 0;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
@@ -56,6 +57,10 @@ public class DataTests {
 		Assert.Equal(10, GameDataManager.resultTxtTable.Length);
 		Assert.NotEmpty(((TextAsset)Resources.Load("Documents/stufTxt")).text);
 		for (int i = 0; i < 5; i++) Assert.IsType<Texture2D>(Resources.Load("Img/twi" + i));
+		// A phone whose locale writes decimals with a comma reads the tables the same.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		SingletonMonoBehaviour<GameDataManager>.Instance.initialRead();
+		Assert.Equal(0.1f, GameDataManager.enemyTable[0].posY);
 	}
 
 	[Fact]
@@ -92,6 +97,8 @@ public class DataTests {
 		Change();
 		GameDataManager.Save();
 		PlayerPrefs.SetString("playerSaveKey", Convert.ToBase64String(new byte[40]));
+		// A first-start flag that does not decrypt wipes nothing.
+		PlayerPrefs.SetString(GameDataManager.INI_KEY, Convert.ToBase64String(new byte[40]));
 		using var again = Restart(play);
 		Assert.True(GameDataManager.hasSaveDataError);
 		Assert.Equal(1000, GameDataManager.saveData.money);

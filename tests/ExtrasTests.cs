@@ -39,6 +39,8 @@ public class ExtrasTests {
 	[Fact]
 	public void TheSecondEndingPagesItsTextThenGoesToTheStaffRoll() {
 		using var play = new Play(withServer: false).ToTitle();
+		// A text of another category with the same number is no page of this ending.
+		GameDataManager.eventTxtTable = GameDataManager.eventTxtTable.Append(new EventTxtData { txtNum = 4, message = "Opening news.", category = 0 }).ToArray();
 		Assert.Contains("messageLabel: Even the galaxy is ours.", play.Do("debug.pushEnding2", "wait 2"));
 		Assert.Contains("messageLabel: The Navy forever!", play.Do("Ending2SceneManager.pushMessageWindow"));
 		Assert.Contains("scene: Ending3Scene", play.Do("Ending2SceneManager.pushMessageWindow", "wait 3"));
@@ -292,7 +294,7 @@ public class ExtrasTests {
 	}
 
 	[Fact]
-	public void BGMPlaysByNameAndFadesOut() {
+	public void BGMPlaysByNameAndFadesOutAndEffectsAskedInOneFrameBothPlay() {
 		using var play = new Play(withServer: false).ToTitle();
 		var sound = SoundManager.Instance;
 		Assert.Throws<System.ArgumentException>(() => sound.PlayBGM("no such tune"));
@@ -303,5 +305,9 @@ public class ExtrasTests {
 		play.Do("wait 0.5");
 		Assert.Contains("BGM: bgm_gunma_00", play.Do("SoundManager.PlayBGM bgm_gunma_00", "wait 1"));
 		Assert.True(sound.isPlayingBGM("bgm_gunma_00"));
+		sound.runSE(sound.hitAudioClip);
+		sound.runSE(sound.missAudioClip);
+		play.Do("wait 0.2");
+		Assert.Equal(2, sound.seSources.Count(s => s.isPlaying && (s.clip == sound.hitAudioClip || s.clip == sound.missAudioClip)));
 	}
 }

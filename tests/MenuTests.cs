@@ -279,6 +279,8 @@ public class MenuTests {
 	[Fact]
 	public void ANewPlayerPicksAStageAndSetsSail() {
 		using var play = Title();
+		// A stage table not in id order: the map and its dialog find each stage by its id.
+		System.Array.Reverse(GameDataManager.stageTable);
 		Open(play, "StageScene");
 		string shown = play.Do("click stage0");
 		Assert.Contains("startDialogLabel: Learn how to fight.", shown);

@@ -104,6 +104,7 @@ namespace UnityEngine {
 		public const float Deg2Rad = 0.01745329f;
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+		public static int Min(int a, int b) => Math.Min(a, b);
 	}
 
 	public static class Random {
