@@ -265,7 +265,6 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 		// finds it busy and does not take its clip.
 		source.Play();
 		yield return null;
-		yield return null;
 	}
 	
 	public void PlayOneShot(AudioClip ac){
