@@ -1,5 +1,5 @@
 using UnityEngine;
-using AOP;
+using AOT;
 
 public class OmoteManager : SingletonMonoBehaviour<OmoteManager> {
 

@@ -19,3 +19,10 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 }
+
+namespace AOT {
+	[AttributeUsage(AttributeTargets.Method)]
+	public class MonoPInvokeCallbackAttribute : Attribute {
+		public MonoPInvokeCallbackAttribute(Type type) { }
+	}
+}
