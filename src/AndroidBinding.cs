@@ -60,13 +60,13 @@ public static class AndroidBinding {
 				// Lists every installed application and compares names one by one, so the cost
 				// grows with the number of installed apps.
 				using(AndroidJavaObject joApplicationInfoList = pm.Call<AndroidJavaObject>("getInstalledApplications", 0)){
-					int listCount = (int)joApplicationInfoList.Call<int>("size");
+					int listCount = joApplicationInfoList.Call<int>("size");
 					for(int i = 0 ; i < listCount ; i++) {
 						// パッケージ名取得
-						string getPackageName = AndroidBinding.GetPackageName(joApplicationInfoList, i);
+						string installedPackageName = AndroidBinding.GetPackageName(joApplicationInfoList, i);
 						
 						// パッケージ名の検索
-						if(!string.IsNullOrEmpty( getPackageName) && packageName.Equals(getPackageName)) {
+						if(!string.IsNullOrEmpty( installedPackageName) && packageName.Equals(installedPackageName)) {
 							result = true;
 							break;
 						}

@@ -15,7 +15,7 @@ public class ButtonPress : MonoBehaviour
 	 */
 	public void Awake()
 	{
-		button = GetComponent<UIButton>() as UIButton;
+		button = GetComponent<UIButton>();
 
 		// Moves the button's own onClick handlers into onPress so they fire only after the delay
 		// below. This is skipped when onPress was filled in the inspector.

@@ -1117,11 +1117,8 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 			saveData.score = longVal0;
 		}
 
-		SaveUnit[] su = (SaveUnit[])getSaveUnits().ToArray(typeof(SaveUnit));
-		SaveStage[] ss = (SaveStage[])getSaveStages().ToArray(typeof(SaveStage));
-
-		saveUnits = su;
-		saveStages = ss;
+		saveUnits = (SaveUnit[])getSaveUnits().ToArray(typeof(SaveUnit));
+		saveStages = (SaveStage[])getSaveStages().ToArray(typeof(SaveStage));
 	}
 	/// <summary>
 	/// At most 5 unit rows are read, matching the cap in Save. Save ends every row with \n, so
@@ -1129,12 +1126,12 @@ public class GameDataManager : SingletonMonoBehaviour<GameDataManager> {
 	/// </summary>
 	static ArrayList getSaveUnits() {
 		ArrayList dataList = new ArrayList();
-		string stageSaveData = readEncString (SAVE_UNIT_KEY);
-		if(stageSaveData.Length > 0 ){
-			string[] stages = stageSaveData.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
-			for( int s = 0; s < stages.Length && s < 5; s++ ){
+		string unitSaveData = readEncString (SAVE_UNIT_KEY);
+		if(unitSaveData.Length > 0 ){
+			string[] units = unitSaveData.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
+			for( int u = 0; u < units.Length && u < 5; u++ ){
 				SaveUnit su = new SaveUnit();
-				string[] valueList = stages[s].Split(',');
+				string[] valueList = units[u].Split(',');
 
 				int intVal0 = 0;
 				try{intVal0 = int.Parse (valueList[0]);}catch{}

@@ -60,9 +60,9 @@ public class TapParticle : MonoBehaviour {
 			if (gsm != null && gsm.units.Count > 0) {
 
 				for (int i = 0; i < collider2DArray.Length; i++) {
-					GameObject obj = collider2DArray [i].transform.gameObject;
+					GameObject overlapped = collider2DArray [i].transform.gameObject;
 
-					if ((obj.tag == "Item") || (obj.tag == "Enemy")) {
+					if ((overlapped.tag == "Item") || (overlapped.tag == "Enemy")) {
 						isOverlap = true;
 						break;
 					}
