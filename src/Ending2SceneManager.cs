@@ -33,17 +33,17 @@ public class Ending2SceneManager : MonoBehaviour
 		int category = 3;
 		for (int i = 0; i< evData.Length; i++) {
 			if (evData [i].category == category) {
-				int num = evData [i].txtNum;
-				ArrayList arr = new ArrayList ();
+				int txtNum = evData [i].txtNum;
+				ArrayList group = new ArrayList ();
 				// The inner scan keeps collecting rows of this category with the same txtNum up to
 				// the end of the table, and i jumps to the last match so the outer loop resumes after it.
 				for (int j = i; j<evData.Length; j++) {
-					if (evData [j].txtNum == num && evData [j].category == category) {
-						arr.Add (evData [j]);
+					if (evData [j].txtNum == txtNum && evData [j].category == category) {
+						group.Add (evData [j]);
 						i = j;
 					}
 				}
-				txts.Add (arr);
+				txts.Add (group);
 			}
 		}
 		pageNo = 0;

@@ -36,13 +36,13 @@ public class Ending3SceneManager : MonoBehaviour
 	private void setText(){
 		TextAsset txtAsset = Resources.Load("Documents/stufTxt") as TextAsset;
 		System.IO.StringReader reader = new System.IO.StringReader(txtAsset.text);
-		string file = string.Empty;
+		string staffText = string.Empty;
 			while (reader.Peek() > -1) {
-				file += reader.ReadLine();
-				file += "\n";
+				staffText += reader.ReadLine();
+				staffText += "\n";
 			}
-		file = file.Replace ("\\t","    ");
-		staffLabel.GetComponent<UILabel> ().text = file;
+		staffText = staffText.Replace ("\\t","    ");
+		staffLabel.GetComponent<UILabel> ().text = staffText;
 	}
 
 	private void Update ()
@@ -64,9 +64,9 @@ public class Ending3SceneManager : MonoBehaviour
 			if (scrolView.transform.localPosition.y < scrollRange) {
 				// Moves scrollRange units in 67 s, e.g. 9054 / 67 ≈ 135 units per second; the clip
 				// offset shifts by the opposite amount so the panel's view stays fixed on screen.
-				float val = Time.deltaTime * scrollRange / 67.0f;
-				scrolView.transform.localPosition += new Vector3 (0.0f, val, 0.0f);
-				scrolView.GetComponent<UIPanel> ().clipOffset -= new Vector2 (0.0f, val);
+				float scrollStep = Time.deltaTime * scrollRange / 67.0f;
+				scrolView.transform.localPosition += new Vector3 (0.0f, scrollStep, 0.0f);
+				scrolView.GetComponent<UIPanel> ().clipOffset -= new Vector2 (0.0f, scrollStep);
 			} else {
 				scrollFlag = false;
 				Invoke("showEndImg", 2f);

@@ -43,15 +43,15 @@ public class EndingSceneManager : MonoBehaviour
 		int category = 2;
 		for (int i = 0; i< evData.Length; i++) {
 			if (evData [i].category == category) {//2:おまけパートの時
-				int num = evData [i].txtNum;
-				ArrayList arr = new ArrayList ();
+				int txtNum = evData [i].txtNum;
+				ArrayList group = new ArrayList ();
 				for (int j = i; j<evData.Length; j++) {
-					if (evData [j].txtNum == num && evData [j].category == category) {
-						arr.Add (evData [j]);
+					if (evData [j].txtNum == txtNum && evData [j].category == category) {
+						group.Add (evData [j]);
 						i = j;
 					}
 				}
-				txts.Add (arr);
+				txts.Add (group);
 			}
 		}
 		pageNo = 0;

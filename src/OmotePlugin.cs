@@ -115,7 +115,7 @@ public class OmotePlugin : MonoBehaviour {
     /// <returns>アドビューの高さ.</returns>
     public static int getAdHeight() {
         // Each call asks the native side for the current height; nothing is cached here.
-        int height = (int)getJavaClass().CallStatic<int>("getAdHeight");
+        int height = getJavaClass().CallStatic<int>("getAdHeight");
         return height;
     }
 

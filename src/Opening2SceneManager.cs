@@ -35,15 +35,15 @@ public class Opening2SceneManager : MonoBehaviour
 		int category = 1;
 		for (int i = 0; i< evData.Length; i++) {
 			if(evData[i].category == category){//1:オープニング２の時
-				int num = evData[i].txtNum;
-				ArrayList arr = new ArrayList ();
+				int txtNum = evData[i].txtNum;
+				ArrayList group = new ArrayList ();
 				for (int j = i; j<evData.Length; j++) {
-					if(evData[j].txtNum == num && evData[j].category == category){
-						arr.Add(evData[j]);
+					if(evData[j].txtNum == txtNum && evData[j].category == category){
+						group.Add(evData[j]);
 						i = j;
 					}
 				}
-				txts.Add(arr);
+				txts.Add(group);
 			}
 		}
 		ArrayList nowArray = (ArrayList)txts[UnityEngine.Random.Range(0, txts.Count)];
