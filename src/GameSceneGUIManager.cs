@@ -44,19 +44,19 @@ public class GameSceneGUIManager : MonoBehaviour {
 		   Input.touches[0].phase == TouchPhase.Ended ||
 		   Input.GetMouseButtonUp(0)){
 
-			Vector2 screenPos;
+			Vector2 worldPos;
 			if(Input.touchCount > 0){
-				screenPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
+				worldPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 			}else{
-				screenPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			}
 						
-			Collider2D col = Physics2D.OverlapPoint(screenPos);
+			Collider2D col = Physics2D.OverlapPoint(worldPos);
 			if(col != null) {
-				GameObject obj = col.transform.gameObject;
+				GameObject tappedObject = col.transform.gameObject;
 				// Items can be picked even when the game is not playing, because the isPlaying
 				// check comes after this step.
-				if(obj.tag == "Item"){
+				if(tappedObject.tag == "Item"){
 					//チュートリアルの場合にはタッチ判定をさせない(アイテムの出る位置直前に動かした）
 					if(gmanager.isTutorial){
 						// In the tutorial, items can only be picked on page 0, message 14.
@@ -64,8 +64,8 @@ public class GameSceneGUIManager : MonoBehaviour {
 							return;
 						}
 					}
-					gmanager.deleteMessage(obj.transform); //アイテムはないけど一応消しておこう
-					gmanager.getItem(obj);
+					gmanager.deleteMessage(tappedObject.transform); //アイテムはないけど一応消しておこう
+					gmanager.getItem(tappedObject);
 				}
 				
 				if( ! gmanager.isPlaying){
@@ -73,24 +73,24 @@ public class GameSceneGUIManager : MonoBehaviour {
 				}
 				
 				//敵ユニットがタップされた場合
-				if(obj.tag == "Enemy"){
+				if(tappedObject.tag == "Enemy"){
 					// Tapping one enemy toggles its mark and clears the mark on every other enemy,
 					// so at most one enemy is marked.
 					if(gmanager.bombFlg == false){
-						ArrayList ens = emitter.enemys;
-						for(int i = 0; i < ens.Count; i++){
+						ArrayList enemies = emitter.enemys;
+						for(int i = 0; i < enemies.Count; i++){
 							//敵をさわった場合には、アタットする相手を決定する
-							EnemyUnit tg = (EnemyUnit)((GameObject)ens[i]).GetComponent("EnemyUnit");
-							if(obj == (GameObject)ens[i]){
-								if(tg.canSetTarget){
-									if(tg.isTarget){
-										tg.removeTarget();
+							EnemyUnit enemyUnit = (EnemyUnit)((GameObject)enemies[i]).GetComponent("EnemyUnit");
+							if(tappedObject == (GameObject)enemies[i]){
+								if(enemyUnit.canSetTarget){
+									if(enemyUnit.isTarget){
+										enemyUnit.removeTarget();
 									}else{
-										tg.setTarget();
+										enemyUnit.setTarget();
 									}
 								}
 							}else{
-								tg.removeTarget();
+								enemyUnit.removeTarget();
 							}
 						}
 					}

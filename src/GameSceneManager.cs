@@ -247,48 +247,48 @@ public class GameSceneManager : MonoBehaviour {
 		switch(useUnitCount){
 		case 1:
 			//1隻
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_top") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name1") as Transform);
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_top"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name1"));
 			break;
 		case 2:
 			//2隻
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name2") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name3") as Transform);
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name2"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name3"));
 			break;
 		case 3:
 			//3隻
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_top") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name1") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name2") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name3") as Transform);
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_top"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name1"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name2"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name3"));
 			break;
 		case 4:
 			//4隻
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_back") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_position_right_back") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name2") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name3") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name4") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name5") as Transform);
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_back"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_position_right_back"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name2"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name3"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name4"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name5"));
 			break;
 		case 5:
 			//5隻
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_top") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_back") as Transform);
-			usePositions.Add(shipPositions.transform.FindChild("ship_position_right_back") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name1") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name2") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name3") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name4") as Transform);
-			useNameLabels.Add(unitNameLabels.transform.FindChild("name5") as Transform);
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_top"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_middle"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_right_middle"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_positon_left_back"));
+			usePositions.Add(shipPositions.transform.FindChild("ship_position_right_back"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name1"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name2"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name3"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name4"));
+			useNameLabels.Add(unitNameLabels.transform.FindChild("name5"));
 			break;
 
 		}
@@ -327,7 +327,7 @@ public class GameSceneManager : MonoBehaviour {
 			GameObject targetPrefab = (GameObject)Resources.Load("Prefabs/Player/Unit_" + unitData.id) ;
 			Vector3 position = ((Transform)usePositions[units.Count]).position;
 			
-			((UILabel)((Transform)useNameLabels[units.Count]).GetComponent<UILabel>() ).text = nameData.nameName;
+			((Transform)useNameLabels[units.Count]).GetComponent<UILabel>().text = nameData.nameName;
 
 			GameObject g = (GameObject)Instantiate(targetPrefab, position, Quaternion.identity );
 			PlayerUnit unitCmp = (PlayerUnit)g.GetComponent("PlayerUnit");
@@ -511,23 +511,23 @@ public class GameSceneManager : MonoBehaviour {
 		removeAdd();
 	}
 
-	public void getItem(GameObject obj)
+	public void getItem(GameObject item)
 	{
 		// With no ships left there is no target to fly the item to.
 		if(units.Count <= 0) return;
 
 		// The taped flag makes a second tap on the same item do nothing.
-		if(obj.GetComponent<Item>().taped) return;
-		obj.GetComponent<Item>().taped = true;
-		obj.GetComponent<Item>().getItem();
+		if(item.GetComponent<Item>().taped) return;
+		item.GetComponent<Item>().taped = true;
+		item.GetComponent<Item>().getItem();
 
 
 		// Category 0 items score points and use effect A; every other category is a collectible
 		// that uses effect B.
-		if(obj.GetComponent<Item>().itemData.category == 0){
-			ItemGetEffectA(obj.transform);
+		if(item.GetComponent<Item>().itemData.category == 0){
+			ItemGetEffectA(item.transform);
 		} else{
-			ItemGetEffectB(obj.transform);
+			ItemGetEffectB(item.transform);
 		}
 	}
 	
@@ -538,10 +538,10 @@ public class GameSceneManager : MonoBehaviour {
 	
 	IEnumerator _ItemGetEffectA(Transform t)
 	{
-		GameObject obj = (GameObject)Instantiate(itemGetEffectA, t.position, t.rotation);	
+		GameObject effect = (GameObject)Instantiate(itemGetEffectA, t.position, t.rotation);	
 		// Z is forced to -2 whatever the item's depth.
-		obj.transform.position = new Vector3(obj.transform.position.x, obj.transform.position.y, -2f);
-		obj.transform.parent = GameObject.Find("tmp").transform;
+		effect.transform.position = new Vector3(effect.transform.position.x, effect.transform.position.y, -2f);
+		effect.transform.parent = GameObject.Find("tmp").transform;
 
 		yield return null;
 		audio.PlayOneShot(SoundManager.Instance.itemGetAudioClip);
@@ -554,9 +554,9 @@ public class GameSceneManager : MonoBehaviour {
 	
 	IEnumerator _ItemGetEffectB(Transform t)
 	{
-		GameObject obj = (GameObject)Instantiate(itemGetEffectB, t.position, t.rotation);	
-		obj.transform.position = new Vector3(obj.transform.position.x, obj.transform.position.y, -2f);
-		obj.transform.parent = GameObject.Find("tmp").transform;
+		GameObject effect = (GameObject)Instantiate(itemGetEffectB, t.position, t.rotation);	
+		effect.transform.position = new Vector3(effect.transform.position.x, effect.transform.position.y, -2f);
+		effect.transform.parent = GameObject.Find("tmp").transform;
 
 		yield return null;
 		audio.PlayOneShot(SoundManager.Instance.itemGetAudioClipB);
@@ -855,11 +855,11 @@ public class GameSceneManager : MonoBehaviour {
 							if(cam.ScreenToWorldPoint(new Vector3(point.x, point.y, 0)).y < cam.transform.position.y + 1.5f*cam.orthographicSize/3.0f){
 
 								bool canTap = false;
-								Vector3 tv = 	Camera.main.ScreenToWorldPoint(point);
-								Collider2D[] collisions = Physics2D.OverlapPointAll(tv);
+								Vector3 tapWorldPoint = 	Camera.main.ScreenToWorldPoint(point);
+								Collider2D[] collisions = Physics2D.OverlapPointAll(tapWorldPoint);
 								foreach(Collider2D c in collisions) {
-								GameObject gameObject = c.transform.gameObject;
-									if (gameObject.name == "BombTarget"){
+								GameObject hitObject = c.transform.gameObject;
+									if (hitObject.name == "BombTarget"){
 										canTap = true;
 										break;
 									}
@@ -892,9 +892,9 @@ public class GameSceneManager : MonoBehaviour {
 
 	IEnumerator _runBobmAtack(Vector3 p)
 	{
-		GameObject obj = (GameObject)Instantiate(bombAtack, p, transform.rotation);	
-		obj.transform.position = new Vector3(obj.transform.position.x, obj.transform.position.y, bombAtack.transform.localPosition.z);
-		obj.transform.parent = GameObject.Find("tmp").transform;
+		GameObject bomb = (GameObject)Instantiate(bombAtack, p, transform.rotation);	
+		bomb.transform.position = new Vector3(bomb.transform.position.x, bomb.transform.position.y, bombAtack.transform.localPosition.z);
+		bomb.transform.parent = GameObject.Find("tmp").transform;
 
 		//操作方オペレーター
 		OperatorData oData = GameDataManager.operatorTable[Random.Range(9,11)];
@@ -904,9 +904,9 @@ public class GameSceneManager : MonoBehaviour {
 	}
 
 
-		Vector2 convert(Vector2 po)
+		Vector2 convert(Vector2 screenPoint)
 		{
-			Vector3 worldPoint = cam.ScreenToWorldPoint(new Vector3(po.x, po.y, 0));
+			Vector3 worldPoint = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
 
 			return new Vector2(worldPoint.x, worldPoint.y);
 		}

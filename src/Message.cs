@@ -77,9 +77,9 @@ public class Message : MonoBehaviour {
 	
 		// Brought into panel-local space so localPosition can be set directly; z is flattened to
 		// 0.
-		Vector3 q  = m_targetPanel.transform.InverseTransformPoint(target);
+		Vector3 localPos  = m_targetPanel.transform.InverseTransformPoint(target);
 		
-		transform.localPosition = new Vector3(q.x, q.y, 0f);
+		transform.localPosition = new Vector3(localPos.x, localPos.y, 0f);
 		transform.localRotation = Quaternion.identity;
 		transform.localScale = new Vector3(1f, 1f, 1f);
 	}

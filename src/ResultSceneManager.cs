@@ -140,7 +140,7 @@ public class ResultSceneManager : MonoBehaviour {
 		
 		// Each ship lost takes 20 off the kill rate before the star thresholds are tested; with a
 		// raw rate of 90 and 2 ships lost, the rate used is 50.
-		killRate = (float)GameDataManager.killRate - (20 * damagedShip);//撃墜率
+		killRate = GameDataManager.killRate - (20 * damagedShip);//撃墜率
 		
 		score = GameDataManager.score;
 		
@@ -684,26 +684,26 @@ public class ResultSceneManager : MonoBehaviour {
 	}
 	
 	bool isStarClear(){
-		bool flag = true;
+		bool allFiveStars = true;
 		
 		// clearCount indexes clearTable. Once it passes the last row, false is returned and no
 		// further full-star clear is awarded.
-		int stageNum = GameDataManager.saveData.clearCount;
-		if(stageNum > GameDataManager.clearTable.Length-1){
+		int clearCount = GameDataManager.saveData.clearCount;
+		if(clearCount > GameDataManager.clearTable.Length-1){
 			return false;
 		}
-		ClearData clearData = GameDataManager.clearTable[stageNum];
+		ClearData clearData = GameDataManager.clearTable[clearCount];
 		
 		// Stages are checked from id 1 up to clearData.min inclusive; every one needs a best of 5
 		// stars.
 		for(int i=1;i<=clearData.min;i++){
 			if(GameDataManager.saveStages[i].star < 5){
-				flag = false;
+				allFiveStars = false;
 				break;
 			}
 		}
 		
-		return flag;
+		return allFiveStars;
 	}
 	
 	
@@ -771,7 +771,7 @@ public class ResultSceneManager : MonoBehaviour {
 		
 		TwitterShareWithResourceImg(text, url, tags, img);
 		
-		SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(2);
+		SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.TWITTER);
 	}
 	
 	string getTweetText() {
@@ -789,8 +789,7 @@ public class ResultSceneManager : MonoBehaviour {
 			default:retryNumText = "" + (retryNum + 1) + "度";break;
 			}
 			
-			string text = "グンマ海軍・大本営発表！攻略拠点「" + stageData.stageName + "」ヲ" + retryNumText + "制圧セリ！";
-			return text;
+			return "グンマ海軍・大本営発表！攻略拠点「" + stageData.stageName + "」ヲ" + retryNumText + "制圧セリ！";
 		}
 	}
 	
@@ -899,29 +898,29 @@ public class ResultSceneManager : MonoBehaviour {
 		
 		if(resultNum == 0){
 			if(GameDataManager.stageId == ENDINGSTAGE1) {
-				SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(30);
+				SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.CLEAR1);
 			} else if(GameDataManager.stageId == ENDINGSTAGE2) {
-				SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(31);
+				SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.CLEAR2);
 			}
 		}
 		
 		if (starCount == 5) {
 			switch (GameDataManager.stageId) {
-			case 1: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(5); break;//パーフェクトクリア
-			case 2: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(6); break;//パーフェクトクリア
-			case 3: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(7); break;//パーフェクトクリア
-			case 4: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(8); break;//パーフェクトクリア
-			case 5: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(9); break;//パーフェクトクリア
-			case 6: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(10); break;//パーフェクトクリア
-			case 7: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(11); break;//パーフェクトクリア
-			case 8: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(12); break;//パーフェクトクリア
-			case 9: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(13); break;//パーフェクトクリア
-			case 10: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(14); break;//パーフェクトクリア
-			case 11: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(15); break;//パーフェクトクリア
-			case 12: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(16); judgeKantoClear(); break;//パーフェクトクリア
-			case 13: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(17); judgeKantoClear(); break;//パーフェクトクリア
-			case 14: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(18); judgeKantoClear(); break;//パーフェクトクリア
-			case 15: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(19); judgeKantoClear(); break;//パーフェクトクリア
+			case 1: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE1); break;//パーフェクトクリア
+			case 2: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE2); break;//パーフェクトクリア
+			case 3: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE3); break;//パーフェクトクリア
+			case 4: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE4); break;//パーフェクトクリア
+			case 5: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE5); break;//パーフェクトクリア
+			case 6: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE6); break;//パーフェクトクリア
+			case 7: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE7); break;//パーフェクトクリア
+			case 8: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE8); break;//パーフェクトクリア
+			case 9: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE9); break;//パーフェクトクリア
+			case 10: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE10); break;//パーフェクトクリア
+			case 11: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE11); break;//パーフェクトクリア
+			case 12: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE12); judgeKantoClear(); break;//パーフェクトクリア
+			case 13: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE13); judgeKantoClear(); break;//パーフェクトクリア
+			case 14: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE14); judgeKantoClear(); break;//パーフェクトクリア
+			case 15: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAGE15); judgeKantoClear(); break;//パーフェクトクリア
 			case 16: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(21); break;//パーフェクトクリア
 			case 17: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(22); break;//パーフェクトクリア
 			case 18: SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(23); break;//パーフェクトクリア
@@ -940,19 +939,19 @@ public class ResultSceneManager : MonoBehaviour {
 		}
 		
 		if (totalStarNum >= 20) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(25);
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAR20);
 		}
 		if (totalStarNum >= 40) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(26);
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAR40);
 		}
 		if (totalStarNum >= 60) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(27);
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAR60);
 		}
 		if (totalStarNum >= 80) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(28);
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAR80);
 		}
 		if (totalStarNum >= 95) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(29);
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.STAR95);
 		}
 		
 	}

@@ -61,10 +61,10 @@ private bool buttonCancelFlg;
 		// that are not next to each other become separate groups.
 		for(int i = 0; i < list.Length; i++){
 			if(list[i].category == category){
-				int currentTxtNum = list[i].txtNum;
+				int groupTxtNum = list[i].txtNum;
 				ArrayList txtList = new ArrayList();
 				for(int j = i; j < list.Length; j++){
-					if(list[j].txtNum == currentTxtNum){
+					if(list[j].txtNum == groupTxtNum){
 						txtList.Add(list[j]);
 						// Moving the outer index to the last row of the run means the outer loop's
 						// i++ resumes on the first row after the run.
@@ -97,8 +97,7 @@ private bool buttonCancelFlg;
     	// buttonTapFlg reaches 9), not by a tap on the box.
     	if(tutoTxtNum == 14 && tutoTxtPageNum == 0) return;
     	SingletonMonoBehaviour<SoundManager>.Instance.runMessageSE();
-    	TapParticle tp = Object.FindObjectOfType<TapParticle>();
-    	tp.pushButton();
+    	Object.FindObjectOfType<TapParticle>().pushButton();
     	tutorialNext();
     }
     
@@ -199,8 +198,8 @@ private bool buttonCancelFlg;
 	    		ArrayList enemyList = emitter.enemys;
 				for (int i = 0; i < enemyList.Count; i++) {
 					GameObject enemy = (GameObject) enemyList[i];
-					EnemyUnit EU = (EnemyUnit) enemy.GetComponent ("EnemyUnit");
-					EU.removeTarget();
+					EnemyUnit enemyUnit = (EnemyUnit) enemy.GetComponent ("EnemyUnit");
+					enemyUnit.removeTarget();
 				}
 	    		showButtonFinger();
 	    		

@@ -21,14 +21,14 @@ public class objAppearCompare : IComparer{
 		}
 		
 		
-		float posX = obj_x.posY;
-		float posY = obj_y.posY;
+		float x_posY = obj_x.posY;
+		float y_posY = obj_y.posY;
 		
 		//自身の元のサイズの半分のy座標を算出
 		float x_half = (obj_x.height / 100f * 0.293f) /2;
 		float y_half = (obj_y.height / 100f * 0.293f) /2;
 		
 		//補正値。高さを「6）で割る
-		return Comparer<float>.Default.Compare(posX-(x_half/6), posY-(y_half /6));
+		return Comparer<float>.Default.Compare(x_posY-(x_half/6), y_posY-(y_half /6));
 	}
 }
