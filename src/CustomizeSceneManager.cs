@@ -135,23 +135,23 @@ public class CustomizeSceneManager : MonoBehaviour
         SecretWeaponMenu.SetActive(true);
         UpdateWeaponMenu.SetActive(true);
 
-        TweenPosition[] objs = FindObjectsOfType<TweenPosition>();
+        TweenPosition[] tweens = FindObjectsOfType<TweenPosition>();
 
-        for (int i = 0; i < objs.Length; i++)
+        for (int i = 0; i < tweens.Length; i++)
         {
-            if (objs[i].gameObject.tag == "Menu")
+            if (tweens[i].gameObject.tag == "Menu")
             {
                 // Menus tagged "Menu" slide in from x = 1536, one screen width to the right.
-                objs[i].from.x = baseWidth;
+                tweens[i].from.x = baseWidth;
             }
-            if (objs[i].gameObject.tag == "MenuLeft")
+            if (tweens[i].gameObject.tag == "MenuLeft")
             {
-                objs[i].to.x = -baseWidth;
+                tweens[i].to.x = -baseWidth;
             }
-            if (objs[i].gameObject.tag == "MenuBottom")
+            if (tweens[i].gameObject.tag == "MenuBottom")
             {
                 // Bottom menus start 2048 units below and tween up to y = 0.
-                objs[i].from.y = -2048;
+                tweens[i].from.y = -2048;
             }
         }
 
@@ -228,7 +228,7 @@ public class CustomizeSceneManager : MonoBehaviour
     /// </summary>
     public void setText(int category)
     {
-        ArrayList list = new ArrayList();
+        ArrayList groupList = new ArrayList();
         InfoTxtData[] data = GameDataManager.infoTxtTable;
 
         for (int i = 0; i < data.Length; i++)
@@ -236,24 +236,24 @@ public class CustomizeSceneManager : MonoBehaviour
             if (data[i].category == category)
             {
                 int n = data[i].txtNum;
-                ArrayList list2 = new ArrayList();
+                ArrayList pageList = new ArrayList();
                 // All later rows with the same txtNum become the pages of one message. i then
                 // jumps to the last match, so the same message is not added again.
                 for (int j = i; j < data.Length; j++)
                 {
                     if (data[j].txtNum == n)
                     {
-                        list2.Add(data[j]);
+                        pageList.Add(data[j]);
                         i = j;
                     }
                 }
-                list.Add(list2);
+                groupList.Add(pageList);
             }
         }
 
         // Random.Range with integers excludes the upper bound, so any group can be chosen. The
         // category needs at least one group, or the indexing fails.
-        ArrayList textList = (ArrayList)list[UnityEngine.Random.Range(0, list.Count)];
+        ArrayList textList = (ArrayList)groupList[UnityEngine.Random.Range(0, groupList.Count)];
 
         messages = (InfoTxtData[])textList.ToArray(typeof(InfoTxtData));
 
@@ -854,34 +854,34 @@ public class CustomizeSceneManager : MonoBehaviour
 
     public void showCustomEffect()
     {
-        GameObject obj = (GameObject)Instantiate(customEffect);
-        obj.name = customEffect.name;
+        GameObject effect = (GameObject)Instantiate(customEffect);
+        effect.name = customEffect.name;
 
         // Assigning parent keeps the world transform. The prefab's local position and scale are
         // copied again so the effect sits in the panel's space.
-        obj.transform.parent = effectPanel.transform;
-        obj.transform.localPosition = customEffect.transform.localPosition;
-        obj.transform.localScale = customEffect.transform.localScale;
+        effect.transform.parent = effectPanel.transform;
+        effect.transform.localPosition = customEffect.transform.localPosition;
+        effect.transform.localScale = customEffect.transform.localScale;
     }
 
     public void showKaisouEffect()
     {
-        GameObject obj = (GameObject)Instantiate(kaisouEffect);
-        obj.name = kaisouEffect.name;
+        GameObject effect = (GameObject)Instantiate(kaisouEffect);
+        effect.name = kaisouEffect.name;
 
-        obj.transform.parent = effectPanel.transform;
-        obj.transform.localPosition = kaisouEffect.transform.localPosition;
-        obj.transform.localScale = kaisouEffect.transform.localScale;
+        effect.transform.parent = effectPanel.transform;
+        effect.transform.localPosition = kaisouEffect.transform.localPosition;
+        effect.transform.localScale = kaisouEffect.transform.localScale;
     }
 
     public void showKyoukaEffect()
     {
-        GameObject obj = (GameObject)Instantiate(kyoukaEffect);
-        obj.name = kyoukaEffect.name;
+        GameObject effect = (GameObject)Instantiate(kyoukaEffect);
+        effect.name = kyoukaEffect.name;
 
-        obj.transform.parent = effectPanel.transform;
-        obj.transform.localPosition = kyoukaEffect.transform.localPosition;
-        obj.transform.localScale = kyoukaEffect.transform.localScale;
+        effect.transform.parent = effectPanel.transform;
+        effect.transform.localPosition = kyoukaEffect.transform.localPosition;
+        effect.transform.localScale = kyoukaEffect.transform.localScale;
     }
 
     void showAdd()

@@ -233,20 +233,20 @@ public class EditShipMenuManager : MonoBehaviour {
 		// overwriting the tint just applied; updating defaultColor and hover keeps the label
 		// colour stable.
 		Color color = remodelButtonLabel.GetComponent<UILabel>().color;
-		foreach (var component in remodelButtonLabel.transform.parent.GetComponents<UIButtonColor>())
+		foreach (var buttonColor in remodelButtonLabel.transform.parent.GetComponents<UIButtonColor>())
 		{
-			if (component.tweenTarget == remodelButtonLabel)
+			if (buttonColor.tweenTarget == remodelButtonLabel)
 			{
-				component.defaultColor = color;
+				buttonColor.defaultColor = color;
 
-				component.hover = color;
+				buttonColor.hover = color;
 				
-				component.UpdateColor(true);
+				buttonColor.UpdateColor(true);
 			}
 		}
 		
 		//売却可能か
-		int c = 0;
+		int shipCount = 0;
 		// Counts live ships in the first five slots only; selling is allowed only while more than
 		// one remains, so the last ship can never be sold. pushSellButton repeats this count and
 		// the two must stay in step.
@@ -255,10 +255,10 @@ public class EditShipMenuManager : MonoBehaviour {
 				continue;
 			SaveUnit su = GameDataManager.saveUnits[i];
 			if (su.id != -1)
-				c++;
+				shipCount++;
 			
 		}
-		if (c > 1) {
+		if (shipCount > 1) {
 			SellButtonLabel.GetComponent<UILabel>().color = Color.white;
 			
 			
@@ -268,15 +268,15 @@ public class EditShipMenuManager : MonoBehaviour {
 		}
 		
 		
-		foreach (var component in SellButtonLabel.transform.parent.GetComponents<UIButtonColor>())
+		foreach (var buttonColor in SellButtonLabel.transform.parent.GetComponents<UIButtonColor>())
 		{
-			if (component.tweenTarget == SellButtonLabel)
+			if (buttonColor.tweenTarget == SellButtonLabel)
 			{
-				component.defaultColor = SellButtonLabel.GetComponent<UILabel>().color;
+				buttonColor.defaultColor = SellButtonLabel.GetComponent<UILabel>().color;
 				
-				component.hover = SellButtonLabel.GetComponent<UILabel>().color;
+				buttonColor.hover = SellButtonLabel.GetComponent<UILabel>().color;
 				
-				component.UpdateColor(true);
+				buttonColor.UpdateColor(true);
 			}
 		}
 
@@ -315,16 +315,16 @@ public class EditShipMenuManager : MonoBehaviour {
 		SingletonMonoBehaviour<SoundManager>.Instance.runOkButtonSE ();
 		FindObjectOfType<TapParticle>().pushButton();
 		
-		int c = 0;
+		int shipCount = 0;
 		for (int i = 0; i < 5; i++) {
 			if (i >= GameDataManager.saveUnits.Length)
 				continue;
-			SaveUnit bu = GameDataManager.saveUnits[i];
-			if (bu.id != -1)
-				c++;
+			SaveUnit su = GameDataManager.saveUnits[i];
+			if (su.id != -1)
+				shipCount++;
 			
 		}
-		if (c > 1) {
+		if (shipCount > 1) {
 			string message = "売却金は[ff0000]" + sell + "[-]Gです。\n\n売却すると二度と元には\n戻せません。";
 			cManager.showDialog (message, "売却する", "やめる", 3);
 		} else {
@@ -623,13 +623,13 @@ public class EditShipMenuManager : MonoBehaviour {
 	private void sendAchievements()
 	{
 		// Achievement 39 is reported on every upgrade, regardless of stats.
-		SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (39);
+		SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.POWERUP);
 
 		
 
-		bool b = true;
+		bool allParaMax = true;
 		if(GameDataManager.saveUnits.Length<5){
-			b =false;
+			allParaMax =false;
 		}else{
 			// Achievement 40 needs all five slots filled and every ship with at least five
 			// upgrades in each stat (atk and dif of 30 or more, spd of 5 or more). Any empty slot
@@ -638,7 +638,7 @@ public class EditShipMenuManager : MonoBehaviour {
 				SaveUnit su =GameDataManager.saveUnits[i];
 			
 				if(su.id==-1){
-					b =false;
+					allParaMax =false;
 					break;
 				}
 				float fAtk =su.atk/6;
@@ -648,15 +648,15 @@ public class EditShipMenuManager : MonoBehaviour {
 				
 				GameDataManager.Log("atk"+fAtk+" dif"+fDif+" spd"+fSpd);
 				if(fAtk<5 || fDif<5 || fSpd<5 ){
-					b =false;
+					allParaMax =false;
 					break;
 				}
 				
 			}
 		}
 		
-		if (b) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (40);
+		if (allParaMax) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.PARA_MAX);
 			
 		}
 

@@ -243,31 +243,31 @@ public class NewShipBuyMenuManager : MonoBehaviour {
 		// Attack and defence are shown on a 7-segment bar at one segment per 6 points. Speed is
 		// one segment per point. For example, attack 20 gives 3.33, which lights segments 0 to 3
 		// because i < 3.33 holds for i = 3.
-		float attack = (float)unitData.attack / 6F;
-		float defence = (float)unitData.deffence / 6F;
-		float speed = (float)unitData.speed;
+		float attack = unitData.attack / 6F;
+		float defence = unitData.deffence / 6F;
+		float speed = unitData.speed;
 
 		for (int i = 0; i < 7; i++) {
-			UISprite sp1 = parameter1.transform.FindChild("para"+i).GetComponent<UISprite>();
-			UISprite sp2 = parameter2.transform.FindChild("para"+i).GetComponent<UISprite>();
-			UISprite sp3 = parameter3.transform.FindChild("para"+i).GetComponent<UISprite>();
+			UISprite atkSprite = parameter1.transform.FindChild("para"+i).GetComponent<UISprite>();
+			UISprite difSprite = parameter2.transform.FindChild("para"+i).GetComponent<UISprite>();
+			UISprite spdSprite = parameter3.transform.FindChild("para"+i).GetComponent<UISprite>();
 
 			if(i < attack){
-				sp1.spriteName = "status_bar_on";
+				atkSprite.spriteName = "status_bar_on";
 			}else{
-				sp1.spriteName = "status_bar_off";
+				atkSprite.spriteName = "status_bar_off";
 			}
 
 			if(i < defence){
-				sp2.spriteName = "status_bar_on";
+				difSprite.spriteName = "status_bar_on";
 			}else{
-				sp2.spriteName = "status_bar_off";
+				difSprite.spriteName = "status_bar_off";
 			}
 
 			if(i < speed){
-				sp3.spriteName = "status_bar_on";
+				spdSprite.spriteName = "status_bar_on";
 			}else{
-				sp3.spriteName = "status_bar_off";
+				spdSprite.spriteName = "status_bar_off";
 			}
 		}
 	}
@@ -353,6 +353,6 @@ public class NewShipBuyMenuManager : MonoBehaviour {
 		cManager.showCustomEffect ();
 		cManager.setLabels ();
 
-        SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(37);
+        SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.NEW_SHIP);
     }
 }

@@ -255,7 +255,7 @@ public class NewShipMenuManager : MonoBehaviour {
 		// エフェクトを出して，サウンド
 		cManager.soundUp ();
 		cManager.showCustomEffect ();
-        SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement(37);
+        SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement((int)AchieveId.NEW_SHIP);
     }
 
 }

@@ -234,12 +234,12 @@ public class RemodelMenuManager : MonoBehaviour {
 
 		// Attack and defence are divided by 6 to fit the seven-segment bars; speed is used
 		// unscaled. Example: attack 27 gives 4.5, which fills segments 0 to 4.
-		float atk = (float)this.unitData.attack / 6.0f;
-		float dif = (float)this.unitData.deffence / 6.0f;
-		float spd = (float)this.unitData.speed;
-		float atk2 = 0.0f;
-		float dif2 = 0.0f;
-		float spd2 = 0.0f;
+		float atk = this.unitData.attack / 6.0f;
+		float dif = this.unitData.deffence / 6.0f;
+		float spd = this.unitData.speed;
+		float nextAtk = 0.0f;
+		float nextDif = 0.0f;
+		float nextSpd = 0.0f;
 		
 		// The cost turns red when money is short; when money equals the cost it is green and the
 		// button is enabled.
@@ -256,9 +256,9 @@ public class RemodelMenuManager : MonoBehaviour {
 
 			}
 			
-			atk2 = (float)this.nextUnitData.attack / 6.0f;
-			dif2 = (float)this.nextUnitData.deffence / 6.0f;
-			spd2 = (float)this.nextUnitData.speed;
+			nextAtk = this.nextUnitData.attack / 6.0f;
+			nextDif = this.nextUnitData.deffence / 6.0f;
+			nextSpd = this.nextUnitData.speed;
 		} else {
 			this.needMoney = this.unitData.upgcos;
 			this.moneyLabel.GetComponent<UILabel>().text = string.Empty;
@@ -266,9 +266,9 @@ public class RemodelMenuManager : MonoBehaviour {
 
 			this.remodelButtonLabel.GetComponent<UILabel>().color = new Color(0.84f,0.50f,0.50f);
 						
-			atk2 = atk;
-			dif2 = dif;
-			spd2 = spd;
+			nextAtk = atk;
+			nextDif = dif;
+			nextSpd = spd;
 		}
 		
 		// The UIButtonColor that tints the label would otherwise restore its own stored color on
@@ -285,32 +285,32 @@ public class RemodelMenuManager : MonoBehaviour {
 		// "up" below the next value, and "off" beyond it. Example: attack 3.5 now and 4.5 after
 		// gives on for 0 to 3, up for 4, and off for 5 and 6.
 		for (int i = 0; i < 7; i++) {
-			UISprite p = this.parameter1.transform.FindChild ("para" + i).GetComponent<UISprite> ();
-			UISprite p2 = this.parameter2.transform.FindChild ("para" + i).GetComponent<UISprite> ();
-			UISprite p3 = this.parameter3.transform.FindChild ("para" + i).GetComponent<UISprite> ();
+			UISprite atkSprite = this.parameter1.transform.FindChild ("para" + i).GetComponent<UISprite> ();
+			UISprite difSprite = this.parameter2.transform.FindChild ("para" + i).GetComponent<UISprite> ();
+			UISprite spdSprite = this.parameter3.transform.FindChild ("para" + i).GetComponent<UISprite> ();
 			
 			if (i < atk) {
-				p.spriteName = "status_bar_on";
-			} else if (i < atk2) {
-				p.spriteName = "status_bar_up";
+				atkSprite.spriteName = "status_bar_on";
+			} else if (i < nextAtk) {
+				atkSprite.spriteName = "status_bar_up";
 			} else {
-				p.spriteName = "status_bar_off";
+				atkSprite.spriteName = "status_bar_off";
 			}
 			
 			if (i < dif) {
-				p2.spriteName = "status_bar_on";
-			} else if (i < dif2) {
-				p2.spriteName = "status_bar_up";
+				difSprite.spriteName = "status_bar_on";
+			} else if (i < nextDif) {
+				difSprite.spriteName = "status_bar_up";
 			} else {
-				p2.spriteName = "status_bar_off";
+				difSprite.spriteName = "status_bar_off";
 			}
 			
 			if (i < spd) {
-				p3.spriteName = "status_bar_on";
-			} else if (i < spd2) {
-				p3.spriteName = "status_bar_up";
+				spdSprite.spriteName = "status_bar_on";
+			} else if (i < nextSpd) {
+				spdSprite.spriteName = "status_bar_up";
 			} else {
-				p3.spriteName = "status_bar_off";
+				spdSprite.spriteName = "status_bar_off";
 			}
 		}
 		
@@ -372,21 +372,21 @@ public class RemodelMenuManager : MonoBehaviour {
 		this.cManager.setLabels ();
 		
 		// Achievement 38 is reported on every remodel.
-		SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (38);
+		SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.UPGRADE);
 		
 		// Achievement 40 needs the first five save slots to be filled (id not -1), with scaled
 		// attack, scaled defence and speed each at least 5. Fewer than five slots means it is not
 		// reported.
-		bool hasNotSs = true;
+		bool allParaMax = true;
 		
 		if (GameDataManager.saveUnits.Length < 5) {
-			hasNotSs = false;
+			allParaMax = false;
 		} else {
 			for (int i = 0; i < 5; i++) {
 				SaveUnit su = GameDataManager.saveUnits [i];
 				
 				if (su.id == -1) {
-					hasNotSs = false;
+					allParaMax = false;
 					break;
 				} else {
 					float atk = su.atk / 6;
@@ -394,7 +394,7 @@ public class RemodelMenuManager : MonoBehaviour {
 					float spd = su.spd;
 					
 					if (atk < 5 || dif < 5 || spd < 5) {
-						hasNotSs = false;
+						allParaMax = false;
 						break;
 					}
 					
@@ -403,8 +403,8 @@ public class RemodelMenuManager : MonoBehaviour {
 			}
 		}
 		
-		if (hasNotSs) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (40);
+		if (allParaMax) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.PARA_MAX);
 		}
 	}
 }

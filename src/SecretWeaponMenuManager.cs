@@ -65,25 +65,25 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 	/// level.
 	/// </summary>
 	private void setView(){
-		int bM = GameDataManager.swBombTable[GameDataManager.saveData.stockSecretWeaponBomb].upgtgt;
-		int hM = GameDataManager.swHealTable[GameDataManager.saveData.stockSecretWeaponHeal].upgtgt;
-		int aM = GameDataManager.swAtkTable[GameDataManager.saveData.stockSecretWeaponAtk].upgtgt;
-		int dM = GameDataManager.swDifTable[GameDataManager.saveData.stockSecretWeaponDif].upgtgt;
-		int pM = GameDataManager.swPlaneTable[GameDataManager.saveData.stockSecretWeaponPlane].upgtgt;
+		int bombUpgtgt = GameDataManager.swBombTable[GameDataManager.saveData.stockSecretWeaponBomb].upgtgt;
+		int healUpgtgt = GameDataManager.swHealTable[GameDataManager.saveData.stockSecretWeaponHeal].upgtgt;
+		int atkUpgtgt = GameDataManager.swAtkTable[GameDataManager.saveData.stockSecretWeaponAtk].upgtgt;
+		int difUpgtgt = GameDataManager.swDifTable[GameDataManager.saveData.stockSecretWeaponDif].upgtgt;
+		int planeUpgtgt = GameDataManager.swPlaneTable[GameDataManager.saveData.stockSecretWeaponPlane].upgtgt;
 		
-		int bC = GameDataManager.swBombTable[GameDataManager.saveData.stockSecretWeaponBomb].upgcos;
-		int hC = GameDataManager.swHealTable[GameDataManager.saveData.stockSecretWeaponHeal].upgcos;
-		int aC = GameDataManager.swAtkTable[GameDataManager.saveData.stockSecretWeaponAtk].upgcos;
-		int dC = GameDataManager.swDifTable[GameDataManager.saveData.stockSecretWeaponDif].upgcos;
-		int pC = GameDataManager.swPlaneTable[GameDataManager.saveData.stockSecretWeaponPlane].upgcos;
+		int bombCost = GameDataManager.swBombTable[GameDataManager.saveData.stockSecretWeaponBomb].upgcos;
+		int healCost = GameDataManager.swHealTable[GameDataManager.saveData.stockSecretWeaponHeal].upgcos;
+		int atkCost = GameDataManager.swAtkTable[GameDataManager.saveData.stockSecretWeaponAtk].upgcos;
+		int difCost = GameDataManager.swDifTable[GameDataManager.saveData.stockSecretWeaponDif].upgcos;
+		int planeCost = GameDataManager.swPlaneTable[GameDataManager.saveData.stockSecretWeaponPlane].upgcos;
 		
 		// The money is read once, so all five affordability checks compare against the same
 		// amount.
-		int sM = GameDataManager.saveData.money;
+		int money = GameDataManager.saveData.money;
 		
 		// At max level, the level and title labels are hidden and the max label is shown instead.
 		// Otherwise the level is shown one-based, so index 0 displays as 1.
-		if (bM == 0) {
+		if (bombUpgtgt == 0) {
 			this.bombLevelLabel.SetActive(false);
 			this.bombLevelTitleLabel.SetActive(false);
 			this.bombLevelMaxLabel.SetActive(true);
@@ -96,13 +96,13 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 		}
 		// The up marker appears only when a further level exists and its cost is no more than the
 		// money held. Equal money counts as affordable.
-		if (bM == 0 || bC > sM) {
+		if (bombUpgtgt == 0 || bombCost > money) {
 			this.bombUp.SetActive(false);
 		} else {
 			this.bombUp.SetActive(true);
 		}
 		
-		if (hM == 0) {
+		if (healUpgtgt == 0) {
 			this.healLevelLabel.SetActive(false);
 			this.healLevelTitleLabel.SetActive(false);
 			this.healLevelMaxLabel.SetActive(true);
@@ -113,13 +113,13 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 			this.healLevelLabel.GetComponent<UILabel>().text = "" + (GameDataManager.saveData.stockSecretWeaponHeal + 1);
 			this.healLevelLabel.GetComponent<UILabel>().color = Color.white;
 		}
-		if (hM == 0 || hC > sM) {
+		if (healUpgtgt == 0 || healCost > money) {
 			this.healUp.SetActive(false);
 		} else {
 			this.healUp.SetActive(true);
 		}
 		
-		if (aM == 0) {
+		if (atkUpgtgt == 0) {
 			this.atkLevelLabel.SetActive(false);
 			this.atkLevelTitleLabel.SetActive(false);
 			this.atkLevelMaxLabel.SetActive(true);
@@ -130,13 +130,13 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 			this.atkLevelLabel.GetComponent<UILabel>().text = "" + (GameDataManager.saveData.stockSecretWeaponAtk + 1);
 			this.atkLevelLabel.GetComponent<UILabel>().color = Color.white;
 		}
-		if (aM == 0 || aC > sM) {
+		if (atkUpgtgt == 0 || atkCost > money) {
 			this.atkUp.SetActive(false);
 		} else {
 			this.atkUp.SetActive(true);
 		}
 		
-		if (dM == 0) {
+		if (difUpgtgt == 0) {
 			this.difLevelLabel.SetActive(false);
 			this.difLevelTitleLabel.SetActive(false);
 			this.difLevelMaxLabel.SetActive(true);
@@ -147,13 +147,13 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 			this.difLevelLabel.GetComponent<UILabel>().text = "" + (GameDataManager.saveData.stockSecretWeaponDif + 1);
 			this.difLevelLabel.GetComponent<UILabel>().color = Color.white;
 		}
-		if (dM == 0 || dC > sM) {
+		if (difUpgtgt == 0 || difCost > money) {
 			this.difUp.SetActive(false);
 		} else {
 			this.difUp.SetActive(true);
 		}
 		
-		if (pM == 0) {
+		if (planeUpgtgt == 0) {
 			this.planeLevelLabel.SetActive(false);
 			this.planeLevelTitleLabel.SetActive(false);
 			this.planeLevelMaxLabel.SetActive(true);
@@ -166,7 +166,7 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 			this.planeLevelLabel.GetComponent<UILabel>().text = "" + (GameDataManager.saveData.stockSecretWeaponPlane + 1);
 			this.planeLevelLabel.GetComponent<UILabel>().color = Color.white;
 		}
-		if (pM == 0 || pC > sM) {
+		if (planeUpgtgt == 0 || planeCost > money) {
 			this.planeUp.SetActive(false);
 		} else {
 			this.planeUp.SetActive(true);
@@ -250,26 +250,26 @@ public class SecretWeaponMenuManager : MonoBehaviour {
 	/// </summary>
 	private void sendAchievements(){
 		
-		int bM = GameDataManager.swBombTable[GameDataManager.saveData.stockSecretWeaponBomb].upgtgt;
-		int hM = GameDataManager.swHealTable[GameDataManager.saveData.stockSecretWeaponHeal].upgtgt;
-		int aM = GameDataManager.swAtkTable[GameDataManager.saveData.stockSecretWeaponAtk].upgtgt;
-		int dM = GameDataManager.swDifTable[GameDataManager.saveData.stockSecretWeaponDif].upgtgt;
-		int pM = GameDataManager.swPlaneTable[GameDataManager.saveData.stockSecretWeaponPlane].upgtgt;
+		int bombUpgtgt = GameDataManager.swBombTable[GameDataManager.saveData.stockSecretWeaponBomb].upgtgt;
+		int healUpgtgt = GameDataManager.swHealTable[GameDataManager.saveData.stockSecretWeaponHeal].upgtgt;
+		int atkUpgtgt = GameDataManager.swAtkTable[GameDataManager.saveData.stockSecretWeaponAtk].upgtgt;
+		int difUpgtgt = GameDataManager.swDifTable[GameDataManager.saveData.stockSecretWeaponDif].upgtgt;
+		int planeUpgtgt = GameDataManager.swPlaneTable[GameDataManager.saveData.stockSecretWeaponPlane].upgtgt;
 		
-		if (bM == 0) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (32);
+		if (bombUpgtgt == 0) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.WEAPON_BOMB);
 		}
-		if (hM == 0) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (33);
+		if (healUpgtgt == 0) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.WEAPON_HEAL);
 		}
-		if (aM == 0) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (34);
+		if (atkUpgtgt == 0) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.WEAPON_ATK);
 		}
-		if (dM == 0) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (35);
+		if (difUpgtgt == 0) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.WEAPON_DIF);
 		}
-		if (pM == 0) {
-			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement (36);
+		if (planeUpgtgt == 0) {
+			SingletonMonoBehaviour<AchieveAndRankManager>.Instance.ReportAchievement ((int)AchieveId.WEAPON_PLANE);
 		}
 	}
 }

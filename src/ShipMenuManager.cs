@@ -41,22 +41,20 @@ public class ShipMenuManager : MonoBehaviour {
 
         // This pass already reaches every descendant tween. The per-child loop below then resets
         // and replays the same tweens a second time; each tween ends in the same state either way.
-        TweenAlpha[] ta = transform.GetComponentsInChildren<TweenAlpha>();
-        foreach (TweenAlpha ta2 in ta)
+        foreach (TweenAlpha tween in transform.GetComponentsInChildren<TweenAlpha>())
         {
-            ta2.enabled = true;
-            ta2.ResetToBeginning();
-            ta2.PlayForward();
+            tween.enabled = true;
+            tween.ResetToBeginning();
+            tween.PlayForward();
         }
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            TweenAlpha[] ta3 = child.GetComponentsInChildren<TweenAlpha>();
-            foreach (TweenAlpha ta4 in ta3)
+            foreach (TweenAlpha tween in child.GetComponentsInChildren<TweenAlpha>())
                 {
-                    ta4.enabled = true;
-                    ta4.ResetToBeginning();
-                    ta4.PlayForward();
+                    tween.enabled = true;
+                    tween.ResetToBeginning();
+                    tween.PlayForward();
                 }
         }
         // Must match the tween length. If it is shorter, taps reach the buttons mid-fade; if it is
@@ -71,15 +69,13 @@ public class ShipMenuManager : MonoBehaviour {
     void hideColider()
     {
         colider.SetActive(false);
-        TweenAlpha[] ta = transform.GetComponentsInChildren<TweenAlpha>();
-        foreach (TweenAlpha ta2 in ta)
+        foreach (TweenAlpha tween in transform.GetComponentsInChildren<TweenAlpha>())
         {
         }
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            TweenAlpha[] ta3 = child.GetComponentsInChildren<TweenAlpha>();
-            foreach (TweenAlpha ta4 in ta3)
+            foreach (TweenAlpha tween in child.GetComponentsInChildren<TweenAlpha>())
             {
             }
         }
@@ -91,20 +87,18 @@ public class ShipMenuManager : MonoBehaviour {
         // Fade out plays the same tweens in reverse with no reset, so they run back from wherever
         // they currently are.
         colider.SetActive(true);
-        TweenAlpha[] ta = transform.GetComponentsInChildren<TweenAlpha>();
-        foreach (TweenAlpha ta2 in ta)
+        foreach (TweenAlpha tween in transform.GetComponentsInChildren<TweenAlpha>())
         {
-            ta2.enabled = true;
-            ta2.PlayReverse();
+            tween.enabled = true;
+            tween.PlayReverse();
         }
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            TweenAlpha[] ta3 = child.GetComponentsInChildren<TweenAlpha>();
-            foreach (TweenAlpha ta4 in ta3)
+            foreach (TweenAlpha tween in child.GetComponentsInChildren<TweenAlpha>())
             {
-                ta4.enabled = true;
-                ta4.PlayReverse();
+                tween.enabled = true;
+                tween.PlayReverse();
             }
         }
         Invoke("hideColider", 1.2f);
@@ -119,8 +113,8 @@ public class ShipMenuManager : MonoBehaviour {
         ArrayList enableButtons = new ArrayList();
         ArrayList disableButtons = new ArrayList();
         int cnt = 0;
-        SaveUnit[] saveUnit = GameDataManager.saveUnits;
-        foreach (SaveUnit su in saveUnit)
+        SaveUnit[] saveUnits = GameDataManager.saveUnits;
+        foreach (SaveUnit su in saveUnits)
         {
             if (su.id != -1)
             {
@@ -189,17 +183,17 @@ public class ShipMenuManager : MonoBehaviour {
         // The i-th used ship pairs with the i-th enabled button, so this assumes used slots are
         // packed at the front of saveUnits. An empty slot is skipped without shifting the button
         // index, so a gap leaves a button hidden and drops the last ship.
-        for (int i = 0; i < saveUnit.Length && i < enableButtons.Count; i++)
+        for (int i = 0; i < saveUnits.Length && i < enableButtons.Count; i++)
             {
-                SaveUnit su = saveUnit[i];
+                SaveUnit su = saveUnits[i];
 
                 if (su.id == -1)
                 {
                     continue;
                 }
 
-                GameObject g = (GameObject)enableButtons[i];
-                g.SetActive(true);
+                GameObject shipButton = (GameObject)enableButtons[i];
+                shipButton.SetActive(true);
 
                 // Fallback entries if no id matches. A ship with an unknown name or unit id shows
                 // the first table row instead of failing.
@@ -221,11 +215,11 @@ public class ShipMenuManager : MonoBehaviour {
                     }
                 }
 
-                GameObject btn = g.transform.FindChild("img").FindChild("button").gameObject;
-                GameObject star = g.transform.FindChild("Labels").gameObject;
+                GameObject btn = shipButton.transform.FindChild("img").FindChild("button").gameObject;
+                GameObject labels = shipButton.transform.FindChild("Labels").gameObject;
 
-                star.transform.FindChild("class").GetComponent<UILabel>().text = unit.name_02;
-                star.transform.FindChild("name").GetComponent<UILabel>().text = name.nameName;
+                labels.transform.FindChild("class").GetComponent<UILabel>().text = unit.name_02;
+                labels.transform.FindChild("name").GetComponent<UILabel>().text = name.nameName;
 
                 // unit.id picks the portrait and how many of three stars are filled (a = filled, b
                 // = empty). Ids 0/3/6 get 1 star, 1/4/7 get 2, 2/5/8 get 3. Any other id falls
@@ -234,72 +228,72 @@ public class ShipMenuManager : MonoBehaviour {
                     case 0:
                         btn.GetComponent<UISprite>().spriteName = "unit_battleship_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_battleship_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_b";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
                         break;
                     case 1:
                         btn.GetComponent<UISprite>().spriteName = "unit_dnbattleship_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_dnbattleship_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
                         break;
                     case 2:
                         btn.GetComponent<UISprite>().spriteName = "unit_superdnbattleship_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_superdnbattleship_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
                         break;
                     case 3:
                         btn.GetComponent<UISprite>().spriteName = "unit_light_cruiser_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_light_cruiser_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_b";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
                         break;
                     case 4:
                         btn.GetComponent<UISprite>().spriteName = "unit_heavy_cruiser_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_heavy_cruiser_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
                         break;
                     case 5:
                         btn.GetComponent<UISprite>().spriteName = "unit_superheavy_cruiser_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_superheavy_cruiser_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
                         break;
                     case 6:
                         btn.GetComponent<UISprite>().spriteName = "unit_light_destroyer_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_light_destroyer_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_b";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
                         break;
                     case 7:
                         btn.GetComponent<UISprite>().spriteName = "unit_heavy_destroyer_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_heavy_destroyer_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_b";
                         break;
                     case 8:
                         btn.GetComponent<UISprite>().spriteName = "unit_superheavy_destroyer_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_superheavy_destroyer_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
                         break;
                     default:
                         btn.GetComponent<UISprite>().spriteName = "unit_superheavy_destroyer_L";
                         btn.GetComponent<UIButton>().normalSprite = "unit_superheavy_destroyer_L";
-                        star.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
-                        star.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star1").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star2").GetComponent<UISprite>().spriteName = "star_big_a";
+                        labels.transform.FindChild("star3").GetComponent<UISprite>().spriteName = "star_big_a";
                         break;
                 }
             }
@@ -396,14 +390,14 @@ public class ShipMenuManager : MonoBehaviour {
     public void pushBuyButton()
     {
         // Unlike the ship buttons, this has no buttonCount cooldown check.
-        SaveUnit[] saveUnit = GameDataManager.saveUnits;
+        SaveUnit[] saveUnits = GameDataManager.saveUnits;
 
         SoundManager.Instance.runOkButtonSE();
         ((TapParticle)GameObject.FindObjectOfType(typeof(TapParticle))).pushButton();
 
-        for (int i = 0;i < saveUnit.Length;i++)
+        for (int i = 0;i < saveUnits.Length;i++)
         {
-            if(saveUnit[i].id == -1)
+            if(saveUnits[i].id == -1)
             {
                 NewShipMenuManager nmm = (NewShipMenuManager)GameObject.FindObjectOfType(typeof(NewShipMenuManager));
                 nmm.unitIndex = i;

@@ -80,85 +80,85 @@ public class UpdateMenuManager : MonoBehaviour {
         shipImage.GetComponent<UISprite>().spriteName = unitData.image + "_s";
 
         // One star equals 6 points of attack or defence, and 1 point of speed. Example: base
-        // attack 24 plus 12 upgrades gives a = 6, so 6 of the 8 stars are filled. 24 / 6 = 4 of
+        // attack 24 plus 12 upgrades gives atk = 6, so 6 of the 8 stars are filled. 24 / 6 = 4 of
         // them are yellow as base, and 2 are orange as upgrades.
-        float a = (unitData.attack+saveUnit.atk)/6f;
-        float d = (unitData.deffence+saveUnit.dif)/6f;
-        float s = (unitData.speed + saveUnit.spd);
+        float atk = (unitData.attack+saveUnit.atk)/6f;
+        float dif = (unitData.deffence+saveUnit.dif)/6f;
+        float spd = (unitData.speed + saveUnit.spd);
         for (int i = 0; i < 8; i++)
         {
-            UISprite p1 = parameter1.transform.FindChild("star" + i).GetComponent<UISprite>();
-            UISprite p2 = parameter2.transform.FindChild("star" + i).GetComponent<UISprite>();
-            UISprite p3 = parameter3.transform.FindChild("star" + i).GetComponent<UISprite>();
+            UISprite atkSprite = parameter1.transform.FindChild("star" + i).GetComponent<UISprite>();
+            UISprite difSprite = parameter2.transform.FindChild("star" + i).GetComponent<UISprite>();
+            UISprite spdSprite = parameter3.transform.FindChild("star" + i).GetComponent<UISprite>();
 
-            // Compared as floats, so a partial value fills the next star: a = 4.5 lights stars 0
+            // Compared as floats, so a partial value fills the next star: atk = 4.5 lights stars 0
             // to 4.
-            if (i < a)
+            if (i < atk)
             {
-                p1.spriteName = "star_a";
+                atkSprite.spriteName = "star_a";
                 // Above 8 stars, every filled star turns light blue instead of showing the
                 // base/upgrade split.
-                if (a > 8.0f)
+                if (atk > 8.0f)
                 {
-                    p1.color = new Color(0.53f,0.81f,0.98f);
+                    atkSprite.color = new Color(0.53f,0.81f,0.98f);
                 }
                 else if (i < unitData.attack / 6.0f)
                 {
-                    p1.color = new Color(1.0f, 1.0f, 0);
+                    atkSprite.color = new Color(1.0f, 1.0f, 0);
                 }
                 else
                 {
-                    p1.color = new Color(1.0f, 0.3f, 0);
+                    atkSprite.color = new Color(1.0f, 0.3f, 0);
                 }
             }
             else
             {
-                p1.spriteName = "star_b";
-                p1.color = new Color(1.0f, 1.0f, 1.0f);
+                atkSprite.spriteName = "star_b";
+                atkSprite.color = new Color(1.0f, 1.0f, 1.0f);
             }
 
-            if (i < d)
+            if (i < dif)
             {
-                p2.spriteName = "star_a";
-                if (d > 8.0f)
+                difSprite.spriteName = "star_a";
+                if (dif > 8.0f)
                 {
-                    p2.color = new Color(0.53f, 0.81f, 0.98f);
+                    difSprite.color = new Color(0.53f, 0.81f, 0.98f);
                 }
                 else if (i < unitData.deffence / 6.0f)
                 {
-                    p2.color = new Color(1.0f, 1.0f, 0);
+                    difSprite.color = new Color(1.0f, 1.0f, 0);
                 }
                 else
                 {
-                    p2.color = new Color(1.0f, 0.3f, 0);
+                    difSprite.color = new Color(1.0f, 0.3f, 0);
                 }
             }
             else
             {
-                p2.spriteName = "star_b";
-                p2.color = new Color(1.0f, 1.0f, 1.0f);
+                difSprite.spriteName = "star_b";
+                difSprite.color = new Color(1.0f, 1.0f, 1.0f);
             }
 
-            if (i < s)
+            if (i < spd)
             {
-                p3.spriteName = "star_a";
-                if (s > 8.0f)
+                spdSprite.spriteName = "star_a";
+                if (spd > 8.0f)
                 {
-                    p3.color = new Color(0.53f, 0.81f, 0.98f);
+                    spdSprite.color = new Color(0.53f, 0.81f, 0.98f);
                 }
                 else if (i < unitData.speed)
                 {
-                    p3.color = new Color(1.0f, 1.0f, 0);
+                    spdSprite.color = new Color(1.0f, 1.0f, 0);
                 }
                 else
                 {
-                    p3.color = new Color(1.0f, 0.3f, 0);
+                    spdSprite.color = new Color(1.0f, 0.3f, 0);
                 }
             }
             else
             {
-                p3.spriteName = "star_b";
-                p3.color = new Color(1.0f, 1.0f, 1.0f);
+                spdSprite.spriteName = "star_b";
+                spdSprite.color = new Color(1.0f, 1.0f, 1.0f);
             }
         }
 
@@ -246,21 +246,21 @@ public class UpdateMenuManager : MonoBehaviour {
         {
             return;
         }
-        string p = string.Empty;
+        string paramName = string.Empty;
         targetPara = index;
         switch (index)
         {
             case 0:
-                p = "火力";
+                paramName = "火力";
                 break;
             case 1:
-                p = "装甲";
+                paramName = "装甲";
                 break;
             case 2:
-                p = "速射";
+                paramName = "速射";
                 break;
         }
-        txt = "[00ff00]" + unitData.unitname + "「" + nameData.nameName + "」[-]の\n[00ff00]" + p + "[-]を強化します。";
+        txt = "[00ff00]" + unitData.unitname + "「" + nameData.nameName + "」[-]の\n[00ff00]" + paramName + "[-]を強化します。";
         cManager.showDialog(txt, "強化する", "やめる", 5);
     }
 

@@ -332,15 +332,15 @@ public class UpdateWeaponMenuManager : MonoBehaviour {
         // confirm dialog (id 8) appear, and that leads to runUpdate.
         if (maxFlag)
         {
-            string txt = "既にMaxレベルまで\n強化されています。\n\nこれ以上強化できません。";
-            cManager.showDialog2(txt, "OK", 8);
+            string message = "既にMaxレベルまで\n強化されています。\n\nこれ以上強化できません。";
+            cManager.showDialog2(message, "OK", 8);
         }
         else if (moneyFlag)
         {
             // The shortfall is needMoney - money. Example: cost 500 with 320 held shows 180G
             // short.
-            string txt = "所持金が[ff0000]" + (needMoney - GameDataManager.saveData.money) + "[-]G足りません\n\n所持金 [ff0000]" + GameDataManager.saveData.money + "[-]G\n強化費用 [ff0000]" + needMoney + "[-]G";
-            cManager.showDialog2(txt, "OK", 8);
+            string message = "所持金が[ff0000]" + (needMoney - GameDataManager.saveData.money) + "[-]G足りません\n\n所持金 [ff0000]" + GameDataManager.saveData.money + "[-]G\n強化費用 [ff0000]" + needMoney + "[-]G";
+            cManager.showDialog2(message, "OK", 8);
         }
         else
         {
