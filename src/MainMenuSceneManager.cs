@@ -173,7 +173,7 @@ public class MainMenuSceneManager : MonoBehaviour {
 
         // This fires every time the main menu opens. AchieveAndRankManager is expected to handle a
         // report that has already been made.
-        AchieveAndRankManager.Instance.ReportAchievement(3);
+        AchieveAndRankManager.Instance.ReportAchievement((int)AchieveId.PLAYSTART);
 
         // The ad is shown after the views are built. Every path that leaves the scene calls
         // removeAdd before or during the fade.
@@ -195,9 +195,9 @@ public class MainMenuSceneManager : MonoBehaviour {
     /// メッセージセット
     /// </summary>
     void setMessages() {
-        // array holds one ArrayList per message group in the chosen category. One group is picked
+        // groups holds one ArrayList per message group in the chosen category. One group is picked
         // at random and played page by page.
-        ArrayList array = new ArrayList();
+        ArrayList groups = new ArrayList();
         InfoTxtData[] mData = GameDataManager.infoTxtTable;
         // Category picks the message set. Progress below 5 gives 0, below 9 gives 1, and otherwise
         // the value comes from mainMenuNum and resultNum. It defaults to 5 when nothing else
@@ -272,20 +272,20 @@ public class MainMenuSceneManager : MonoBehaviour {
         // three-page group and i becomes 6.
         for (int i = 0; i < mData.Length; i++) {
             if (mData[i].category == category) {
-                int s = mData[i].txtNum;
-                ArrayList tmpArray = new ArrayList();
+                int txtNum = mData[i].txtNum;
+                ArrayList pages = new ArrayList();
                 for (int j = i; j < mData.Length; j++) {
-                    if (mData[j].txtNum == s) {
-                        tmpArray.Add(mData[j]);
+                    if (mData[j].txtNum == txtNum) {
+                        pages.Add(mData[j]);
                         i = j;
                     }
                 }
-                array.Add(tmpArray);
+                groups.Add(pages);
             }
         }
-        // If no row has this category, array is empty. Range(0, 0) then returns 0 and the indexer
+        // If no row has this category, groups is empty. Range(0, 0) then returns 0 and the indexer
         // throws.
-        ArrayList mMessages = (ArrayList)array[UnityEngine.Random.Range(0, array.Count)];
+        ArrayList mMessages = (ArrayList)groups[UnityEngine.Random.Range(0, groups.Count)];
         messages = (InfoTxtData[])mMessages.ToArray(typeof(InfoTxtData));
         pageNo = 0;
         //メッセージ表示、メッセージボタン表示を外注できるソリューションがまだないので、300Msディレイをつける。
@@ -294,14 +294,14 @@ public class MainMenuSceneManager : MonoBehaviour {
         Invoke("showMessage", 0.3f);
 
         //豆知識リストも作っておく
-        ArrayList array2 = new ArrayList();
+        ArrayList tips = new ArrayList();
         for (int i = 0; i < mData.Length; i++) {
             // Category 16 rows are the pool of tips used when the player taps the character.
             if (mData[i].category == 16) {
-                array2.Add(mData[i]);
+                tips.Add(mData[i]);
             }
         }
-        extraMessages = (InfoTxtData[])array2.ToArray(typeof(InfoTxtData));
+        extraMessages = (InfoTxtData[])tips.ToArray(typeof(InfoTxtData));
     }
 
     /// <summary>

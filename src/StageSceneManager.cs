@@ -495,7 +495,6 @@ public class StageSceneManager : MonoBehaviour {
         } else {
             clearCount = GameDataManager.saveData.clearCount;
         }
-        ClearData d = GameDataManager.clearTable[clearCount];
-        return d.min;
+        return GameDataManager.clearTable[clearCount].min;
     }
 }

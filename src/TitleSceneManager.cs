@@ -99,10 +99,10 @@ public class TitleSceneManager : MonoBehaviour {
                 SoundManager.Instance.runBackButtonSE();
                 hideNotifDialog();
             } else {
-                HikitugiManager hi = FindObjectOfType<HikitugiManager>();
-                if (hi.isHikitsugiShown) {
+                HikitugiManager hikitugiManager = FindObjectOfType<HikitugiManager>();
+                if (hikitugiManager.isHikitsugiShown) {
                     SoundManager.Instance.runBackButtonSE();
-                    hi.hideHikitugiDialog();
+                    hikitugiManager.hideHikitugiDialog();
                 } else if (!isExitDialog) {
                     SoundManager.Instance.runBackButtonSE(); 
                     exitDialog.SetActive(true);
@@ -181,7 +181,7 @@ public class TitleSceneManager : MonoBehaviour {
     void setStartData() {
         SaveData data = new SaveData();
         // Progress starts at 1 so setViews does not treat this save as missing again.
-        data.progress = 1;
+        data.progress = (int)ProgressPhase.StageSetSelect;
         data.money = 500;
         data.stockDaruma = 0;
         data.stockKamameshi = 0;
@@ -221,35 +221,35 @@ public class TitleSceneManager : MonoBehaviour {
         u4.unitId = -1;
         u4.unitNameId = -1;
 
-        SaveUnit[] su = { u0, u1, u2, u3, u4 };
+        SaveUnit[] saveUnits = { u0, u1, u2, u3, u4 };
         // Exchange sort: occupied slots move ahead of empty ones (id -1), and occupied slots are
         // ordered by unitId / 3, lowest first. With unitIds 3, 6, 6 the keys are 1, 2, 2, so the
         // order stays u0, u1, u2, and u3 and u4 stay last.
-        for (int i = 0; i < su.Length-1; i++) {
-            for(int j = i+1; j < su.Length; j++) {
-                if (su[j].id != -1) {
-                    if ((su[i].unitId / 3) > (su[j].unitId / 3) || su[i].id == -1) {
-                        SaveUnit t = su[i];
-                        su[i] = su[j];
-                        su[j] = t;
+        for (int i = 0; i < saveUnits.Length-1; i++) {
+            for(int j = i+1; j < saveUnits.Length; j++) {
+                if (saveUnits[j].id != -1) {
+                    if ((saveUnits[i].unitId / 3) > (saveUnits[j].unitId / 3) || saveUnits[i].id == -1) {
+                        SaveUnit t = saveUnits[i];
+                        saveUnits[i] = saveUnits[j];
+                        saveUnits[j] = t;
                     }
                 }
             }
         }
         
-        GameDataManager.saveUnits = su;
+        GameDataManager.saveUnits = saveUnits;
 
-        ArrayList ss = new ArrayList();
+        ArrayList saveStages = new ArrayList();
         // One record for each of the 20 stages, ids 0 to 19.
         for (int i = 0; i < 20; i++) {
             SaveStage item = new SaveStage();
             item.id = i;
             item.star = 0;
             item.allStar = 0;
-            ss.Add(item);
+            saveStages.Add(item);
         }
 
-        GameDataManager.saveStages = (SaveStage[])ss.ToArray(typeof(SaveStage));
+        GameDataManager.saveStages = (SaveStage[])saveStages.ToArray(typeof(SaveStage));
         GameDataManager.Save();
     }
 
