@@ -14,12 +14,8 @@ public class Arrows : MonoBehaviour
 	/// </summary>
 	private void Start ()
 	{
-		float bgWidth;
-		Vector2 size = (base.transform.parent.parent.GetComponent<UIWidget> ()).localSize;
-		bgWidth = size.x;
-		float bgHeight;
-		Vector2 size2 = (base.transform.parent.parent.GetComponent<UIWidget> ()).localSize;
-		bgHeight = size2.y;
+		float bgWidth = base.transform.parent.parent.GetComponent<UIWidget> ().localSize.x;
+		float bgHeight = base.transform.parent.parent.GetComponent<UIWidget> ().localSize.y;
 		(base.transform.FindChild ("left").GetComponent<TweenPosition> ()).from.x = -bgWidth / 2f + 150f;
 		(base.transform.FindChild ("left").GetComponent<TweenPosition> ()).to.x = -bgWidth / 2f + 250f;
 		(base.transform.FindChild ("right").GetComponent<TweenPosition> ()).from.x = bgWidth / 2f - 150f;

@@ -80,23 +80,22 @@ public class BGObjEmitter : MonoBehaviour
 	
 	private void setObjData ()
 	{
-		ArrayList arrays = new ArrayList ();
+		ArrayList stageObjData = new ArrayList ();
 		for (int i = 0; i < GameDataManager.bgobjTable.Length; i++) {
 			if (GameDataManager.bgobjTable[i].stageId == GameDataManager.stageId) {
-				arrays.Add (GameDataManager.bgobjTable [i]);
+				stageObjData.Add (GameDataManager.bgobjTable [i]);
 			}
 		}
-		IComparer myComparer = new objAppearCompare();   
-		arrays.Sort(myComparer);
-		bgObjData = (BGObjeData[])arrays.ToArray (typeof(BGObjeData));
-		StartCoroutine (setPreEnemy ());
+		stageObjData.Sort(new objAppearCompare());
+		bgObjData = (BGObjeData[])stageObjData.ToArray (typeof(BGObjeData));
+		StartCoroutine (setPreObj ());
 	}
 	
 	/// <summary>
 	/// Instantiates one inactive copy per data row under preobj, in the same order as bgObjData, so
 	/// the indexes match.
 	/// </summary>
-	private IEnumerator setPreEnemy ()
+	private IEnumerator setPreObj ()
 	{
 		yield return null;
 		this.preObjes = new ArrayList ();
@@ -106,10 +105,10 @@ public class BGObjEmitter : MonoBehaviour
 			BGObjeData currentData = bgObjData [i];
 			ResourceRequest request = Resources.LoadAsync ("Prefabs/BGObj/" + bgImgs [currentData.imgId].imgName);
 			yield return request;
-			GameObject temp = (GameObject)request.asset;
-			GameObject g = (GameObject)Instantiate (temp, temp.transform.localPosition, Quaternion.identity);
+			GameObject prefab = (GameObject)request.asset;
+			GameObject g = (GameObject)Instantiate (prefab, prefab.transform.localPosition, Quaternion.identity);
 			g.transform.parent = preobj;
-			g.name = temp.name;
+			g.name = prefab.name;
 			this.preObjes.Add (g);
 		}
 	}

@@ -67,28 +67,28 @@ public class Backgrounds : MonoBehaviour {
 	}
 	
 	void setBgImages(){
-		ArrayList arr = new ArrayList();
+		ArrayList landList = new ArrayList();
 		
 		//ステージのデータ取得
 		int stageId = GameDataManager.stageId;
 		string water_img = (System.Array.Find(GameDataManager.stageTable, s => s.id == stageId) ?? GameDataManager.stageTable[stageId]).water_img;
 		
 		//BGの下を表示
-		GameObject defaultPrefab  = (GameObject)Resources.Load("Prefabs/BackGrounds/"+water_img);
-		GameObject wobj = (GameObject)Instantiate( defaultPrefab, new Vector3(0f, 0f, 4f), Quaternion.identity);
-		wobj.transform.parent = this.transform.parent;
+		GameObject waterPrefab  = (GameObject)Resources.Load("Prefabs/BackGrounds/"+water_img);
+		GameObject water = (GameObject)Instantiate( waterPrefab, new Vector3(0f, 0f, 4f), Quaternion.identity);
+		water.transform.parent = this.transform.parent;
 		
 		//陸地を表示
 		for(int i=0; i<GameDataManager.phaseTable.Length; i++ ){
 			if( GameDataManager.phaseTable[i].stage == stageId ){
 				string land_img = GameDataManager.phaseTable[i].land_img;
 				GameObject prefab  = (GameObject)Resources.Load("Prefabs/BackGrounds/"+land_img);
-				GameObject obj = (GameObject)Instantiate( prefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
-				obj.transform.parent = this.transform;
-				arr.Add(obj);
+				GameObject land = (GameObject)Instantiate( prefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
+				land.transform.parent = this.transform;
+				landList.Add(land);
 			}
 		}
-		lands = (GameObject[])arr.ToArray(typeof(GameObject));
+		lands = (GameObject[])landList.ToArray(typeof(GameObject));
 	}
 	
 	// Update is called once per frame
@@ -243,9 +243,9 @@ public class Backgrounds : MonoBehaviour {
 			// The slide ends exactly at -6 times the new phase index, which puts the next land
 			// piece at the origin.
 			if(currentY < -6*(phaseCount+1)){
-				float remain = -6*(phaseCount+1);
+				float endY = -6*(phaseCount+1);
 				currentYInPhase = 1f;
-				currentY = remain;
+				currentY = endY;
 				
 				isLoopStop = false;
 				isChangePhase = false;

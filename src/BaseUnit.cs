@@ -81,7 +81,7 @@ public class BaseUnit : MonoBehaviour
 				if (maxHp > 0f)
 				{
 					// With hp 30 and maxHp 90 the bar is scaled to 0.33 of its width.
-					float level = (float)hp / (float)maxHp;
+					float level = hp / maxHp;
 					Vector3 scale = new Vector3(level, gaugeBar.localScale.y, gaugeBar.localScale.z);
 					gaugeBar.localScale = scale;
 					
@@ -125,11 +125,11 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(explosion, transform.position, transform.rotation);
+		GameObject effect = (GameObject)Instantiate(explosion, transform.position, transform.rotation);
 			// Each effect is moved one unit toward the camera in z so it draws in front of its
 			// source.
-			obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, obj.transform.position.z-1);
-		obj.transform.parent = tmp;
+			effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, effect.transform.position.z-1);
+		effect.transform.parent = tmp;
 
 		yield return null;
 	}
@@ -148,9 +148,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(explosionS, transform.position, transform.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, obj.transform.position.z-1);
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(explosionS, transform.position, transform.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, effect.transform.position.z-1);
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -169,9 +169,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(explosionS, origin.position, origin.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, obj.transform.position.z-1);
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(explosionS, origin.position, origin.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, effect.transform.position.z-1);
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -190,10 +190,10 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(explosionSS, origin.position, origin.rotation);
+		GameObject effect = (GameObject)Instantiate(explosionSS, origin.position, origin.rotation);
 		// Here z comes from the origin rather than from the unit itself.
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, (origin.position.z-1));
-		obj.transform.parent = tmp;
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, (origin.position.z-1));
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -212,9 +212,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(waterExplode, origin.position, origin.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, (origin.position.z-1));
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(waterExplode, origin.position, origin.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, (origin.position.z-1));
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -233,9 +233,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(smork, origin.position, origin.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, (origin.position.z-1));
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(smork, origin.position, origin.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, (origin.position.z-1));
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -253,9 +253,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(atkUpEffect, origin.position, origin.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, (origin.position.z-1));
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(atkUpEffect, origin.position, origin.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, (origin.position.z-1));
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -273,9 +273,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(difUpEffect, origin.position, origin.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, (origin.position.z-1));
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(difUpEffect, origin.position, origin.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, (origin.position.z-1));
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -293,9 +293,9 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(healEffect, origin.position, origin.rotation);
-		obj.transform.position =  new Vector3(obj.transform.position.x, obj.transform.position.y, (origin.position.z-1));
-		obj.transform.parent = tmp;
+		GameObject effect = (GameObject)Instantiate(healEffect, origin.position, origin.rotation);
+		effect.transform.position =  new Vector3(effect.transform.position.x, effect.transform.position.y, (origin.position.z-1));
+		effect.transform.parent = tmp;
 		
 		yield return null;
 	}
@@ -319,34 +319,34 @@ public class BaseUnit : MonoBehaviour
 	{
 		yield return null;
 
-		GameObject obj = (GameObject)Instantiate(bullet, origin.position, origin.transform.rotation);
-		obj.transform.position -= new Vector3(0,0,0.1f);
-		Bullet cmp = (Bullet)obj.GetComponent("Bullet");
+		GameObject bulletObj = (GameObject)Instantiate(bullet, origin.position, origin.transform.rotation);
+		bulletObj.transform.position -= new Vector3(0,0,0.1f);
+		Bullet bulletCmp = (Bullet)bulletObj.GetComponent("Bullet");
 		// The bullet is registered by instance id; adding the same id twice would throw.
-		gManager.bullets.Add (obj.GetInstanceID(), cmp);
+		gManager.bullets.Add (bulletObj.GetInstanceID(), bulletCmp);
 		
-		cmp.power = atk + atkUp;
-		cmp.rate = rate;
-		cmp.gManager = gManager;
+		bulletCmp.power = atk + atkUp;
+		bulletCmp.rate = rate;
+		bulletCmp.gManager = gManager;
 		
 		for(int i=0; i<gManager.bulletPrefabs.Length; i++){
 			// The smoke prefab is matched by the bullet prefab's name plus "_smoke".
 			if(gManager.bulletPrefabs[i].name == bullet.name+"_smoke"){
 
-				cmp.smokePrefab = gManager.bulletPrefabs[i];
+				bulletCmp.smokePrefab = gManager.bulletPrefabs[i];
 			}
 		}
 		
 		// Beams are parented to the muzzle so they follow it; other bullets are shrunk and given a
 		// muzzle flash.
-		if(cmp.isBeam){
-			obj.transform.parent = origin.transform;
+		if(bulletCmp.isBeam){
+			bulletObj.transform.parent = origin.transform;
 			
 		} else {
 			
-			obj.transform.parent = GameObject.Find("bullets").transform;
+			bulletObj.transform.parent = GameObject.Find("bullets").transform;
 			
-			obj.transform.localScale = new Vector3(0.293f, 0.293f, 1f);
+			bulletObj.transform.localScale = new Vector3(0.293f, 0.293f, 1f);
 			ExplosionSS(origin);
 		}
 

@@ -5,7 +5,7 @@ public class BombAtack : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		GameSceneManager gManager = (GameSceneManager)FindObjectOfType<GameSceneManager>();
+		GameSceneManager gManager = FindObjectOfType<GameSceneManager>();
 		gManager.runBombSE();
 	}
 	

@@ -75,16 +75,16 @@ public class Bullet : MonoBehaviour {
 	{
 		yield return null;
 		
-		GameObject obj = (GameObject)Instantiate(smokePrefab, new Vector3(0,0,0), Quaternion.identity);
-		obj.transform.parent = smokeFolder;
+		GameObject smoke = (GameObject)Instantiate(smokePrefab, new Vector3(0,0,0), Quaternion.identity);
+		smoke.transform.parent = smokeFolder;
 		// The puff stays hidden for one frame so it is positioned before it is first drawn.
-		obj.SetActive(false);
+		smoke.SetActive(false);
 		yield return null;
-		obj.name = smokePrefab.name;
-		obj.GetComponent<BulletSmoke>().__deleteTime = smokeDeleteTime;
-		obj.transform.position =  new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-		obj.transform.localPosition -= new Vector3(0,0.2f,0);
-		obj.SetActive(true);
+		smoke.name = smokePrefab.name;
+		smoke.GetComponent<BulletSmoke>().__deleteTime = smokeDeleteTime;
+		smoke.transform.position =  new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
+		smoke.transform.localPosition -= new Vector3(0,0.2f,0);
+		smoke.SetActive(true);
 		yield return null;
 		
 	}

@@ -99,18 +99,18 @@ public class Emitter : MonoBehaviour {
 					}
 				}
 
-				GameObject temp = (GameObject)Resources.Load ("Prefabs/Enemy/Unit_" + enemyUnit.image);
-				EnemyUnit enemyUnitPrefab = temp.GetComponent<EnemyUnit> ();
+				GameObject prefab = (GameObject)Resources.Load ("Prefabs/Enemy/Unit_" + enemyUnit.image);
+				EnemyUnit enemyUnitPrefab = prefab.GetComponent<EnemyUnit> ();
 				float scaleY;
 				float y;
 				if (enemyUnitPrefab.turrentFlg) {
-					scaleY = temp.transform.FindChild ("turret").FindChild ("body").localScale.y;
+					scaleY = prefab.transform.FindChild ("turret").FindChild ("body").localScale.y;
 					// The tutorial path assumes 100 pixels per unit instead of reading
 					// pixelsPerUnit from the sprite.
-					y = temp.transform.FindChild ("turret").FindChild ("body").GetComponent<SpriteRenderer> ().sprite.rect.height / 100 / 2 * scaleY;
+					y = prefab.transform.FindChild ("turret").FindChild ("body").GetComponent<SpriteRenderer> ().sprite.rect.height / 100 / 2 * scaleY;
 				} else {
-					scaleY = temp.transform.FindChild ("body").localScale.y;
-					y = temp.transform.FindChild ("body").GetComponent<SpriteRenderer> ().sprite.rect.height / 100 / 2 * scaleY;
+					scaleY = prefab.transform.FindChild ("body").localScale.y;
+					y = prefab.transform.FindChild ("body").GetComponent<SpriteRenderer> ().sprite.rect.height / 100 / 2 * scaleY;
 				}
 
 				//位置調整
@@ -118,7 +118,7 @@ public class Emitter : MonoBehaviour {
 					yield return new WaitForEndOfFrame ();
 				}
 
-				GameObject g = (GameObject)Instantiate (temp, temp.transform.localPosition, Quaternion.identity);
+				GameObject g = (GameObject)Instantiate (prefab, prefab.transform.localPosition, Quaternion.identity);
 				EnemyUnit enemyCmp = (EnemyUnit)g.GetComponent ("EnemyUnit");
 				enemyCmp.enemyData = currentData;
 				enemyCmp.unitData = enemyUnit;
@@ -142,7 +142,7 @@ public class Emitter : MonoBehaviour {
 				// in spawn order.
 				position += new Vector3 (0, y, 0.0001f * nextEnemyDataIndex);
 				g.transform.localPosition = position;
-				g.name = temp.name;
+				g.name = prefab.name;
 				g.transform.parent = enemyFolder.transform;
 				enemys.Add (g);
 				nextEnemyDataIndex++;
@@ -271,13 +271,13 @@ public class Emitter : MonoBehaviour {
 	/// preEnemys index.
 	/// </summary>
 	void setEnemyData () {
-		System.Collections.ArrayList tmp = new System.Collections.ArrayList ();
+		System.Collections.ArrayList stageEnemyData = new System.Collections.ArrayList ();
 		for (int i = 0; i < GameDataManager.enemyTable.Length; i++) {
 			if (GameDataManager.enemyTable [i].stage_id == GameDataManager.stageId) {
-				tmp.Add (GameDataManager.enemyTable [i]);
+				stageEnemyData.Add (GameDataManager.enemyTable [i]);
 			}
 		}
-		enemyData = (EnemyData[])tmp.ToArray (typeof(EnemyData));
+		enemyData = (EnemyData[])stageEnemyData.ToArray (typeof(EnemyData));
 		if (!gmanager.isTutorial) {
 			StartCoroutine (setPreEnemy ());
 		}
@@ -303,9 +303,9 @@ public class Emitter : MonoBehaviour {
 
 			ResourceRequest request = Resources.LoadAsync ("Prefabs/Enemy/Unit_" + enemyUnit.image);
 			yield return request;
-			GameObject temp = (GameObject)request.asset;
+			GameObject prefab = (GameObject)request.asset;
 
-			GameObject g = (GameObject)Instantiate (temp, temp.transform.localPosition, Quaternion.identity);
+			GameObject g = (GameObject)Instantiate (prefab, prefab.transform.localPosition, Quaternion.identity);
 			g.transform.parent = preenemy;
 			g.transform.localPosition = new Vector3 (0, 0, 0);
 
@@ -313,7 +313,7 @@ public class Emitter : MonoBehaviour {
 			enemyCmp.enemyData = currentData;
 			enemyCmp.unitData = enemyUnit;
 			enemyCmp.gmanager = gmanager;
-			g.name = temp.name;
+			g.name = prefab.name;
 			preEnemys.Add (g);
 		}
 

@@ -79,7 +79,7 @@ public class EnemyUnit : MonoBehaviour {
 		}
 		
 		// 初発射の間隔をあける
-		Transform target = null;
+		Transform targetUnit = null;
 		// The first shot waits one full shotDelay, so enemies do not fire the instant they spawn.
 		yield return new WaitForSeconds(baseUnit.shotDelay);
 		
@@ -106,8 +106,8 @@ public class EnemyUnit : MonoBehaviour {
 			}else{
 				// A mid boss or boss (clearflag above 0) picks a fresh random target on every
 				// cycle, while other enemies keep one target until it is lost.
-				if(target == null || enemyData.clearflag > 0){ //本体も同じくヒットエリア外まで狙うようにする
-					target = ((GameObject)gmanager.units[ Random.Range(0, gmanager.units.Count)]).transform;
+				if(targetUnit == null || enemyData.clearflag > 0){ //本体も同じくヒットエリア外まで狙うようにする
+					targetUnit = ((GameObject)gmanager.units[ Random.Range(0, gmanager.units.Count)]).transform;
 				}   
 				
 				// Shots are only taken while the enemy is inside the visible band, between local y
@@ -119,11 +119,11 @@ public class EnemyUnit : MonoBehaviour {
 						yield return new WaitForSeconds(baseUnit.shotDelay);
 					}
 					
-					PlayerUnit unit = (PlayerUnit)target.GetComponent("PlayerUnit"); //本体がやられたらもう一度狙う
+					PlayerUnit unit = (PlayerUnit)targetUnit.GetComponent("PlayerUnit"); //本体がやられたらもう一度狙う
 					// Retarget when the chosen player unit is destroyed or has scrolled below y
 					// -2, so shots are not spent on a unit that is already gone.
-					if(unit.baseUnit.isDamaged || target.transform.position.y < -2){
-						target = ((GameObject)gmanager.units[ Random.Range(0, gmanager.units.Count)]).transform;
+					if(unit.baseUnit.isDamaged || targetUnit.transform.position.y < -2){
+						targetUnit = ((GameObject)gmanager.units[ Random.Range(0, gmanager.units.Count)]).transform;
 					}
 					
 					// During tutorial messages 5 to 12 the enemy holds fire, so the player is not
@@ -145,7 +145,7 @@ public class EnemyUnit : MonoBehaviour {
 					// With sub turrets present, each shot comes from a randomly chosen muzzle, and
 					// index 0 is always the main turret.
 					Transform shotTurret = (Transform)shotPositions[ Random.Range(0, shotPositions.Count)];
-					shotTurret.LookAt2D(target, Vector2.up);
+					shotTurret.LookAt2D(targetUnit, Vector2.up);
 					
 					Transform shotPosition = shotTurret.FindChild("bulletposition");
 					//、ここで弾の攻撃音を鳴らす
@@ -335,9 +335,9 @@ public class EnemyUnit : MonoBehaviour {
 		if(!hasStart){return;}
 		if(baseUnit.isDamaged){return;}
 		
-		var player = LayerMask.LayerToName(c.gameObject.layer);
+		var layerName = LayerMask.LayerToName(c.gameObject.layer);
 		
-		if(player == "Bullet(Player)"){
+		if(layerName == "Bullet(Player)"){
 			float rand = Random.Range(0.0f, 100.0f);
 			Bullet bullet = c.gameObject.GetComponent<Bullet>();
 			// bullet.rate is a hit chance in percent: rate 80 means a roll of 0..100 lands a hit
@@ -417,14 +417,15 @@ public class EnemyUnit : MonoBehaviour {
 			
 			StartCoroutine(enemyDead()); //死後の処理（ゲージやボディを消す）
 			
-			int a =	unitData.itema;
-			int b = unitData.itemb;
+			int itemAChance = unitData.itema;
+			int itemBChance = unitData.itemb;
 			float rand = Random.Range(0.0f, 100.0f);
-			// One roll picks between the items: 0..a gives item A, a..a+b gives item B, and above
-			// that nothing drops. For example, a 10 and b 5 give 10% and 5%.
-			if(rand < a){
+			// One roll picks between the items: 0..itemAChance gives item A,
+			// itemAChance..itemAChance+itemBChance gives item B, and above that nothing drops. For
+			// example, itemAChance 10 and itemBChance 5 give 10% and 5%.
+			if(rand < itemAChance){
 				StartCoroutine("showItemA");
-			}else if(rand >= a && rand < (a + b)){
+			}else if(rand >= itemAChance && rand < (itemAChance + itemBChance)){
 				StartCoroutine("showItemB");
 			}
 			
@@ -457,33 +458,33 @@ public class EnemyUnit : MonoBehaviour {
 		}
 		
 		yield return null;
-		GameObject gauge = (GameObject)transform.FindChild("Gauge").gameObject;
+		GameObject gauge = transform.FindChild("Gauge").gameObject;
 		gauge.SetActive(false);
 		yield return null;
-		GameObject turrent = (GameObject)transform.FindChild("turret").gameObject;
+		GameObject turrent = transform.FindChild("turret").gameObject;
 		
 		if(deleteFlag){
 			Transform body = transform.FindChild("body");
 			if(body != null){		
-				((GameObject)body.gameObject).SetActive(false);
+				body.gameObject.SetActive(false);
 			}
 			turrent.SetActive(false);
 		}else{
 			
 			if(damagedSprite == null){
 				if(!turrentFlg){
-					GameObject body = (GameObject)gameObject.transform.FindChild("body").gameObject;
+					GameObject body = gameObject.transform.FindChild("body").gameObject;
 					body.SetActive(false);
 				}else{
 					turrent.SetActive(false);
 				}
 			}else{
 				if(!turrentFlg){
-					GameObject body = (GameObject)gameObject.transform.FindChild("body").gameObject;
+					GameObject body = gameObject.transform.FindChild("body").gameObject;
 				   	turrent.SetActive(false);
 					body.GetComponent<SpriteRenderer>().sprite = damagedSprite;
 				}else{
-					Transform turretBody = (Transform)turrent.transform.FindChild("body");
+					Transform turretBody = turrent.transform.FindChild("body");
 					turretBody.GetComponent<SpriteRenderer>().sprite = damagedSprite;
 				}
 			}
@@ -524,13 +525,13 @@ public class EnemyUnit : MonoBehaviour {
 		//アイテム画像を配列から取り出し、キャラに設定
 		for(int i = 0; i < gmanager.itemA.Length; i++){
 			if(gmanager.itemA[i].name == sp.image){
-				GameObject temp = gmanager.itemA[i];
-				GameObject g = (GameObject)Instantiate(temp, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject itemPrefab = gmanager.itemA[i];
+				GameObject g = (GameObject)Instantiate(itemPrefab, new Vector3(0, 0, 0), Quaternion.identity);
 				// The item stays inactive until it is parented and given its data and position, so
 				// it never shows for a frame at the origin.
 				g.SetActive(false);
 				yield return null;
-				g.name = temp.name;
+				g.name = itemPrefab.name;
 				g.transform.parent = transform; //Unitのデータを持たせてしまう
 				Item item = (Item)g.GetComponent("Item");
 				item.itemData = sp;
@@ -575,11 +576,11 @@ public class EnemyUnit : MonoBehaviour {
 		//アイテム画像を配列から取り出し、キャラに設定
 		for(int i = 0; i < gmanager.itemB.Length; i++){ 
 			if(gmanager.itemB[i].name == sp.image){
-				GameObject temp = gmanager.itemB[i];
-				GameObject g = (GameObject)Instantiate(temp, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject itemPrefab = gmanager.itemB[i];
+				GameObject g = (GameObject)Instantiate(itemPrefab, new Vector3(0, 0, 0), Quaternion.identity);
 				g.SetActive(false);
 				yield return new WaitForEndOfFrame();
-				g.name = temp.name;
+				g.name = itemPrefab.name;
 				g.transform.parent = transform; //Unitのデータを持たせてしまう
 				Item item = (Item)g.GetComponent("Item");
 				item.itemData = sp;
@@ -620,9 +621,9 @@ public class EnemyUnit : MonoBehaviour {
 		
 		GameObject body;
 		if(!turrentFlg){
-			body = (GameObject)gameObject.transform.FindChild("body").gameObject;
+			body = gameObject.transform.FindChild("body").gameObject;
 		}else{
-			body = (GameObject)transform.FindChild("turret").FindChild("body").gameObject;
+			body = transform.FindChild("turret").FindChild("body").gameObject;
 		}
 
 		body.SetActive(false);

@@ -160,7 +160,7 @@ public class PlayerUnit : MonoBehaviour {
 					for(int i = 0; i<emitter.enemys.Count; i++){
 
 						GameObject enemyObj = (emitter.enemys[i] as GameObject); 
-						EnemyUnit enemyUnit = enemyObj.GetComponent<EnemyUnit>() as EnemyUnit;
+						EnemyUnit enemyUnit = enemyObj.GetComponent<EnemyUnit>();
 						// Only enemies inside the local band 0 < y < 3 are candidates for the
 						// plane.
 						if(enemyObj.transform.localPosition.y > 0f){
@@ -258,7 +258,7 @@ public class PlayerUnit : MonoBehaviour {
 			
 			if(target != null){
 
-				EnemyUnit enemy = (EnemyUnit)(target as Component).GetComponent("EnemyUnit");
+				EnemyUnit enemy = (EnemyUnit)target.GetComponent("EnemyUnit");
 				if(enemy.baseUnit.isDamaged || (hasTarget == true && enemy.isTarget == false) || target.transform.localPosition.y < -2f ){
 					target = null;
 					hasTarget = false;
@@ -545,9 +545,9 @@ public class PlayerUnit : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D c){
 		
-		string name = LayerMask.LayerToName(c.gameObject.layer);
+		string layerName = LayerMask.LayerToName(c.gameObject.layer);
 		
-		if(name == "Bullet(Enemy)"){
+		if(layerName == "Bullet(Enemy)"){
 			StartCoroutine(_calcDamage(c));
 		}
 	}

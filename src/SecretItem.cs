@@ -48,9 +48,9 @@ public class SecretItem : MonoBehaviour
 
     private void Start()
     {
-        this.gmanager = Object.FindObjectOfType<GameSceneManager>() as GameSceneManager;
-        this.tManager = Object.FindObjectOfType<TutorialManager>() as TutorialManager;
-        this.oManager = Object.FindObjectOfType<OperatingManager>() as OperatingManager;
+        this.gmanager = Object.FindObjectOfType<GameSceneManager>();
+        this.tManager = Object.FindObjectOfType<TutorialManager>();
+        this.oManager = Object.FindObjectOfType<OperatingManager>();
         // Must run before the first Update, because the per-frame button code compares count
         // against maxCount.
         this.setWeaponCount();
@@ -67,7 +67,7 @@ public class SecretItem : MonoBehaviour
         this.finger.name = this.fingerPrefab.name;
         this.finger.transform.parent = this.transform;
         this.finger.transform.localScale = new Vector3(1f, 1f, 1f);
-        Finger finger = this.finger.GetComponent<Finger>() as Finger;
+        Finger finger = this.finger.GetComponent<Finger>();
         finger.posX = 450f;
         finger.posY = 650f;
         finger.setTweenInNGUI();
@@ -84,7 +84,7 @@ public class SecretItem : MonoBehaviour
         this.tap.name = this.fingerPrefab.name;
         this.tap.transform.parent = this.transform;
         this.tap.transform.localScale = new Vector3(1f, 1f, 1f);
-        Finger finger = this.tap.GetComponent<Finger>() as Finger;
+        Finger finger = this.tap.GetComponent<Finger>();
         finger.posX = 450f;
         finger.posY = 450f;
         finger.setTweenInNGUI();
@@ -105,10 +105,8 @@ public class SecretItem : MonoBehaviour
         if (base.name == "bomb")
         {
             int stockSecretWeaponBomb = GameDataManager.saveData.stockSecretWeaponBomb;
-            SwBombData[] array = GameDataManager.swBombTable;
-            for (int i = 0; i < array.Length; i++)
+            foreach (SwBombData swBombData in GameDataManager.swBombTable)
             {
-                SwBombData swBombData = array[i];
                 if (swBombData.id == stockSecretWeaponBomb)
                 {
                     this.maxCount = swBombData.useCount;
@@ -118,10 +116,8 @@ public class SecretItem : MonoBehaviour
         else if (base.name == "plane")
         {
             int stockSecretWeaponPlane = GameDataManager.saveData.stockSecretWeaponPlane;
-            SwPlaneData[] array2 = GameDataManager.swPlaneTable;
-            for (int i = 0; i < array2.Length; i++)
+            foreach (SwPlaneData swPlaneData in GameDataManager.swPlaneTable)
             {
-                SwPlaneData swPlaneData = array2[i];
                 if (swPlaneData.id == stockSecretWeaponPlane)
                 {
                     this.maxCount = swPlaneData.useCount;
@@ -131,10 +127,8 @@ public class SecretItem : MonoBehaviour
         else if (base.name == "atk")
         {
             int stockSecretWeaponAtk = GameDataManager.saveData.stockSecretWeaponAtk;
-            SwAtkUpData[] array3 = GameDataManager.swAtkTable;
-            for (int i = 0; i < array3.Length; i++)
+            foreach (SwAtkUpData swAtkUpData in GameDataManager.swAtkTable)
             {
-                SwAtkUpData swAtkUpData = array3[i];
                 if (swAtkUpData.id == stockSecretWeaponAtk)
                 {
                     this.maxCount = swAtkUpData.useCount;
@@ -144,10 +138,8 @@ public class SecretItem : MonoBehaviour
         else if (base.name == "dif")
         {
             int stockSecretWeaponDif = GameDataManager.saveData.stockSecretWeaponDif;
-            SwDifUpData[] array4 = GameDataManager.swDifTable;
-            for (int i = 0; i < array4.Length; i++)
+            foreach (SwDifUpData swDifUpData in GameDataManager.swDifTable)
             {
-                SwDifUpData swDifUpData = array4[i];
                 if (swDifUpData.id == stockSecretWeaponDif)
                 {
                     this.maxCount = swDifUpData.useCount;
@@ -157,10 +149,8 @@ public class SecretItem : MonoBehaviour
         else if (base.name == "heal")
         {
             int stockSecretWeaponHeal = GameDataManager.saveData.stockSecretWeaponHeal;
-            SwHealData[] array5 = GameDataManager.swHealTable;
-            for (int i = 0; i < array5.Length; i++)
+            foreach (SwHealData swHealData in GameDataManager.swHealTable)
             {
-                SwHealData swHealData = array5[i];
                 if (swHealData.id == stockSecretWeaponHeal)
                 {
                     this.maxCount = swHealData.useCount;
@@ -208,10 +198,10 @@ public class SecretItem : MonoBehaviour
     public void setBombButton()
     {
         UIButton uibutton = (UIButton) this.GetComponent("UIButton");
-        UILabel uilabel = (UILabel) this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
-        UILabel uilabel2 = (UILabel) this.transform.FindChild("effctLabel").GetComponent<UILabel>();
-        uilabel2.text = string.Empty;
-        uilabel.text = string.Empty + (this.maxCount - this.count);
+        UILabel countLabel = this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
+        UILabel effectLabel = this.transform.FindChild("effctLabel").GetComponent<UILabel>();
+        effectLabel.text = string.Empty;
+        countLabel.text = string.Empty + (this.maxCount - this.count);
         // During the tutorial, the text step alone decides whether the button is shown, and the
         // use count is ignored.
         if (this.gmanager.isTutorial)
@@ -225,7 +215,7 @@ public class SecretItem : MonoBehaviour
                     uibutton.SetState(UIButtonColor.State.Disabled, true);
                     uibutton.enabled = false;
                     uibutton.normalSprite = "secret_weapon_bomb_b";
-                    uilabel2.text = string.Empty;
+                    effectLabel.text = string.Empty;
                     this.labelSprite.SetActive(false);
                     // 450 is the lowered, disabled position and 760 the raised, enabled one. All
                     // five buttons use this pair.
@@ -285,10 +275,10 @@ public class SecretItem : MonoBehaviour
     public void setHealButton()
     {
         UIButton uibutton = (UIButton) this.GetComponent("UIButton");
-        UILabel uilabel = (UILabel) this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
-        UILabel uilabel2 = (UILabel) this.transform.FindChild("effctLabel").GetComponent<UILabel>();
-        uilabel2.text = string.Empty;
-        uilabel.text = string.Empty + (this.maxCount - this.count);
+        UILabel countLabel = this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
+        UILabel effectLabel = this.transform.FindChild("effctLabel").GetComponent<UILabel>();
+        effectLabel.text = string.Empty;
+        countLabel.text = string.Empty + (this.maxCount - this.count);
         if (this.gmanager.isTutorial)
         {
             // Heal is live only on tutorial text steps 4 and 8.
@@ -300,7 +290,7 @@ public class SecretItem : MonoBehaviour
                     uibutton.enabled = false;
                     uibutton.normalSprite = "secret_weapon_heal_b";
                     uibutton.disabledSprite = "secret_weapon_heal_b";
-                    uilabel2.text = string.Empty;
+                    effectLabel.text = string.Empty;
                     this.labelSprite.SetActive(false);
                     base.transform.localPosition = new Vector3(0f, 450f, 0f);
                 }
@@ -350,8 +340,8 @@ public class SecretItem : MonoBehaviour
     public void setAtkButton()
     {
         UIButton uibutton = (UIButton) this.GetComponent("UIButton");
-        UILabel uilabel = (UILabel) this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
-        UILabel uilabel2 = (UILabel) this.transform.FindChild("effctLabel").GetComponent<UILabel>();
+        UILabel countLabel = this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
+        UILabel effectLabel = this.transform.FindChild("effctLabel").GetComponent<UILabel>();
         // While the boost runs, the button is held down. The countdown, gauge and dial are driven
         // from here each frame.
         if (this.isAtkUp)
@@ -363,15 +353,15 @@ public class SecretItem : MonoBehaviour
                 this.transform.FindChild("Lines").gameObject.SetActive(true);
             }
             this.effectCount -= Time.deltaTime;
-            uilabel.text = string.Empty + (this.maxCount - this.count);
+            countLabel.text = string.Empty + (this.maxCount - this.count);
             // The cast truncates toward zero, so 0.9 seconds left shows "0".
-            uilabel2.text = string.Empty + (int)this.effectCount;
+            effectLabel.text = string.Empty + (int)this.effectCount;
             this.guage.fillAmount = this.effectCount / this.effectMaxCount;
             // The dial hand sweeps one full turn over the effect. With a 10 s effect and 5 s left:
             // 90 + 360 × 0.5 = 270 degrees.
-            float num = 90f + 360f * (this.effectCount / this.effectMaxCount);
+            float handAngle = 90f + 360f * (this.effectCount / this.effectMaxCount);
             this.transform.FindChild("Lines").FindChild("line1").localRotation = Quaternion.Euler(0f, 0f, 90f);
-            this.transform.FindChild("Lines").FindChild("line2").localRotation = Quaternion.Euler(0f, 0f, num);
+            this.transform.FindChild("Lines").FindChild("line2").localRotation = Quaternion.Euler(0f, 0f, handAngle);
             // The effect ends only after effectCount goes below zero, so the gauge can show a
             // small negative fill on that frame.
             if (this.effectCount < 0f)
@@ -384,8 +374,8 @@ public class SecretItem : MonoBehaviour
             base.transform.localPosition = new Vector3(0f, 450f, 0f);
             return;
         }
-        uilabel2.text = string.Empty;
-        uilabel.text = string.Empty + (this.maxCount - this.count);
+        effectLabel.text = string.Empty;
+        countLabel.text = string.Empty + (this.maxCount - this.count);
         if (this.gmanager.isTutorial)
         {
             // Attack boost is live only on tutorial text steps 4 and 9.
@@ -439,8 +429,8 @@ public class SecretItem : MonoBehaviour
     public void setDifButton()
     {
         UIButton uibutton = (UIButton) this.GetComponent("UIButton");
-        UILabel uilabel = (UILabel) this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
-        UILabel uilabel2 = (UILabel) this.transform.FindChild("effctLabel").GetComponent<UILabel>();
+        UILabel countLabel = this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
+        UILabel effectLabel = this.transform.FindChild("effctLabel").GetComponent<UILabel>();
         if (this.isDifUp)
         {
             if (this.isDisabled == false)
@@ -450,12 +440,12 @@ public class SecretItem : MonoBehaviour
                 this.transform.FindChild("Lines").gameObject.SetActive(true);
             }
             this.effectCount -= Time.deltaTime;
-            uilabel.text = string.Empty + (this.maxCount - this.count);
-            uilabel2.text = string.Empty + (int)this.effectCount;
+            countLabel.text = string.Empty + (this.maxCount - this.count);
+            effectLabel.text = string.Empty + (int)this.effectCount;
             this.guage.fillAmount = this.effectCount / this.effectMaxCount;
-            float num = 90f + 360f * (this.effectCount / this.effectMaxCount);
+            float handAngle = 90f + 360f * (this.effectCount / this.effectMaxCount);
             this.transform.FindChild("Lines").FindChild("line1").localRotation = Quaternion.Euler(0f, 0f, 90f);
-            this.transform.FindChild("Lines").FindChild("line2").localRotation = Quaternion.Euler(0f, 0f, num);
+            this.transform.FindChild("Lines").FindChild("line2").localRotation = Quaternion.Euler(0f, 0f, handAngle);
             if (this.effectCount < 0f)
             {
                 this.isDifUp = false;
@@ -466,8 +456,8 @@ public class SecretItem : MonoBehaviour
             base.transform.localPosition = new Vector3(0f, 450f, 0f);
             return;
         }
-        uilabel.text = string.Empty + (this.maxCount - this.count);
-        uilabel2.text = string.Empty;
+        countLabel.text = string.Empty + (this.maxCount - this.count);
+        effectLabel.text = string.Empty;
         if (this.gmanager.isTutorial)
         {
             // Defence boost is live only on tutorial text steps 4 and 10.
@@ -504,7 +494,7 @@ public class SecretItem : MonoBehaviour
                 }
                 uibutton.SetState(UIButtonColor.State.Disabled, true);
                 uibutton.enabled = false;
-                uilabel.color = Color.white;
+                countLabel.color = Color.white;
                 this.labelSprite.SetActive(false);
                 base.transform.localPosition = new Vector3(0f, 450f, 0f);
                 return;
@@ -513,7 +503,7 @@ public class SecretItem : MonoBehaviour
             {
                 uibutton.SetState(UIButtonColor.State.Normal, true);
                 uibutton.enabled = true;
-                uilabel.color = Color.white;
+                countLabel.color = Color.white;
                 this.labelSprite.SetActive(true);
                 base.transform.localPosition = new Vector3(0f, 760f, 0f);
             }
@@ -523,10 +513,10 @@ public class SecretItem : MonoBehaviour
     public void setPlaneButton()
     {
         UIButton uibutton = (UIButton) this.GetComponent("UIButton");
-        UILabel uilabel = (UILabel) this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
-        UILabel uilabel2 = (UILabel) this.transform.FindChild("effctLabel").GetComponent<UILabel>();
-        uilabel2.text = string.Empty;
-        uilabel.text = string.Empty + (this.maxCount - this.count);
+        UILabel countLabel = this.transform.FindChild("count").FindChild("Count").GetComponent<UILabel>();
+        UILabel effectLabel = this.transform.FindChild("effctLabel").GetComponent<UILabel>();
+        effectLabel.text = string.Empty;
+        countLabel.text = string.Empty + (this.maxCount - this.count);
         if (this.gmanager.isTutorial)
         {
             // Air support is live only on tutorial text steps 4 and 11.
@@ -537,7 +527,7 @@ public class SecretItem : MonoBehaviour
                     uibutton.SetState(UIButtonColor.State.Disabled, true);
                     uibutton.enabled = false;
                     uibutton.normalSprite = "secret_weapon_plane_b";
-                    uilabel2.text = string.Empty;
+                    effectLabel.text = string.Empty;
                     this.labelSprite.SetActive(false);
                     base.transform.localPosition = new Vector3(0f, 450f, 0f);
                 }
@@ -597,7 +587,7 @@ public class SecretItem : MonoBehaviour
             this.tManager.buttonPushed();
         }
         base.audio.PlayOneShot(SingletonMonoBehaviour<SoundManager>.Instance.tapItemAudioClip);
-        (Object.FindObjectOfType<TapParticle>() as TapParticle).pushButton();
+        Object.FindObjectOfType<TapParticle>().pushButton();
         // Started by name, so StopCoroutine("runAtkButton") can stop it.
         base.StartCoroutine("runAtkButton");
     }
@@ -619,7 +609,7 @@ public class SecretItem : MonoBehaviour
             this.tManager.buttonPushed();
         }
         base.audio.PlayOneShot(SingletonMonoBehaviour<SoundManager>.Instance.tapItemAudioClip);
-        (Object.FindObjectOfType<TapParticle>() as TapParticle).pushButton();
+        Object.FindObjectOfType<TapParticle>().pushButton();
         base.StartCoroutine("runDifButton");
     }
 
@@ -641,7 +631,7 @@ public class SecretItem : MonoBehaviour
             this.tManager.buttonPushed();
         }
         base.audio.PlayOneShot(SingletonMonoBehaviour<SoundManager>.Instance.tapItemAudioClip);
-        (Object.FindObjectOfType<TapParticle>() as TapParticle).pushButton();
+        Object.FindObjectOfType<TapParticle>().pushButton();
         // The bomb toggles: the first tap arms it and the second tap disarms it.
         this.runBomb();
     }
@@ -663,7 +653,7 @@ public class SecretItem : MonoBehaviour
             this.tManager.buttonPushed();
         }
         base.audio.PlayOneShot(SingletonMonoBehaviour<SoundManager>.Instance.tapItemAudioClip);
-        (Object.FindObjectOfType<TapParticle>() as TapParticle).pushButton();
+        Object.FindObjectOfType<TapParticle>().pushButton();
         this.runPlane();
     }
 
@@ -684,7 +674,7 @@ public class SecretItem : MonoBehaviour
             this.tManager.buttonPushed();
         }
         base.audio.PlayOneShot(SingletonMonoBehaviour<SoundManager>.Instance.tapItemAudioClip);
-        (Object.FindObjectOfType<TapParticle>() as TapParticle).pushButton();
+        Object.FindObjectOfType<TapParticle>().pushButton();
         base.StartCoroutine("runHeal");
     }
 

@@ -26,8 +26,8 @@ public class animations : MonoBehaviour {
 	/// With an empty anims array, the start button stays visible.
 	/// </summary>
 	public void pushOneTime(){
-		foreach (GameObject obj in anims) {
-			obj.SetActive(true);
+		foreach (GameObject anim in anims) {
+			anim.SetActive(true);
 			startButton.SetActive(false);
 		}
 	}
